@@ -1,0 +1,12 @@
+namespace LorbeTra.Mobile.Abstractions.PlatformSpecific
+{
+    /// <summary>
+    /// Screen brightness control.
+    /// </summary>
+    public interface IBrightnessService
+    {
+        void SetBrightness(float factor);
+
+        float GetBrightness();
+    }
+}

@@ -1,0 +1,11 @@
+namespace LorbeTra.Mobile.Enum
+{
+    /// <summary>
+    /// Photo grouping.
+    /// </summary>
+    public enum MainPhotoType
+    {
+        Exterior = 1,
+        Interior = 2
+    }
+}

@@ -1,0 +1,11 @@
+namespace LorbeTra.Mobile.Enum
+{
+    /// <summary>
+    /// Gearbox type.
+    /// </summary>
+    public enum TransmissionEnum
+    {
+        Manual = 1,
+        Auto = 2
+    }
+}

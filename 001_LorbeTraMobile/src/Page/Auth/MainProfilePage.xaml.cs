@@ -1,0 +1,29 @@
+using LorbeTra.Mobile.ViewModel.Room;
+using LorbeTra.Mobile.Helpers;
+using LorbeTra.Mobile.Manager;
+using LorbeTra.Mobile.Page.Application;
+using LorbeTra.Mobile.ViewModel.Settings;
+using LorbeTra.Mobile.ViewModel.Validation;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
+using Xamarin.Forms.Xaml;
+using Point = System.Drawing.Point;
+
+namespace LorbeTra.Mobile.Page.Auth
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MainProfilePage : ContentPage
+    {
+        /// <summary>
+        /// Code-behind for the profile screen; only builds the XAML-defined content, with layout
+        /// and behaviour defined outside this class.
+        /// </summary>
+        public MainProfilePage()
+        {
+            // Must run first so that named elements from the XAML exist before anything touches
+            // them.
+            InitializeComponent();
+        }
+    }
+}

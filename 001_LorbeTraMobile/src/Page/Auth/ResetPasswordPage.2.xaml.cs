@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using LorbeTra.Mobile.PageModel.Auth;
+
+namespace LorbeTra.Mobile.Page.Auth
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ResetPasswordPage : ContentPage
+    {
+    }
+}

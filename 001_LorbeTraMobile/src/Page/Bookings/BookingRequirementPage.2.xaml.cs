@@ -1,0 +1,13 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using LorbeTra.Mobile.Common;
+using LorbeTra.Mobile.PageModel.Bookings;
+
+namespace LorbeTra.Mobile.Page.Bookings
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class BookingRequirementPage : ContentPage
+    {
+
+    }
+}

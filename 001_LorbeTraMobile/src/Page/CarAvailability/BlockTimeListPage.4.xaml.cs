@@ -1,0 +1,18 @@
+using FFImageLoading;
+using FreshMvvm;
+using Microsoft.AppCenter.Analytics;
+using LorbeTra.Mobile.Enum;
+using LorbeTra.Mobile.Helpers.Dependencies.Interface;
+using LorbeTra.Mobile.Helpers.EventTracker;
+using LorbeTra.Mobile.ViewModel.Cars;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace LorbeTra.Mobile.Page.CarAvailability
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class BlockTimeListPage : ContentPage
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using LorbeTra.Mobile.Page.Base;
+using LorbeTra.Mobile.PageModel.OwnerCars;
+using LorbeTra.Mobile.ViewModel.Base;
+using LorbeTra.Mobile.ViewModel.Cars;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace LorbeTra.Mobile.Page.OwnerCars
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class OwnerCarListPage : ContentPage
+    {
+    }
+}

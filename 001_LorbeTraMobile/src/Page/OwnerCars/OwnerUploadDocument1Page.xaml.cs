@@ -1,0 +1,14 @@
+using Xamarin.Forms.PancakeView;
+using LorbeTra.Mobile.Lib.Config;
+using LorbeTra.Mobile.PageModel.OwnerCars;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace LorbeTra.Mobile.Page.OwnerCars
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class OwnerUploadDocument1Page : ContentPage
+    {
+    }
+}

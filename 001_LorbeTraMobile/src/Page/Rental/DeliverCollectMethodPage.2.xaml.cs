@@ -1,0 +1,14 @@
+using FreshMvvm;
+using LorbeTra.Mobile.PageModel.Rental;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace LorbeTra.Mobile.Page.Rental
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DeliverCollectMethodPage : ContentPage
+    {
+        
+    }
+}

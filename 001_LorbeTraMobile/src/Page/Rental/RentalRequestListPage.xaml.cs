@@ -1,0 +1,20 @@
+using LorbeTra.Mobile.Page.Other;
+using LorbeTra.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace LorbeTra.Mobile.Page.Rental
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class RentalRequestListPage : ContentPage
+    {
+        /// <summary>
+        /// Code-behind only loads the XAML; list and pull-to-refresh behaviour live in the markup.
+        /// </summary>
+        public RentalRequestListPage()
+        {
+            // Must run first so named XAML elements exist before any later use.
+            InitializeComponent();
+        }
+    }
+}

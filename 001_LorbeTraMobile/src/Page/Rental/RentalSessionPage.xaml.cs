@@ -1,0 +1,28 @@
+using FreshMvvm;
+using LorbeTra.Mobile.Page.Base;
+using LorbeTra.Mobile.Page.ViewModels;
+using LorbeTra.Mobile.Shared.Network;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using rtnt = Rg.Plugins.Popup.Services.PopupNavigation;
+
+namespace LorbeTra.Mobile.Page.Rental
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class RentalSessionPage : ContentPage
+	{
+		/// <summary>
+		/// Public copy of the layout's downArrow image.
+		/// </summary>
+		public Image _downArrow;
+
+		public RentalSessionPage()
+		{
+			InitializeComponent();
+			// Must follow InitializeComponent, which creates the XAML-named downArrow element;
+			// assigning earlier would store null.
+			_downArrow = downArrow;
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using LorbeTra.Mobile.ViewModel.Cars;
+using FreshMvvm;
+
+namespace LorbeTra.Mobile.Page.Trips
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ListGuestProfilePage : ContentPage
+    {
+       
+
+    }
+}
