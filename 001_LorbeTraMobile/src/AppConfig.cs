@@ -4,7 +4,7 @@ namespace LorbeTra.Mobile
 {
     public class AppConfig : IAppConfig
     {
-        public string ApiBaseUrl => "http://api.carshare.example/";
+        public string ApiBaseUrl => System.Environment.GetEnvironmentVariable("LORBETRA_API_URL") ?? "http://api.carshare.example/";
         public int ApiPort => 80;
     }
 }

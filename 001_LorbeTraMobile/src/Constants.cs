@@ -24,6 +24,9 @@ namespace LorbeTra.Mobile
         public const string HOTLINE = "1700000000";
         public const string SENANGPAY_URL = "https://app.senangpay.my/";
 
+        // Where the renter dashboard was last scrolled to; unset until something saves it.
+        public static double? ScrollPosition;
+
         //height of the device display
         public static double DeviceHeight =
             DeviceDisplay.MainDisplayInfo.Height / DeviceDisplay.MainDisplayInfo.Density;

@@ -23,9 +23,8 @@ namespace LorbeTra.Mobile.Services
         }
         public async Task<bool> IsHttpsRemoteReachableAsync()
         {
-            // Every CarService call goes through this fixed host, so changing the backend address
-            // means changing it here.
-            return await this.IsHttpsRemoteReachableAsync("http://backend-host.example/");
+            // Every CarService call goes through this host, the backend's address setting.
+            return await this.IsHttpsRemoteReachableAsync(Environment.GetEnvironmentVariable("LORBETRA_API_URL") ?? "http://backend-host.example/");
         }
     }
 }

@@ -2,7 +2,6 @@ using FreshMvvm;
 using Newtonsoft.Json;
 using OneSignalSDK.Xamarin;
 using OneSignalSDK.Xamarin.Core;
-using OneSignalSDK.Xamarin.Core.OneSignalSDKInternal;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;

@@ -11,7 +11,6 @@ using Timer = System.Timers.Timer;
 using Permissions = Xamarin.Essentials.Permissions;
 using DeviceInfo = Xamarin.Essentials.DeviceInfo;
 using DevicePlatform = Xamarin.Essentials.DevicePlatform;
-using LorbeTra.Mobile.CrossCutting;
 
 namespace LorbeTra.Mobile.Utilities
 {

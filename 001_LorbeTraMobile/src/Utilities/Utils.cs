@@ -10,14 +10,10 @@ using System.Reflection;
 using System.Threading.Tasks;
 using LorbeTra.Mobile.Abstractions;
 using LorbeTra.Mobile.DTO.Rental;
-using LorbeTra.Mobile.DTO.WrapperResponse;
 using LorbeTra.Mobile.Enum;
 using LorbeTra.Mobile.Enum.ipay88;
-using LorbeTra.Mobile.PageModel.Core;
 using LorbeTra.Mobile.PageModel.General;
 using LorbeTra.Mobile.Resources.Language;
-using LorbeTra.Mobile.Service.Car;
-using LorbeTra.Mobile.ViewModel.CarViewModel;
 using LorbeTra.Mobile.ViewModel.General;
 using LorbeTra.Mobile.ViewModel.Payment;
 using LorbeTra.Mobile.ViewModel.Trips;
@@ -31,9 +27,7 @@ using ZXing.Mobile;
 using FreshMvvm;
 using System.Text.RegularExpressions;
 using Akavache;
-using LorbeTra.Mobile.PageModel.AlertPages;
 using System.Threading;
-using LorbeTra.Mobile.PageModel.Host;
 using LorbeTra.Mobile.Page.PopupPages;
 
 namespace LorbeTra.Mobile.Utilities
@@ -1546,7 +1540,7 @@ namespace LorbeTra.Mobile.Utilities
             try
             {
                 // Spaces and dashes are removed because a wa.me link takes digits only.
-                string number = AppConstant.HelpCenterNumber.Replace(" ", "").Replace("-", "");
+                string number = Constants.HELP_WHATSAPP.Replace(" ", "").Replace("-", "");
 
                 await Browser.OpenAsync(new Uri("https://wa.me/" + number), BrowserLaunchMode.SystemPreferred);
             }

@@ -4,7 +4,6 @@ using System.Net.Http;
 using Xamarin.Android.Net;
 
 using LorbeTra.Mobile.Abstractions.Core;
-using LorbeTra.Mobile.Core.Constants;
 using LorbeTra.Mobile.Abstractions.Data;
 
 namespace LorbeTra.Mobile.Droid.Services

@@ -20,6 +20,14 @@ namespace LorbeTra.Mobile.DTO.CarOwner
         public Viewport viewport { get; set; }
     }
 
+    /// <summary>
+    /// One match of a geocoding response.
+    /// </summary>
+    public class Result
+    {
+        public Geometry geometry { get; set; }
+    }
+
     public class GeocodeLocation
     {
         public double lat { get; set; }

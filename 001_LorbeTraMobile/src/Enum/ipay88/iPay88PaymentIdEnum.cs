@@ -6,6 +6,8 @@ namespace LorbeTra.Mobile.Enum.ipay88
     public enum iPay88PaymentIdEnum
     {
         Unknown = 0,
+        LorbeTraPocket = 1,
+        PaymentGateway = 3,
         VisaMaster = 2,
         OnlineBanking = 16,
         Boost = 210,

@@ -2,7 +2,6 @@ using LorbeTra.Mobile.PageModel.Auth;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FreshMvvm;
-using LorbeTra.Mobile.Resx;
 
 namespace LorbeTra.Mobile.Page.Auth
 {

@@ -5,12 +5,12 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.Auth
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditProfilePage:ContentPage
     {
+        Entry Address1Field, Address2Field, CityField, PostCodeField;
+
         public EditProfilePage()
         {
-            InitializeComponent();
             // Replaces any XAML content with the code-built layout; everything shown comes from
             // BuildLayout, and bindings resolve against the page's BindingContext, expected to be
             // an EditProfilePageModel.

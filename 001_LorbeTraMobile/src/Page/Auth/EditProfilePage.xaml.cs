@@ -8,12 +8,6 @@ namespace LorbeTra.Mobile.Page.Auth
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditProfilePage : ContentPage
     {
-        public EditProfilePage()
-        {
-            InitializeComponent();
-
-        }
-
         private void EntryField_Focused(object sender, FocusEventArgs e)
         {
             if (sender is Entry entry)

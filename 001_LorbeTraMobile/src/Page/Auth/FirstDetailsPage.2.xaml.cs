@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.Auth
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FirstDetailsPage : ContentPage
     {
-        public FirstDetailsPage()
-        {
-            InitializeComponent();
-        }
-
         private void TermsBtn_OnClicked(object sender, EventArgs e)
         {
             (((FirstDetailsPageModel)BindingContext)?.GoTermPageCommand)?.Execute(null);

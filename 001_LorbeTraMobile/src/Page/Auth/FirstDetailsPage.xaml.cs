@@ -2,7 +2,6 @@
 using System;
 using LorbeTra.Mobile.PageModel.Auth;
 using LorbeTra.Mobile.Utilities;
-using LorbeTra.Mobile.Utilities.Validator;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.Xaml;

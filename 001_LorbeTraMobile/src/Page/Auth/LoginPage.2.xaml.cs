@@ -13,10 +13,7 @@ namespace LorbeTra.Mobile.Page.Auth
 {
     public partial class LoginPage : ContentPage
     {
-        public LoginPage()
-        {
-            InitializeComponent();
-        }
+        Entry PhoneNumberField, PasswordField;
 
         /// <summary>
         /// Resources is replaced first and every style is added before any view reads it through

@@ -1,9 +1,3 @@
-using LorbeTra.Mobile.ViewModel.Room;
-using LorbeTra.Mobile.Helpers;
-using LorbeTra.Mobile.Manager;
-using LorbeTra.Mobile.Page.Application;
-using LorbeTra.Mobile.ViewModel.Settings;
-using LorbeTra.Mobile.ViewModel.Validation;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;

@@ -7,13 +7,9 @@ using LorbeTra.Mobile.CustomControl;
 using Xamarin.CommunityToolkit.Effects;
 namespace LorbeTra.Mobile.Page.Auth
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OTPPage: Xamarin.Forms.ContentPage
     {
-        public OTPPage()
-        {
-            InitializeComponent();
-        }       
+        OTPCustomEntry entry, entry1, entry2, entry3;
 
         private void InitializeComponent()
         {

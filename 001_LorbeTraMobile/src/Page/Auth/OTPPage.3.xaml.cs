@@ -5,7 +5,6 @@ using LorbeTra.Mobile.CustomControl;
 using HS_Framework.Toast;
 using LorbeTra.Mobile.PageModel.Auth;
 using LorbeTra.Mobile.ViewModel.Auth;
-using LorbeTra.Mobile.EnumData;
 
 namespace LorbeTra.Mobile.Page.Auth
 {

@@ -4,7 +4,6 @@ namespace LorbeTra.Mobile.Page.Auth
     using Xamarin.Forms.Xaml;
     
     
-    [XamlFilePathAttribute("Page\\Auth\\RegisterDonePage.xaml")]
     [XamlCompilationAttribute(XamlCompilationOptions.Compile)]
     public partial class RegisterDonePage : ContentPage
     {

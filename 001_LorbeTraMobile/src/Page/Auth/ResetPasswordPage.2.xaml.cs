@@ -4,7 +4,6 @@ using LorbeTra.Mobile.PageModel.Auth;
 
 namespace LorbeTra.Mobile.Page.Auth
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ResetPasswordPage : ContentPage
     {
     }

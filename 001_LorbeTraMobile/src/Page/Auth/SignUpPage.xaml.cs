@@ -1,8 +1,6 @@
 using System;
 using LorbeTra.Mobile.PageModel.Auth;
-using LorbeTra.Mobile.PageModel.Base;
 using LorbeTra.Mobile.Utilities;
-using LorbeTra.Mobile.Utilities.Languages;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.Xaml;

@@ -1,10 +1,5 @@
 using Akavache;
 using FreshMvvm;
-using LorbeTra.Mobile.Helpers;
-using LorbeTra.Mobile.Helpers.ApiConsumer;
-using LorbeTra.Mobile.Helpers.ApiConsumer.Network;
-using LorbeTra.Mobile.Helpers.IdentificationProvider;
-using LorbeTra.Mobile.Helpers.Layout;
 using LorbeTra.Mobile.PageModel.Auth;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using LorbeTra.Mobile.Common;
 using LorbeTra.Mobile.PageModel.Bookings;
 
 namespace LorbeTra.Mobile.Page.Bookings

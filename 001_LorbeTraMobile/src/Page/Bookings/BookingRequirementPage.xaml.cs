@@ -1,6 +1,5 @@
 using FFImageLoading.Forms;
 using LorbeTra.Mobile.PageModel.Bookings;
-using LorbeTra.Mobile.PageModel.LoginOut;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -1,11 +1,5 @@
-using LorbeTra.Mobile.Data.Remote.ApiServices.Endpoints;
-using LorbeTra.Mobile.Data.Remote.Dtos.Bookings;
-using LorbeTra.Mobile.Data.Remote.Entities;
-using LorbeTra.Mobile.Extensions;
-using LorbeTra.Mobile.StyleSheets;
 using LorbeTra.Mobile.ViewModel;
 using LorbeTra.Mobile.ViewModel.Bookings;
-using LorbeTra.Mobile.ViewModel.VehicleListings;
 using System.Timers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

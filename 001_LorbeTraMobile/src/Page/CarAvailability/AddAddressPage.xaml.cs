@@ -1,5 +1,4 @@
 using LorbeTra.Mobile.PageModel.CarAvailability;
-using LorbeTra.Mobile.Resources.Strings;
 using LorbeTra.Mobile.Utilities;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;

@@ -1,5 +1,4 @@
 using System;
-using LorbeTra.Mobile.Common;
 using LorbeTra.Mobile.PageModel.CarAvailability;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

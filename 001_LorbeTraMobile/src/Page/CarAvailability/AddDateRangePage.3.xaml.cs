@@ -2,7 +2,6 @@ using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.ComboBox;
 using Syncfusion.XForms.EffectsView;
 using LorbeTra.Mobile.PageModel.CarAvailability;
-using LorbeTra.Mobile.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.SfRating.XForms;

@@ -85,7 +85,7 @@ namespace LorbeTra.Mobile.Page.CarAvailability
             var listTrigger = new DataTrigger(typeof(SfListView))
             {
                 Binding = new Binding(nameof(BlockTimeListPageModel.TimeState)),
-                Value = State.Success
+                Value = State.None
             };
             listTrigger.Setters.Add(new Setter { Property = VisualElement.IsVisibleProperty, Value = true });
             VoucherLV.Triggers.Add(listTrigger);

@@ -2,8 +2,6 @@ using FFImageLoading;
 using FreshMvvm;
 using Microsoft.AppCenter.Analytics;
 using LorbeTra.Mobile.Enum;
-using LorbeTra.Mobile.Helpers.Dependencies.Interface;
-using LorbeTra.Mobile.Helpers.EventTracker;
 using LorbeTra.Mobile.ViewModel.Cars;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -1,12 +1,7 @@
-using LorbeTra.Mobile.Enums;
-using LorbeTra.Mobile.Helpers;
-using LorbeTra.Mobile.Interface;
 using LorbeTra.Mobile.Resources;
 using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using LorbeTra.Mobile.Utils;
-using LorbeTra.Mobile.ResponseModel.Booking;
 
 namespace LorbeTra.Mobile.Page.CarAvailability
 {

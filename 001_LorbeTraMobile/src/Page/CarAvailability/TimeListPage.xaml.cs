@@ -1,4 +1,3 @@
-using LorbeTra.Mobile.Cells;
 using LorbeTra.Mobile.Enum;
 using LorbeTra.Mobile.PageModel.CarAvailability;
 using LorbeTra.Mobile.ViewModel.Cars;

@@ -1,8 +1,5 @@
 using System.Net.Http;
 using Syncfusion.SfRating.XForms;
-using LorbeTra.Mobile.Helper;
-using LorbeTra.Mobile.Model;
-using LorbeTra.Mobile.ViewModel.BottomSheet.Cars;
 using LorbeTra.Mobile.ViewModel.Cars;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;

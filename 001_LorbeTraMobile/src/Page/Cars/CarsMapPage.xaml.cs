@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using Rg.Plugins.Popup.Services;
 using LorbeTra.Mobile.Page;
-using LorbeTra.Mobile.Service.Interface;
-using LorbeTra.Mobile.Util;
 using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
 using Xamarin.Forms.Xaml;

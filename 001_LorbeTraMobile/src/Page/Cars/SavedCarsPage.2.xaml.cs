@@ -1,7 +1,5 @@
 using System;
 using Syncfusion.ListView.XForms;
-using LorbeTra.Mobile.Common;
-using LorbeTra.Mobile.Model;
 using LorbeTra.Mobile.ViewModel.Cars;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;

@@ -1,8 +1,6 @@
 using Rg.Plugins.Popup.Extensions;
 using Syncfusion.SfRating.XForms;
 using Syncfusion.XForms.PullToRefresh;
-using LorbeTra.Mobile.ServiceRequest;
-using LorbeTra.Mobile.Utils;
 using LorbeTra.Mobile.ViewModel.Cars;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

@@ -3,17 +3,10 @@ using Xamarin.Forms.Xaml;
 using LorbeTra.Mobile.ViewModel.Cars;
 using LorbeTra.Mobile.ViewModel;
 using Syncfusion.SfRating.XForms;
-using LorbeTra.Mobile.CommonModel.Helpers;
-using LorbeTra.Mobile.CommonModel.Common;
-using LorbeTra.Mobile.Services.Contract;
 using Plugin.Media.Abstractions;
 using Plugin.Media;
-using LorbeTra.Mobile.Model.RestParam;
 using LorbeTra.Mobile.Services;
 using Syncfusion.SfTabView.XForms;
-using LorbeTra.Mobile.Services.Hub;
-using LorbeTra.Mobile.CommonModel.RestParam;
-using LorbeTra.Mobile.CommonModel.Response;
 
 namespace LorbeTra.Mobile.Page.Cars
 {

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using Syncfusion.XForms.Buttons;
-using LorbeTra.Mobile.Converter;
 using LorbeTra.Mobile.PageModel.DasherDelivery;
 using LorbeTra.Mobile.ViewModel.Trips;
 using Xamarin.Forms;

@@ -7,14 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.General
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage
     {
-		public HomePage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Page-level resources win over application resources. A key missing from both makes the
         /// indexer on Application.Current.Resources throw, and a value of another type makes the

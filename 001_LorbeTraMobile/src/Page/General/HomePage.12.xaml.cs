@@ -1,11 +1,5 @@
 using FreshMvvm;
-using LorbeTra.Mobile.Core;
-using LorbeTra.Mobile.Core.Dependencies;
-using LorbeTra.Mobile.Helper;
-using LorbeTra.Mobile.Model.models.rental;
-using LorbeTra.Mobile.Page.Info;
 using LorbeTra.Mobile.Page.Trips;
-using LorbeTra.Mobile.ViewModel.Info;
 using LorbeTra.Mobile.ViewModel.Rental;
 using LorbeTra.Mobile.ViewModel.Trips;
 using Xamarin.Forms;

@@ -9,6 +9,9 @@ namespace LorbeTra.Mobile.Page.General
     {
         private sealed partial class iw
         {
+            internal object[] parentValues;
+            internal HomePage root;
+
             /// <summary>
             /// Builds one upcoming-trip card; the returned view tree is created anew per item, and
             /// every binding without an explicit source resolves against that item's TripViewModel.

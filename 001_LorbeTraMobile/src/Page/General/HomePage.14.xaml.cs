@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.General
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage
     {
-        public HomePage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Each read of this property builds a new DataTemplate. The factory runs once per realized
         /// item, so every card gets its own view tree and its own tap gesture.

@@ -1,16 +1,8 @@
 using FreshMvvm;
 using System;
 using System.Collections.Generic;
-using LorbeTra.Mobile.ApiService;
-using LorbeTra.Mobile.Helper;
 using LorbeTra.Mobile.ViewModel.Cars;
-using LorbeTra.Mobile.ViewModel.Chathistory;
-using LorbeTra.Mobile.ViewModel.Transactions;
 using LorbeTra.Mobile.ViewModel.Trips;
-using LorbeTra.Mobile.Helper.Response;
-using LorbeTra.Mobile.ViewModel.Accounts;
-using LorbeTra.Mobile.Page.Vouchers;
-using LorbeTra.Mobile.Page.Transactions;
 using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

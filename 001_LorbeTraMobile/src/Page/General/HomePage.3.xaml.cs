@@ -1,9 +1,6 @@
 using FFImageLoading.Forms;
 using FreshMvvm;
 using LorbeTra.Mobile.Enum;
-using LorbeTra.Mobile.Helpers.Constant;
-using LorbeTra.Mobile.ResourcesFile.Localization;
-using LorbeTra.Mobile.Utils;
 using LorbeTra.Mobile.ViewModel.Announcement;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -13,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.General
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage
     {
         private DataTemplate CreateAdsItemTemplate()

@@ -11,17 +11,8 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.General
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage
     {
-        public HomePage()
-        {
-            InitializeComponent();
-            // Keeps the page content clear of the iPhone notch and home indicator.
-            On<iOS>()
-                .SetUseSafeArea(true);
-        }
-
         private T FindResource<T>(string key)
         {
             if (Resources.TryGetValue(key, out var value))

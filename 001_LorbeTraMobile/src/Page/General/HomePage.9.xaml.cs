@@ -11,7 +11,7 @@ namespace LorbeTra.Mobile.Page.General
         /// Builds the card used as each car's item template; every call creates new views, so no
         /// view is shared between cards.
         /// </summary>
-        object LoadDataTemplate()
+        object LoadOwnerCarTemplate()
         {
             var selectCarGesture = new TapGestureRecognizer();
             // The template's own BindingContext is the car item, so the command is looked up on

@@ -1,7 +1,6 @@
 using System;
-using LorbeTra.Mobile.Helper;
-using LorbeTra.Mobile.Model.Preferences;
 using LorbeTra.Mobile.PageModel.General;
+using LorbeTra.Mobile.Resources.Language;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -12,9 +11,18 @@ namespace LorbeTra.Mobile.Page.General
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage
     {
+        // The page model animates these when switching between renter and owner mode.
+        public View _switchLogo, _switchCircle, _ownerLayout, _renterLayout;
+
+        HomePageModel viewModel;
+
         public HomePage()
         {
             InitializeComponent();
+            _switchLogo = SwitchLogo;
+            _switchCircle = SwitchCircle;
+            _ownerLayout = OwnerLayout;
+            _renterLayout = RenterLayout;
             ApplyBindings();
             Title = "Dashboard";
         }
@@ -40,28 +48,37 @@ namespace LorbeTra.Mobile.Page.General
             AdsCV.SetBinding(CarouselView.FormsPlugin.Abstractions.CarouselViewControl.ItemsSourceProperty, nameof(HomePageModel.Ads));
             NearbyCarsSL.SetBinding(BindableLayout.ItemsSourceProperty, nameof(HomePageModel.NearbyCars));
             PromoCV.SetBinding(ItemsView.ItemsSourceProperty, nameof(HomePageModel.Promos));
+
+            AdsCV.ItemTemplate = CreateAdsItemTemplate();
+            OwnerAds.ItemTemplate = CreateOwnerAdTemplate();
+            BindableLayout.SetItemTemplate(CategoriesSL, CreateCategoryCardTemplate());
+            BindableLayout.SetItemTemplate(AirportsSL, new DataTemplate(new iq { parentValues = new object[] { this }, root = this }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(OwnerCarsSL, new DataTemplate(LoadOwnerCarTemplate));
+            BindableLayout.SetItemTemplate(OnGoingSL, LoadDataTemplate);
+            BindableLayout.SetItemTemplate(UpComingSL, new DataTemplate(new iw { parentValues = new object[] { this }, root = this }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(CompletedSL, CompletedTripTemplate);
         }
 
         protected override async void OnAppearing()
         {
             base.OnAppearing();
-            // The page model is resolved on every appearance and assigned before the awaits below,
-            // so the bindings set up in the constructor only take effect from here.
-            this.BindingContext = FreshMvvm.FreshIOC.Container.Resolve<HomePageModel>();
+            // The page model that the resolver bound to this page is taken on every appearance
+            // and assigned before the awaits below.
+            viewModel = (HomePageModel)BindingContext;
             NavigationPage.SetBackButtonTitle(this, AppResources.Dashboard);
-            await viewModel.RefreshSelfieStatus();
+            await viewModel.UpdateProfilePictureAsync();
 
             CheckIsRenter();
 
-            await viewModel.CheckLocationAndLisencePermission();
+            await viewModel.GainLocationPermission();
         }
 
         private void ResetRenterSV()
         {
             // ScrollPosition may be unset and the scroll view may not exist yet; either case
             // leaves the scroll where it is.
-            if (RenterScroll != null && Constant.ScrollPosition != null)
-                RenterScroll.ScrollToAsync(0, (double)Constant.ScrollPosition, false);
+            if (RenterScroll != null && Constants.ScrollPosition != null)
+                RenterScroll.ScrollToAsync(0, (double)Constants.ScrollPosition, false);
         }
 
         private void CheckIsRenter()

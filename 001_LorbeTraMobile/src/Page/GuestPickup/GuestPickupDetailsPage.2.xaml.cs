@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using LorbeTra.Mobile.PageModel.GuestPickup;
-using LorbeTra.Mobile.Services.QRCode;
 using Xamarin.CommunityToolkit.Extensions;
 
 namespace LorbeTra.Mobile.Page.GuestPickup

@@ -1,6 +1,3 @@
-using LorbeTra.Mobile.Components;
-using LorbeTra.Mobile.Constant;
-using LorbeTra.Mobile.Helpers;
 using LorbeTra.Mobile.Page.Popup;
 using LorbeTra.Mobile.PageModel.OwnerCars;
 using Xamarin.Forms;

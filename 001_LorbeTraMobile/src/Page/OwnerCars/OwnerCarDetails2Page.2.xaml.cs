@@ -1,13 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FFImageLoading.Forms;
-using LorbeTra.Mobile.Flyout;
-using LorbeTra.Mobile.Page.Profile;
 using LorbeTra.Mobile.PageModel.OwnerCars;
-using LorbeTra.Mobile.Page.Booking;
-using LorbeTra.Mobile.PageModel.Booking;
-using LorbeTra.Mobile.Page.Search;
-using LorbeTra.Mobile.Page.Document;
 using System.Windows.Input;
 using Xamarin.CommunityToolkit.Effects;
 

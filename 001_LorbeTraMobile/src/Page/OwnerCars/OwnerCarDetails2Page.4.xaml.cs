@@ -1,7 +1,5 @@
 using FreshMvvm;
 using LorbeTra.Mobile.ViewModel.Cars;
-using LorbeTra.Mobile.ViewModel.Home;
-using LorbeTra.Mobile.ViewModel.Owner;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

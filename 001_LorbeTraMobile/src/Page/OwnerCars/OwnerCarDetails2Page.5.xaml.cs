@@ -1,7 +1,4 @@
 using Rg.Plugins.Popup.Extensions;
-using LorbeTra.Mobile.FreshTools;
-using LorbeTra.Mobile.Page.Popups;
-using LorbeTra.Mobile.ViewModel.Popups;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

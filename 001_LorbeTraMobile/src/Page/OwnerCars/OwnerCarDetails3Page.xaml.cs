@@ -1,10 +1,7 @@
 using LorbeTra.Mobile.PageModel.OwnerCars;
-using LorbeTra.Mobile.Models.Settings;
-using LorbeTra.Mobile.Models.ApiResult.OwnerCars;
 using LorbeTra.Mobile.Utilities;
 using Xamarin.Forms;
 using Plugin.Connectivity;
-using LorbeTra.Mobile.Models.ApiResult.PickliestApi;
 using Syncfusion.XForms.MaskedEdit;
 using Xamarin.Forms.PancakeView;
 

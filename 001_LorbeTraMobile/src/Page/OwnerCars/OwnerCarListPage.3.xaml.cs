@@ -1,6 +1,4 @@
-using LorbeTra.Mobile.Page.Base;
 using LorbeTra.Mobile.PageModel.OwnerCars;
-using LorbeTra.Mobile.ViewModel.Base;
 using LorbeTra.Mobile.ViewModel.Cars;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,8 +1,4 @@
-using LorbeTra.Mobile.Page.Chats;
-using LorbeTra.Mobile.RealTimeManager;
-using LorbeTra.Mobile.RealTimeManager.Manager;
 using LorbeTra.Mobile.ViewModel.Cars;
-using LorbeTra.Mobile.ViewModel.History;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,4 @@
-using LorbeTra.Mobile.HttpLayer;
 using LorbeTra.Mobile.PageModel.OwnerCars;
-using LorbeTra.Mobile.Service;
-using LorbeTra.Mobile.Service.Threading;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

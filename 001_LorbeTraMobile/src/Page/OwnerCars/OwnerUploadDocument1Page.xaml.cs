@@ -1,5 +1,4 @@
 using Xamarin.Forms.PancakeView;
-using LorbeTra.Mobile.Lib.Config;
 using LorbeTra.Mobile.PageModel.OwnerCars;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -1,6 +1,5 @@
 using Rg.Plugins.Popup.Services;
 using System;
-using LorbeTra.Mobile.Dialog;
 using LorbeTra.Mobile.PageModel.OwnerEarning;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,4 +1,3 @@
-using LorbeTra.Mobile.Constant;
 using LorbeTra.Mobile.ViewModel.Payment;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,5 +1,4 @@
 using LorbeTra.Mobile.Enum;
-using LorbeTra.Mobile.ImageRepository;
 using LorbeTra.Mobile.PageModel.OwnerEarning;
 using LorbeTra.Mobile.ViewModel.Payment;
 using Xamarin.Forms;

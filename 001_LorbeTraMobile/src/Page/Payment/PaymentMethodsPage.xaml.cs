@@ -1,7 +1,3 @@
-using LorbeTra.Mobile.Utils;
-using LorbeTra.Mobile.Utils.UI;
-using LorbeTra.Mobile.ViewModels;
-using LorbeTra.Mobile.ViewModels.Payment;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -2,9 +2,7 @@ using System;
 using LorbeTra.Mobile.Resources.Language;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
-using LorbeTra.Mobile.Page.ViewModel;
 using Xamarin.Forms;
-using LorbeTra.Mobile.ToolConfig;
 
 namespace LorbeTra.Mobile.Page.PopupPages
 {

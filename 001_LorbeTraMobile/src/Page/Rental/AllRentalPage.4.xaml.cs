@@ -1,7 +1,6 @@
 using FFImageLoading.Forms;
 using FreshMvvm;
 using LorbeTra.Mobile.PageModel;
-using LorbeTra.Mobile.Resx;
 using LorbeTra.Mobile.ViewModel.Trips;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;

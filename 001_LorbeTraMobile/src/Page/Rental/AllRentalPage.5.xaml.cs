@@ -1,7 +1,5 @@
 using FreshMvvm;
 using System.Xml.Serialization;
-using LorbeTra.Mobile.Extension;
-using LorbeTra.Mobile.Infrastructure.Progress;
 using LorbeTra.Mobile.ViewModel.Trips;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

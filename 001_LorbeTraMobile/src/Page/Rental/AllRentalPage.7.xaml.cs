@@ -1,6 +1,5 @@
 using ShimmerView.TestApp;
 using Syncfusion.SfListView.XForms;
-using LorbeTra.Mobile.Page.Trip;
 using LorbeTra.Mobile.ViewModel.Rental;
 using LorbeTra.Mobile.ViewModel.Trips;
 using Xamarin.Forms;

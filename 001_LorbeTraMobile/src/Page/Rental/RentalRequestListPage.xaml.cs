@@ -1,5 +1,3 @@
-using LorbeTra.Mobile.Page.Other;
-using LorbeTra.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

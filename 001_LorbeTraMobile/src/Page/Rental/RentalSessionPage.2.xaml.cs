@@ -1,9 +1,4 @@
-using LorbeTra.Mobile.Constants;
-using LorbeTra.Mobile.CustomRenderer;
-using LorbeTra.Mobile.Helpers;
-using LorbeTra.Mobile.Page.Vehicle;
 using LorbeTra.Mobile.PageModel.Rental;
-using LorbeTra.Mobile.Service;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;

@@ -1,7 +1,4 @@
 using FreshMvvm;
-using LorbeTra.Mobile.Page.Base;
-using LorbeTra.Mobile.Page.ViewModels;
-using LorbeTra.Mobile.Shared.Network;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,10 +1,7 @@
 using System;
-using LorbeTra.Mobile.Assets.Resource;
-using LorbeTra.Mobile.Common.Constants;
 using LorbeTra.Mobile.Enum;
 using LorbeTra.Mobile.PageModel.Trips;
 using LorbeTra.Mobile.ViewModel.Trips;
-using LorbeTra.Mobile.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

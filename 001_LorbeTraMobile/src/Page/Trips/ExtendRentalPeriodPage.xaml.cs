@@ -1,4 +1,3 @@
-using LorbeTra.Mobile.Model.Request;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

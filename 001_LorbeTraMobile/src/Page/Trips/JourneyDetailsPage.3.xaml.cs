@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.Licensing;
-using LorbeTra.Mobile.Constants;
 using LorbeTra.Mobile.PageModel.Trips;
 
 namespace LorbeTra.Mobile.Page.Trips
@@ -18,7 +17,7 @@ namespace LorbeTra.Mobile.Page.Trips
             InitializeComponent();
 
             // The Syncfusion license must be registered before any Syncfusion control is created.
-            SyncfusionLicenseProvider.RegisterLicense(Constant.SyncfusionLinceseKey);
+            SyncfusionLicenseProvider.RegisterLicense(Constants.SyncfusionKey);
 
             // Replaces the XAML-built Content, so the summary is the only thing shown; ScrollView
             // keeps all eleven rows reachable on short screens.

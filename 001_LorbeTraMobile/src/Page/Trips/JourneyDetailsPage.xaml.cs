@@ -3,16 +3,8 @@ using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using LorbeTra.Mobile.Page.Join;
-using LorbeTra.Mobile.Data;
-using LorbeTra.Mobile.Helpers;
 using LorbeTra.Mobile.Page.Trips;
-using LorbeTra.Mobile.Service.Journey;
-using LorbeTra.Mobile.Service.Trip;
-using LorbeTra.Mobile.Service.User;
 using LorbeTra.Mobile.ViewModel.Trips;
-using LorbeTra.Mobile.Message.Join;
-using LorbeTra.Mobile.Api.Journey;
 using Plugin.Connectivity;
 
 namespace LorbeTra.Mobile.Page.Trips {

@@ -1,5 +1,4 @@
 using Com.OneSignal;
-using LorbeTra.Mobile.Model.Response;
 using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.Trips

@@ -2,8 +2,6 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 using LorbeTra.Mobile.PageModel.Trips;
 using LorbeTra.Mobile.ViewModel;
-using LorbeTra.Mobile.ViewModel.Base;
-using LorbeTra.Mobile.ViewModel.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;

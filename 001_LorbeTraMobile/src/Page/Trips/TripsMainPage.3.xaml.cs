@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.SfPullToRefresh.XForms;
 using LorbeTra.Mobile.ViewModel.Trips;
-using LorbeTra.Mobile.Service;
 using Syncfusion.ListView.XForms;
 
 namespace LorbeTra.Mobile.Page.Trips

@@ -1,17 +1,10 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using LorbeTra.Mobile.Extensions;
 
-using LorbeTra.Mobile.Helpers;
 using LorbeTra.Mobile.ViewModel;
-using LorbeTra.Mobile.ViewModel.Base;
-using LorbeTra.Mobile.ViewModel.Dashboard;
 using LorbeTra.Mobile.ViewModel.Trips;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms.PancakeView;
-using LorbeTra.Mobile.CustomRenders;
-using LorbeTra.Mobile.Page.Locations;
-using LorbeTra.Mobile.Cells;
 
 namespace LorbeTra.Mobile.Page.Trips
 {

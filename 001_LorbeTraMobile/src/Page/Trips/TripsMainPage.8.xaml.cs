@@ -1,9 +1,7 @@
 using FreshMvvm;
 using Syncfusion.SfListView.XForms;
 using Syncfusion.SfTabView.XForms;
-using LorbeTra.Mobile.Public;
 using LorbeTra.Mobile.ViewModel.Trips;
-using LorbeTra.Mobile.ViewModel.Wallet;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

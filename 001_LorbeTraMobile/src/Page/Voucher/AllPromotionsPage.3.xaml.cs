@@ -1,13 +1,7 @@
-using LorbeTra.Mobile.Helper;
-using LorbeTra.Mobile.Manager;
-using LorbeTra.Mobile.Page.Base;
-using LorbeTra.Mobile.Resx;
 using LorbeTra.Mobile.Templates;
 using LorbeTra.Mobile.ViewModel.Voucher;
-using LorbeTra.Mobile.ViewModel.Voucher.PopUp;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using LorbeTra.Mobile.Extensions;
 using FreshMvvm;
 
 namespace LorbeTra.Mobile.Page.Voucher

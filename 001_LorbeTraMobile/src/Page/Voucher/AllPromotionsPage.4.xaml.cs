@@ -4,15 +4,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using LorbeTra.Mobile.ViewModel;
 using LorbeTra.Mobile.ViewModel.Voucher;
-using LorbeTra.Mobile.Resource.Localization;
-using LorbeTra.Mobile.Config;
 using LorbeTra.Mobile.DataStore;
 using LorbeTra.Mobile.Page.Trips;
-using LorbeTra.Mobile.CustomControl.StackedList;
-using LorbeTra.Mobile.Model.RestModel;
 using System.Net.Http;
-using LorbeTra.Mobile.CustomControl.Radio;
-using LorbeTra.Mobile.AppResource;
 using Drawing = System.Drawing;
 
 namespace LorbeTra.Mobile.Page.Voucher

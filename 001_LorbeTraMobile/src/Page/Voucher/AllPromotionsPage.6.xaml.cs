@@ -1,11 +1,5 @@
-using LorbeTra.Mobile.Page.Station;
-using LorbeTra.Mobile.Resources.Constants.APIResult;
-using LorbeTra.Mobile.Resources.Constants.APIResult.Station;
-using LorbeTra.Mobile.Resources.Constants.APIService;
-using LorbeTra.Mobile.Resources.Constants.APIService.Station;
 using LorbeTra.Mobile.ViewModel;
 using LorbeTra.Mobile.ViewModel.Voucher;
-using LorbeTra.Mobile.ViewModel.Station;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,5 +1,4 @@
 using LorbeTra.Mobile.PageModel.Voucher;
-using LorbeTra.Mobile.ViewModel.Vouchers;
 using Syncfusion.XForms.TabView;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using FreshMvvm;
 using LorbeTra.Mobile.Abstractions;
-using LorbeTra.Mobile.Contants;
 using LorbeTra.Mobile.DTO.Auth;
 using LorbeTra.Mobile.Page.PopupPages;
 using LorbeTra.Mobile.ViewModel.Auth;

@@ -12,6 +12,7 @@ using LorbeTra.Mobile.Resources.Language;
 using LorbeTra.Mobile.Utilities;
 using LorbeTra.Mobile.ViewModel.Auth;
 using LorbeTra.Mobile.ViewModel.General;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace LorbeTra.Mobile.PageModel.Auth
@@ -77,6 +78,13 @@ namespace LorbeTra.Mobile.PageModel.Auth
                 RaisePropertyChanged("GoSecondPageCommand");
             }
         }
+
+        /// <summary>
+        /// Terms of service and privacy policy open in the browser, at the addresses the sign-up
+        /// page opens.
+        /// </summary>
+        public ICommand GoTermPageCommand { get; }
+        public ICommand PrivacyDetailPageCommand { get; }
 
 
 
@@ -584,6 +592,8 @@ namespace LorbeTra.Mobile.PageModel.Auth
             PopCountryNameCommand = new Command(async () => await PopCountryNameAsync());
             PopStateNameCommand = new Command(async () => await PopStateNameAsync());
             GoSecondPageCommand = new Command(async () => await GoSecondPageAsync());
+            GoTermPageCommand = new Command(async () => await Browser.OpenAsync("https://www.rentalapp.example/term-of-service/"));
+            PrivacyDetailPageCommand = new Command(async () => await Browser.OpenAsync("https://www.rentalapp.example/privacy-policy/"));
         }
 
         /// <summary>

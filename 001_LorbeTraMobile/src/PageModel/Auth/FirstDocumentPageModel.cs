@@ -4,16 +4,13 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
-using LorbeTra.Mobile.Page.BottomTabs;
 using LorbeTra.Mobile.Utilities;
 using LorbeTra.Mobile.ViewModel.Auth;
 using LorbeTra.Mobile.Abstractions;
 using Plugin.Media.Abstractions;
 using LorbeTra.Mobile.DTO.Auth;
 using LorbeTra.Mobile.PageModel.Bookings;
-using LorbeTra.Mobile.PageModel.BottomTab;
 using LorbeTra.Mobile.Resources.Language;
-using LorbeTra.Mobile.Validations;
 using LorbeTra.Mobile.Page.PopupPages;
 using LorbeTra.Mobile.Page.Auth;
 

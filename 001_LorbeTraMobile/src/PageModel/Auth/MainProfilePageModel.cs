@@ -406,7 +406,7 @@ namespace LorbeTra.Mobile.PageModel.Auth
         {
             // The "(test)" suffix is added only when the base API address contains the test server
             // address, so testers can tell the builds apart from the version line.
-            string contn = Constants.BaseApiAddress.Contains("http://203.0.113.30/") ? "(test)" : "";
+            string contn = Constants.ApiBaseUrl.Contains("http://203.0.113.30/") ? "(test)" : "";
             // For example, a current version of 2.1 against the test server shows "Version
             // 2.1(test)". There is no space before the suffix.
             VersionNumber = "Version " + VersionTracking.CurrentVersion + contn;

@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using LorbeTra.Mobile.Abstractions;
 using LorbeTra.Mobile.DTO.Auth;
-using LorbeTra.Mobile.DTO.Profile;
-using LorbeTra.Mobile.Enums;
 using LorbeTra.Mobile.Page.Auth;
 using LorbeTra.Mobile.Page.PopupPages;
 using LorbeTra.Mobile.Utilities;

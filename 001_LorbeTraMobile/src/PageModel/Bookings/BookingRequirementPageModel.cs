@@ -762,7 +762,7 @@ namespace LorbeTra.Mobile.PageModel.Bookings
 
             // Pickup is validated before return. The first missing address shows an alert,
             // re-enables the button and stops.
-            _dto.PickupMethod = IsSelfCollect ? CarPickupMethod.Self : CarPickupMethod.Delivery;
+            _dto.PickupMethod = IsSelfCollect ? CarPickupMethod.SelfPickup : CarPickupMethod.Delivery;
             if (_dto.PickupMethod == CarPickupMethod.Delivery)
             {
                 // An Id of 0, including a null Id from the address list, counts as no address
@@ -775,7 +775,7 @@ namespace LorbeTra.Mobile.PageModel.Bookings
                 }
             }
 
-            _dto.ReturnMethod = IsSelfReturn ? CarPickupMethod.Self : CarPickupMethod.Delivery;
+            _dto.ReturnMethod = IsSelfReturn ? CarPickupMethod.SelfPickup : CarPickupMethod.Delivery;
             if (_dto.ReturnMethod == CarPickupMethod.Delivery)
             {
                 if (ReturnAddressLocationId <= 0)

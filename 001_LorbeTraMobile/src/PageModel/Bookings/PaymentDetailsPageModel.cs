@@ -17,7 +17,6 @@ using LorbeTra.Mobile.Resources.Language;
 using LorbeTra.Mobile.Utilities;
 using LorbeTra.Mobile.ViewModel.Payment;
 using LorbeTra.Mobile.ViewModel.Voucher;
-using LorbeTra.Mobile.Page.Accounts;
 
 namespace LorbeTra.Mobile.PageModel.Bookings
 {
@@ -378,7 +377,7 @@ namespace LorbeTra.Mobile.PageModel.Bookings
 
             IsPressEnabled = false;
             _dto.PaymentType = IsLorbetraPocketSelected ? Enum.ipay88.iPay88PaymentIdEnum.LorbeTraPocket : Enum.ipay88.iPay88PaymentIdEnum.PaymentGateway;
-            _dto.PaymentMethod = IsLorbetraPocketSelected ? PaymentMethod.InAppCredit : PaymentMethod.Card;
+            _dto.PaymentMethod = IsLorbetraPocketSelected ? PaymentMethod.InAppCredit : PaymentMethod.CreditCard;
             _dto.RentalFee = SubTotal;
             _dto.DeliveryFee = DeliveryTotal;
             _dto.TravelPackageFee = TravelPackageTotal;

@@ -10,7 +10,6 @@ using LorbeTra.Mobile.Abstractions;
 using LorbeTra.Mobile.Abstractions.Data;
 using LorbeTra.Mobile.DTO.CarOwner;
 using LorbeTra.Mobile.DTO.Shared;
-using LorbeTra.Mobile.DTO.Shared.Availability;
 using LorbeTra.Mobile.Page.CarAvailability;
 using LorbeTra.Mobile.Resources.Language;
 using LorbeTra.Mobile.ViewModel.Cars;

@@ -11,9 +11,7 @@ using LorbeTra.Mobile.Page.CarAvailability;
 using LorbeTra.Mobile.Resources.Language;
 using LorbeTra.Mobile.Utilities;
 using LorbeTra.Mobile.ViewModel.Cars;
-using LorbeTra.Mobile.ViewModel.CarsAvailability;
 using LorbeTra.Mobile.ViewModel.General;
-using LorbeTra.Mobile.ViewModel.Messages;
 using Xamarin.Forms;
 
 namespace LorbeTra.Mobile.PageModel.CarAvailability

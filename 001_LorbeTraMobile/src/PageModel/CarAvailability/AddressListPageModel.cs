@@ -5,14 +5,10 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using LorbeTra.Mobile.Abstractions;
 using LorbeTra.Mobile.Abstractions.Data;
-using LorbeTra.Mobile.Abstractions.Services;
-using LorbeTra.Mobile.DTO.Image;
 using LorbeTra.Mobile.DTO.Shared;
 using LorbeTra.Mobile.Resources.Language;
-using LorbeTra.Mobile.Response;
 using LorbeTra.Mobile.Utilities;
 using LorbeTra.Mobile.ViewModel.Cars;
-using LorbeTra.Mobile.ViewModel.CarsAvailability;
 using Xamarin.Forms;
 
 namespace LorbeTra.Mobile.PageModel.CarAvailability

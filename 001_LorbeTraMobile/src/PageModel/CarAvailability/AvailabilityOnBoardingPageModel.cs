@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using LorbeTra.Mobile.Abstractions;
-using LorbeTra.Mobile.ViewModel.CarsAvailability;
 using Xamarin.Forms;
 
 namespace LorbeTra.Mobile.PageModel.CarAvailability

@@ -12,7 +12,6 @@ using LorbeTra.Mobile.DTO.CarModule;
 using LorbeTra.Mobile.DTO.Rental;
 using LorbeTra.Mobile.DTO.Shared;
 using LorbeTra.Mobile.Enum;
-using LorbeTra.Mobile.Extensions;
 using LorbeTra.Mobile.Page.Cars;
 using LorbeTra.Mobile.Page.PopupPages;
 using LorbeTra.Mobile.PageModel.Auth;

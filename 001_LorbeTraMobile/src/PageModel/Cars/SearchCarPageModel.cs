@@ -11,9 +11,7 @@ using System.ComponentModel;
 
 using LorbeTra.Mobile.Abstractions;
 using LorbeTra.Mobile.DTO.CarModule;
-using LorbeTra.Mobile.ValueConverters.Booking;
 using LorbeTra.Mobile.Resources.Language;
-using LorbeTra.Mobile.ValueConverters;
 using LorbeTra.Mobile.Utilities;
 using LorbeTra.Mobile.ViewModel.Cars;
 using LorbeTra.Mobile.ViewModel.Bookings;

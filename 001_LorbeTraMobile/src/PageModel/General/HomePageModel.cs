@@ -12,7 +12,6 @@ using LorbeTra.Mobile.DTO.Announcement;
 using LorbeTra.Mobile.DTO.Rental;
 using LorbeTra.Mobile.DTO.Shared;
 using LorbeTra.Mobile.Enum;
-using LorbeTra.Mobile.Models.Cars;
 using LorbeTra.Mobile.PageModel.Announcement;
 using LorbeTra.Mobile.PageModel.Auth;
 using LorbeTra.Mobile.PageModel.Cars;
@@ -33,6 +32,7 @@ using LorbeTra.Mobile.Page.Rental;
 using LorbeTra.Mobile.PageModel.Bookings;
 using LorbeTra.Mobile.Utilities;
 using LorbeTra.Mobile.ViewModel.Voucher;
+using LorbeTra.Mobile.ViewModel.Rental;
 using LorbeTra.Mobile.DTO.CarOwner;
 using LorbeTra.Mobile.PageModel.GuestPickup;
 using LorbeTra.Mobile.DTO.Voucher;
@@ -1280,7 +1280,7 @@ namespace LorbeTra.Mobile.PageModel.General
                     await CoreMethods.PushPageModel<TripStatusPageModel>(Booking, false, true);
                 }
             }
-            else if (status == RentalStatus.Pending)
+            else if (status == RentalStatus.NotFound)
             {
                 await CoreMethods.PushPageModel<TripDetailPageModel>(Booking, false, true);
             }
@@ -1610,7 +1610,7 @@ namespace LorbeTra.Mobile.PageModel.General
         /// Location is read only if permission was already granted, and this method never prompts.
         /// When no fresh fix arrives, the last known location is used, and it may still be null.
         /// </summary>
-        private async Task GainLocationPermission()
+        public async Task GainLocationPermission()
         {
             if (await Utilities.Utils.IsLocationWhenInUsePermissionGranted())
             {
@@ -1767,7 +1767,7 @@ namespace LorbeTra.Mobile.PageModel.General
         /// IsProfileVerified is updated only when the profile has a photo URL. Without one, the
         /// flag keeps its previous value, which is false initially, and that blocks adding a car.
         /// </summary>
-        private async Task UpdateProfilePictureAsync()
+        public async Task UpdateProfilePictureAsync()
         {
             var result = await _authService.GetUserProfile();
             if (!string.IsNullOrEmpty(result?.PhotoUrl))

@@ -8,7 +8,6 @@ using LorbeTra.Mobile.Abstractions;
 using LorbeTra.Mobile.Abstractions.Data;
 using LorbeTra.Mobile.Abstractions.PlatformSpecific;
 using LorbeTra.Mobile.DTO.Auth;
-using LorbeTra.Mobile.Exceptions;
 using LorbeTra.Mobile.Page.PopupPages;
 using LorbeTra.Mobile.Resources.Language;
 using Xamarin.Essentials;

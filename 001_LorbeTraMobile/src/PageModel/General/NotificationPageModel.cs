@@ -9,7 +9,6 @@ using LorbeTra.Mobile.Abstractions.PlatformSpecific;
 using LorbeTra.Mobile.DTO.Auth;
 using LorbeTra.Mobile.DTO.Shared;
 using LorbeTra.Mobile.Enum;
-using LorbeTra.Mobile.Exceptions;
 using LorbeTra.Mobile.PageModel.Auth;
 using LorbeTra.Mobile.Utilities;
 using LorbeTra.Mobile.ViewModel.General;

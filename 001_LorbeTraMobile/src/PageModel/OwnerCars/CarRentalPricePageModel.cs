@@ -233,7 +233,7 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
             if (result)
             {
                 await Utilities.PopupUtils.ShowResultPopupAsync(PopupType.Successful, AppResources.Success,
-                    AppResources.CarRentalPriceUpdated, "Ok", isImmediate: true);
+                    AppResources.CarRentalPriceUpdated, "Ok");
 
                 // The saved price is handed back to the previous page model.
                 await CoreMethods.PopPageModel(SelectedPrice);

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Input;
 using LorbeTra.Mobile.Abstractions;
 using Xamarin.Forms;
-using LorbeTra.Mobile.DataService;
 using LorbeTra.Mobile.DTO.CarOwner;
 using LorbeTra.Mobile.Enum;
 using LorbeTra.Mobile.PageModel.CarAvailability;

@@ -370,7 +370,7 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
                     {
                         if (selectedOption == camera)
                         {
-                            image = await Utils.TakePhotoAsync(isChosingFromCamera: false);
+                            image = await Utils.TakePhotoAsync(isSeflie: false);
                         }
                         else if (selectedOption == pickPhoto)
                         {
@@ -423,7 +423,7 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
                     {
                         if (selectedOption == camera)
                         {
-                            image = await Utils.TakePhotoAsync(isChosingFromCamera: false);
+                            image = await Utils.TakePhotoAsync(isSeflie: false);
                         }
                         else if (selectedOption == pickPhoto)
                         {
@@ -477,7 +477,7 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
                     {
                         if (selectedOption == camera)
                         {
-                            image = await Utils.TakePhotoAsync(isChosingFromCamera: false);
+                            image = await Utils.TakePhotoAsync(isSeflie: false);
                         }
                         else if (selectedOption == pickPhoto)
                         {
@@ -552,8 +552,7 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
                 await PopupUtils.ShowResultPopupAsync(type: PopupType.Alert,
                                                       title: AppResources.Alert,
                                                       message: AppResources.PleaseUploadRequiredPhotos,
-                                                      buttonText: "Ok",
-                                                      hasCancel: true);
+                                                      buttonText: "Ok");
                 return;
             }
             

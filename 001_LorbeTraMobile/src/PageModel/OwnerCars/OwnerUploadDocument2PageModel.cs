@@ -1129,7 +1129,7 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
             // present even though nothing new was picked.
             if (UploadedBoot == null || UploadedPanel == null || UploadedInDriverSeat == null || UploadedInDashborad == null || UploadedInBackSeat == null || UploadedExFront == null || UploadedExLeft == null || UploadedExRight == null || UploadedExBack == null || UploadedCoverPhoto == null)
             {
-                await PopupUtils.ShowResultPopupAsync(PopupType.Alert, AppResources.Alert, AppResources.PleaseUploadRequiredPhotos, "Ok", isButtonQuestion: true);
+                await PopupUtils.ShowResultPopupAsync(PopupType.Alert, AppResources.Alert, AppResources.PleaseUploadRequiredPhotos, "Ok");
                 return;
             }
             // The completeness check runs before the press guard, so a double tap while uploading

@@ -183,7 +183,7 @@ namespace LorbeTra.Mobile.PageModel.OwnerEarning
                     AccName = bank.BeneficiaryName,
                     AccNo = bank.AccountNumber,
                     BankStatementUrl = bank.PhotoUrl,
-                    Status = bank.IsVerified.HasValue ? (bank.IsVerified.Value ? BankAccountStatus.Accepted : BankAccountStatus.Rejected) : BankAccountStatus.Pending,
+                    Status = bank.IsVerified.HasValue ? (bank.IsVerified.Value ? BankAccountStatus.Verified : BankAccountStatus.Rejected) : BankAccountStatus.Pending,
                     IsSelected = true
                 };
             }

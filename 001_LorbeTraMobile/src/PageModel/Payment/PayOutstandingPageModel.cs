@@ -460,7 +460,7 @@ namespace LorbeTra.Mobile.PageModel.Payment
 
             var model = new PayOutstandingBillDTO();
             model.Amount = GrandTotal;
-            model.PaymentMethod = this.IsLorbetraPocketSelected ? PaymentMethod.LorbetraCredit : PaymentMethod.PaymentGateway;
+            model.PaymentMethod = this.IsLorbetraPocketSelected ? PaymentMethod.InAppCredit : PaymentMethod.OnlineBanking;
 
             // A positive result is the server's bill id; zero or less means the bill was not
             // created, and the page only hides the loader.

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using LorbeTra.Mobile.Abstractions;
-using LorbeTra.Mobile.DependencyServices;
 using LorbeTra.Mobile.DTO.PickupReturn;
 using LorbeTra.Mobile.DTO.Rental;
 using LorbeTra.Mobile.Enum;
@@ -741,7 +740,7 @@ namespace LorbeTra.Mobile.PageModel.Rental
 
             foreach (var dto in dtos)
             {
-                var vm = dto.ConvertRentalDTOtoTripViewModel();
+                var vm = Utils.ConvertRentalDTOtoTripViewModel(dto);
                 newList.Add(vm);
             }
 

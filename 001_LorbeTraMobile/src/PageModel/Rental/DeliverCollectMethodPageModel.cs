@@ -463,12 +463,12 @@ namespace LorbeTra.Mobile.PageModel.Rental
             {
                 // Anything other than self is sent as Dasher, relying on IsValidated having
                 // required one of the two checks.
-                response.CarDeliveryOption = SelfDeliverCheck ? CarDeliveryOption.Self : CarDeliveryOption.Dasher;
+                response.CarDeliveryOption = SelfDeliverCheck ? CarDeliveryOption.OwnerDelivery : CarDeliveryOption.DasherDelivery;
             }
 
             if (IsDeliveryReturn)
             {
-                response.CarReturnOption = SelfCollectCheck ? CarDeliveryOption.Self : CarDeliveryOption.Dasher;
+                response.CarReturnOption = SelfCollectCheck ? CarDeliveryOption.OwnerDelivery : CarDeliveryOption.DasherDelivery;
             }
 
             response.HostCollectRemarks = Booking.HostCollectRemarks;

@@ -6,7 +6,6 @@ using LorbeTra.Mobile.Page.Rental;
 using LorbeTra.Mobile.PageModel.DasherDelivery;
 using LorbeTra.Mobile.PageModel.GuestPickup;
 using LorbeTra.Mobile.PageModel.OwnerDelivery;
-using LorbeTra.Mobile.PageModel.SecuredLocks;
 using LorbeTra.Mobile.Utilities;
 using LorbeTra.Mobile.ViewModel.Trips;
 using Xamarin.Forms;

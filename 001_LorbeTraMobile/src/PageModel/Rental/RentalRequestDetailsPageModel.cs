@@ -14,9 +14,7 @@ using System.Threading.Tasks;
 using LorbeTra.Mobile.Utilities;
 using LorbeTra.Mobile.DTO.PickupReturn;
 using LorbeTra.Mobile.Services;
-using LorbeTra.Mobile.ViewModel.Car;
 using LorbeTra.Mobile.DTO.Rental;
-using LorbeTra.Mobile.DTO.Booking;
 
 using LorbeTra.Mobile.ViewModel.Trips;
 using LorbeTra.Mobile.ViewModel.Payment;

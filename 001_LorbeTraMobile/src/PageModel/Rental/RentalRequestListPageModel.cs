@@ -171,7 +171,7 @@ namespace LorbeTra.Mobile.PageModel.Rental
             Bookings = new ObservableCollection<TripViewModel>(convertedBookings);
             IsRefreshing = false;
             // The empty state is set only after a successful fetch.
-            RentalRequestState = convertedBookings.Count == 0 ? State.IsEmpty : State.IsSuccess;
+            RentalRequestState = convertedBookings.Count == 0 ? State.Empty : State.None;
         }
 
         /// <summary>

@@ -473,7 +473,7 @@ namespace LorbeTra.Mobile.PageModel.Trips
                 ExtensionMinute = SelectedOption.ExtensionMinute,
                 TotalPrice = SelectedOption.Price,
                 CarRentalRequestId = _tripVM.CarRentalRequestId,
-                PaymentMethod = IsLorbetraPocketSelected ? PaymentMethod.LorbeTraCredit : PaymentMethod.PaymentGateway,
+                PaymentMethod = IsLorbetraPocketSelected ? PaymentMethod.InAppCredit : PaymentMethod.OnlineBanking,
             };
 
             int result = await _renterService.SubmitExtendRentalPeriodDTO(dto);

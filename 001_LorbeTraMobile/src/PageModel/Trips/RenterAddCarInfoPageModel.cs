@@ -199,7 +199,7 @@ namespace LorbeTra.Mobile.PageModel.Trips
 
             // Photos come from the camera only, never from the album. A cancelled capture returns
             // null and keeps the previous photo.
-            var media = await Utils.TakePhotoAsync(fromAlbum: false);
+            var media = await Utils.TakePhotoAsync(isSeflie: false);
 
             if (media != null)
             {

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using LorbeTra.Mobile.Abstractions;
 using LorbeTra.Mobile.DTO.PickupReturn;
-using LorbeTra.Mobile.DTO.Trips;
 using LorbeTra.Mobile.Enum;
 using LorbeTra.Mobile.Page.PopupPages;
 using LorbeTra.Mobile.Page.Trips;

@@ -16,10 +16,7 @@ using LorbeTra.Mobile.ViewModel.Trips;
 using LorbeTra.Mobile.DTO.PickupReturn;
 using LorbeTra.Mobile.ViewModel.Rental;
 using LorbeTra.Mobile.Page.PopupPages;
-using LorbeTra.Mobile.Page.Profile;
 using System.Collections.Generic;
-using LorbeTra.Mobile.ViewModel.Screens;
-using LorbeTra.Mobile.Page.Base;
 using LorbeTra.Mobile.Page.Trips;
 
 namespace LorbeTra.Mobile.PageModel.Trips
@@ -367,12 +364,11 @@ namespace LorbeTra.Mobile.PageModel.Trips
 
             IsPressEnabled = false;
             var isConfirm = await PopupUtils.ShowQuestionPopupAsync(
-                popupType: PopupType.Question,
+                type: PopupType.Question,
                 title: AppResources.ConfirmSubmission,
                  message: AppResources.ReturnMessage,
-                 textConfirm: AppResources.Confirm,
-                 textCancel: AppResources.Cancel,
-                 cancelable: false);
+                 positiveButtonText: AppResources.Confirm,
+                 negativeButtonText: AppResources.Cancel);
 
             if (isConfirm)
             {

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using LorbeTra.Mobile.Abstractions;
-using LorbeTra.Mobile.Page.Common;
 using LorbeTra.Mobile.Page.PopupPages;
 using LorbeTra.Mobile.ViewModel.Trips;
 using Xamarin.Essentials;
@@ -127,7 +126,7 @@ namespace LorbeTra.Mobile.PageModel.Trips
                 // rental has not progressed past New or None.
                 IsCancelAllowed = (tripViewModel.CarRentalRequestStatus == CarRentalRequestStatus.Accepted
                     && (tripViewModel.RentalStatus == RentalStatus.New
-                        || tripViewModel.RentalStatus == RentalStatus.None))
+                        || tripViewModel.RentalStatus == RentalStatus.NotFound))
                     || tripViewModel.CarRentalRequestStatus == CarRentalRequestStatus.Pending;
             }
         }

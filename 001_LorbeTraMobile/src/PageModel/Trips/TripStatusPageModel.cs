@@ -10,7 +10,6 @@ using LorbeTra.Mobile.ViewModel.Trips;
 using LorbeTra.Mobile.Enum;
 using LorbeTra.Mobile.Page.Trips;
 using ZXing.Mobile;
-using LorbeTra.Mobile.Page.Pickup;
 using LorbeTra.Mobile.Abstractions;
 using LorbeTra.Mobile.DTO.PickupReturn;
 using LorbeTra.Mobile.Page.PopupPages;

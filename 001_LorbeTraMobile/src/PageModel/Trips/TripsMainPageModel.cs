@@ -477,7 +477,7 @@ namespace LorbeTra.Mobile.PageModel.Trips
                 GetCarRequestStatusLogDTO dto = new GetCarRequestStatusLogDTO();
                 dto.CarRentalRequestId = SelectedOngoingItem.CarRentalRequestId;
                 dto.RentalStatus = RentalStatus.RentalSessionEnd;
-                RentalJobStatusLogDTO res = await _pickupReturnService.GetCarRequestStatusLog(dto);
+                CarRequestStatusLogDTO res = await _pickupReturnService.GetCarRequestStatusLog(dto);
                 if (res == null)
                 {
                     await CoreMethods.PushPageModel<RenterControlCarPageModel>(SelectedOngoingItem, false, true);

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using LorbeTra.Mobile.Abstractions;
 using LorbeTra.Mobile.Abstractions.PlatformSpecific;
 using LorbeTra.Mobile.DTO.Voucher;
-using LorbeTra.Mobile.Model.FormModel.Voucher;
 using LorbeTra.Mobile.Resources.Language;
 using LorbeTra.Mobile.Utilities;
 using LorbeTra.Mobile.ViewModel.Voucher;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LorbeTra.Mobile.ViewModel.Car;
 
 namespace LorbeTra.Mobile.ViewModel.Cars
 {
