@@ -63,7 +63,7 @@ namespace LorbeTra.Api
                 };
             });
             Get(app, C + "GetCarPhoto", false, r => (State.Cars.FirstOrDefault(c => c.Id == r.QueryInt("carId") && !c.IsRemoved) ?? throw new ApiException("Car not found", 404)).Photos.Select(p => new { p.Url, CarPhotoType = p.Type }).ToList());
-            Get(app, C + "GetSelfDeliverOption", false, r => CarOf(State.Rentals.FirstOrDefault(x => x.Id == r.QueryInt("carRentalRequestId")) ?? throw new ApiException("Rental not found", 404)).IsSelfDeliverEnabled);
+            Get(app, C + "GetSelfDeliverOption", true, r => CarOf(PartyRental(r, r.QueryInt("carRentalRequestId"))).IsSelfDeliverEnabled);
             Get(app, C + "GetVehicleFuelPackage", false, r => State.Seed.FuelPackages);
             Post(app, C + "GetCarBookedTime", true, r => Bookings(r.Int("CarId"), 0).Select(x => new { StartDateTime = x.StartTime, EndDateTime = x.EndTime }).ToList());
             Get(app, C + "GetGuestProfileReview", true, r =>

@@ -173,8 +173,9 @@ namespace LorbeTra.Api
                         return Results.Text("Unauthorized", statusCode: 401);
                     try
                     {
+                        // Serialised here, under the lock, so a later call cannot change the state mid-answer.
                         object result = handler(req);
-                        return result == null ? Results.Text("null", "application/json") : result as IResult ?? Results.Json(result, JsonOptions);
+                        return result as IResult ?? Results.Text(JsonSerializer.Serialize(result, JsonOptions), "application/json; charset=utf-8");
                     }
                     catch (ApiException e)
                     {

@@ -1,5 +1,5 @@
 // Stands in for Xamarin.Essentials' Geocoding (reverse lookup): asks the geocoding web service at LORBETRA_MAPS_URL, the
-// one the app's maps service uses, for the addresses at a position; without an answer, the place is its coordinates.
+// one the app's maps service uses, for the addresses at a position; where it knows none, the place is its coordinates.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -10,7 +10,7 @@ namespace Xamarin.Essentials
     public static class Platform
     {
         static readonly object gate = new object();
-        static readonly Dictionary<string, PermissionStatus> permissions = new Dictionary<string, PermissionStatus>();
+        static readonly Dictionary<string, PermissionStatus> permissions = new Dictionary<string, PermissionStatus>(StringComparer.OrdinalIgnoreCase);
         static readonly List<PermissionPrompt> prompts = new List<PermissionPrompt>();
 
         /// <summary>The device's position as the user set it; null while location is off.</summary>
@@ -28,6 +28,22 @@ namespace Xamarin.Essentials
         public static IReadOnlyList<PermissionPrompt> Prompts
         {
             get { lock (gate) { return prompts.ToList(); } }
+        }
+
+        /// <summary>A new phone: location off and never known, no permission granted, no prompt open, empty clipboard.</summary>
+        public static void Reset()
+        {
+            List<PermissionPrompt> open;
+            lock (gate)
+            {
+                permissions.Clear();
+                open = prompts.ToList();
+                prompts.Clear();
+            }
+            open.ForEach(p => p.Result.TrySetCanceled());
+            Location = null;
+            LastKnownLocation = null;
+            ClipboardText = null;
         }
 
         public static void SetLocation(double latitude, double longitude)
@@ -67,7 +83,7 @@ namespace Xamarin.Essentials
                 {
                     return Task.FromResult(PermissionStatus.Granted);
                 }
-                var prompt = prompts.FirstOrDefault(p => p.Permission == name);
+                var prompt = prompts.FirstOrDefault(p => string.Equals(p.Permission, name, StringComparison.OrdinalIgnoreCase));
                 if (prompt == null)
                 {
                     prompt = new PermissionPrompt(name);

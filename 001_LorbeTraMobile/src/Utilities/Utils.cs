@@ -23,6 +23,7 @@ using Plugin.Media.Abstractions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
+using Application = Xamarin.Forms.Application;
 using ZXing.Mobile;
 using FreshMvvm;
 using System.Text.RegularExpressions;

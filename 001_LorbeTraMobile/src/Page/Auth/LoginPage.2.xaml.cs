@@ -46,7 +46,7 @@ namespace LorbeTra.Mobile.Page.Auth
             entryBorderStyle.Setters.Add(new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand });
             entryBorderStyle.Setters.Add(new Setter { Property = View.VerticalOptionsProperty, Value = LayoutOptions.Center });
             entryBorderStyle.Setters.Add(new Setter { Property = VisualElement.HeightRequestProperty, Value = 50d });
-            entryBorderStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(15, 0) });
+            entryBorderStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(15, 0) });
             entryBorderStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.Transparent });
             Resources.Add("EntryBorder", entryBorderStyle);
 
@@ -116,7 +116,7 @@ namespace LorbeTra.Mobile.Page.Auth
             phoneNumberBorder.Style = (Style)Resources["EntryBorder"];
             phoneNumberBorder.Border = CreateBorder("SecondaryEntryBorderColor");
 
-            PhoneNumberField = new Entry { ClassId = "PhoneNumber" };
+            PhoneNumberField = new Entry { ClassId = "PhoneNumber", StyleId = nameof(PhoneNumberField) };
             PhoneNumberField.Focused += EntryField_Focused;
             PhoneNumberField.Unfocused += EntryField_UnFocused;
             PhoneNumberField.Keyboard = Keyboard.Numeric;
@@ -150,7 +150,7 @@ namespace LorbeTra.Mobile.Page.Auth
                 }
             };
 
-            PasswordField = new Entry { ClassId = "Password" };
+            PasswordField = new Entry { ClassId = "Password", StyleId = nameof(PasswordField) };
             PasswordField.Focused += EntryField_Focused;
             PasswordField.Unfocused += EntryField_UnFocused;
             PasswordField.IsPassword = true;

@@ -107,26 +107,26 @@ namespace LorbeTra.Mobile.Page.Auth
             notYourNumberLabel.SetBinding(Label.TextColorProperty, new Binding("IsOwner", converter: ownerBoolToObjectConverter));
             notYourNumberLabel.SetBinding(TouchEffect.CommandProperty, "BackCommand");
 
-            entry = new OTPCustomEntry { ClassId = "entry", Style = (Style)StaticResource("OTPEntry") };
+            entry = new OTPCustomEntry { ClassId = "entry", StyleId = nameof(entry), Style = (Style)StaticResource("OTPEntry") };
             entry.SetBinding(Entry.TextProperty, "FirstDigit");
             entry.OnBackspace += entry_OnBackspace;
             entry.TextChanged += entry_TextChanged;
             entry.Effects.Add(new RemoveBorderEffect());
 
-            entry1 = new OTPCustomEntry { ClassId = "entry1", Style = (Style)StaticResource("OTPEntry") };
+            entry1 = new OTPCustomEntry { ClassId = "entry1", StyleId = nameof(entry1), Style = (Style)StaticResource("OTPEntry") };
             entry1.SetBinding(Entry.TextProperty, "SecondDigit");
             entry1.OnBackspace += entry1_OnBackspace;
             entry1.TextChanged += entry_TextChanged;
             entry1.Effects.Add(new RemoveBorderEffect());
 
-            entry2 = new OTPCustomEntry { ClassId = "entry2", Style = (Style)StaticResource("OTPEntry") };
+            entry2 = new OTPCustomEntry { ClassId = "entry2", StyleId = nameof(entry2), Style = (Style)StaticResource("OTPEntry") };
             entry2.SetBinding(Entry.TextProperty, "ThirdDigit");
             entry2.OnBackspace += entry2_OnBackspace;
             Grid.SetColumn(entry2, 2);
             entry2.TextChanged += entry_TextChanged;
             entry2.Effects.Add(new RemoveBorderEffect());
 
-            entry3 = new OTPCustomEntry { ClassId = "entry3", Style = (Style)StaticResource("OTPEntry") };
+            entry3 = new OTPCustomEntry { ClassId = "entry3", StyleId = nameof(entry3), Style = (Style)StaticResource("OTPEntry") };
             entry3.SetBinding(Entry.TextProperty, "FourthDigit");
             entry3.OnBackspace += entry3_OnBackspace;
             Grid.SetColumn(entry3, 3);

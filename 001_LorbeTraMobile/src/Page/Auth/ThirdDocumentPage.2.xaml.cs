@@ -143,7 +143,7 @@ namespace LorbeTra.Mobile.Page.Auth
         private static PancakeView CreateUploadFrame(Style frameStyle, IValueConverter isNullOrEmptyConverter, IValueConverter multiConverter,
             string placeholderIcon, string imagePath, string uploadCommandPath, string clearCommandPath)
         {
-            var frame = new PancakeView { Style = frameStyle };
+            var frame = new PancakeView { Style = frameStyle, StyleId = imagePath.Replace("Uploaded", "") + "Frame" };
 
             // This tap is on the whole frame, so a tap anywhere uploads unless the clear icon's
             // own recognizer takes it first.

@@ -7,6 +7,11 @@ namespace LorbeTra.Mobile.Page.Bookings
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BookingRequirementPage : ContentPage
     {
-
+        private RadioButton pickupRB;
+        private RadioButton deliveryRB;
+        private RadioButton selfReturn;
+        private RadioButton returnDeliveryRB;
+        private Grid PickupAddressField;
+        private Grid ReturnAddressField;
     }
 }

@@ -1,5 +1,6 @@
 using FFImageLoading.Forms;
 using LorbeTra.Mobile.PageModel.Bookings;
+using LorbeTra.Mobile.Resources.Language;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -9,8 +10,6 @@ namespace LorbeTra.Mobile.Page.Bookings
     {
         public BookingRequirementPage()
         {
-            InitializeComponent();
-            // This replaces any content set by InitializeComponent, so only this layout is shown.
             // All bindings below have no explicit source, so they resolve against the
             // BindingContext the page passes down to its children.
             Content = new ScrollView { Content = BuildRequirementLayout() };
@@ -27,8 +26,8 @@ namespace LorbeTra.Mobile.Page.Bookings
 
             // These fields are assigned here rather than created locally, so they must stay
             // assigned before anything reads them after construction.
-            pickupRB = CreateBoundRadioButton(nameof(BookingRequirementPageModel.IsSelfCollect));
-            deliveryRB = CreateBoundRadioButton(nameof(BookingRequirementPageModel.IsPickupDeliveryEnabled));
+            pickupRB = CreateBoundRadioButton(AppResources.SelfPickup, nameof(BookingRequirementPageModel.IsSelfCollect));
+            deliveryRB = CreateBoundRadioButton(AppResources.CarDelivery, nameof(BookingRequirementPageModel.IsPickupDeliveryEnabled));
             // The pickup address is shown only while IsPickupDeliveryEnabled is true. Tapping it
             // runs SelectPickupAddressCommand.
             PickupAddressField = CreateAddressField(
@@ -36,8 +35,8 @@ namespace LorbeTra.Mobile.Page.Bookings
                 nameof(BookingRequirementPageModel.SelectPickupAddressCommand),
                 nameof(BookingRequirementPageModel.PickupAddress));
 
-            selfReturn = CreateBoundRadioButton(nameof(BookingRequirementPageModel.IsSelfReturn));
-            returnDeliveryRB = CreateBoundRadioButton(nameof(BookingRequirementPageModel.IsReturnDeliveryEnabled));
+            selfReturn = CreateBoundRadioButton(AppResources.SelfReturn, nameof(BookingRequirementPageModel.IsSelfReturn));
+            returnDeliveryRB = CreateBoundRadioButton(AppResources.CarDelivery, nameof(BookingRequirementPageModel.IsReturnDeliveryEnabled));
             ReturnAddressField = CreateAddressField(
                 nameof(BookingRequirementPageModel.IsReturnDeliveryEnabled),
                 nameof(BookingRequirementPageModel.SelectReturnAddressCommand),
@@ -54,22 +53,35 @@ namespace LorbeTra.Mobile.Page.Bookings
             km50Row.Children.Add(CreateBoundLabel(nameof(BookingRequirementPageModel.KM50Total)));
             km50Row.Children.Add(CreateBoundLabel(nameof(BookingRequirementPageModel.KM50Price)));
             km50Row.Children.Add(CreateBoundButton("-", nameof(BookingRequirementPageModel.Minus50KmCommand)));
+            km50Row.Children.Add(CreateBoundLabel(nameof(BookingRequirementPageModel.Km50FuelPackage)));
+            km50Row.Children.Add(CreateBoundButton("+", nameof(BookingRequirementPageModel.Add50KmCommand)));
+
+            var km100Row = new StackLayout { Orientation = StackOrientation.Horizontal };
+            km100Row.Children.Add(CreateBoundLabel(nameof(BookingRequirementPageModel.KM100Total)));
+            km100Row.Children.Add(CreateBoundLabel(nameof(BookingRequirementPageModel.KM100Price)));
+            km100Row.Children.Add(CreateBoundButton("-", nameof(BookingRequirementPageModel.Minus100KmCommand)));
+            km100Row.Children.Add(CreateBoundLabel(nameof(BookingRequirementPageModel.Km100FuelPackage)));
+            km100Row.Children.Add(CreateBoundButton("+", nameof(BookingRequirementPageModel.Add100KmCommand)));
 
             var layout = new StackLayout();
             layout.Children.Add(backButton);
-            // Both collect options bind the same command with no parameter. The command cannot
-            // tell which row was tapped, so it has to work out the new choice from the page
-            // model's own state.
-            layout.Children.Add(CreateOption(pickupRB, nameof(BookingRequirementPageModel.SelectCollectMethodCommand)));
-            layout.Children.Add(CreateOption(deliveryRB, nameof(BookingRequirementPageModel.SelectCollectMethodCommand)));
+            // Both collect options bind the same command; the parameter tells it which row was
+            // tapped ("self" for self pickup, anything else for delivery).
+            layout.Children.Add(new Label { Text = AppResources.CarCollectMethod });
+            layout.Children.Add(CreateOption(pickupRB, nameof(BookingRequirementPageModel.SelectCollectMethodCommand), "self"));
+            layout.Children.Add(CreateOption(deliveryRB, nameof(BookingRequirementPageModel.SelectCollectMethodCommand), "delivery"));
             layout.Children.Add(PickupAddressField);
             // The return options follow the same rule as the collect options: one shared command,
-            // no parameter.
-            layout.Children.Add(CreateOption(selfReturn, nameof(BookingRequirementPageModel.SelectReturnMethodCommand)));
-            layout.Children.Add(CreateOption(returnDeliveryRB, nameof(BookingRequirementPageModel.SelectReturnMethodCommand)));
+            // told the row by its parameter.
+            layout.Children.Add(new Label { Text = AppResources.CarReturnMethod });
+            layout.Children.Add(CreateOption(selfReturn, nameof(BookingRequirementPageModel.SelectReturnMethodCommand), "self"));
+            layout.Children.Add(CreateOption(returnDeliveryRB, nameof(BookingRequirementPageModel.SelectReturnMethodCommand), "delivery"));
             layout.Children.Add(ReturnAddressField);
+            layout.Children.Add(new Label { Text = AppResources.TravelPackage });
             layout.Children.Add(km10Row);
             layout.Children.Add(km50Row);
+            layout.Children.Add(km100Row);
+            layout.Children.Add(CreateBoundButton(AppResources.Continue, nameof(BookingRequirementPageModel.ContinueCommand)));
             return layout;
         }
 
@@ -77,17 +89,17 @@ namespace LorbeTra.Mobile.Page.Bookings
         /// IsChecked uses the default binding mode. Checked state therefore follows the page model,
         /// and the page model must keep the two options in each pair exclusive.
         /// </summary>
-        private static RadioButton CreateBoundRadioButton(string isCheckedPath)
+        private static RadioButton CreateBoundRadioButton(string text, string isCheckedPath)
         {
-            var radioButton = new RadioButton();
+            var radioButton = new RadioButton { Content = text };
             radioButton.SetBinding(RadioButton.IsCheckedProperty, isCheckedPath);
             return radioButton;
         }
 
-        private static Grid CreateOption(RadioButton radioButton, string commandPath)
+        private static Grid CreateOption(RadioButton radioButton, string commandPath, string commandParameter)
         {
             var option = new Grid();
-            var tap = new TapGestureRecognizer();
+            var tap = new TapGestureRecognizer { CommandParameter = commandParameter };
             tap.SetBinding(TapGestureRecognizer.CommandProperty, commandPath);
             option.GestureRecognizers.Add(tap);
             option.Children.Add(radioButton);

@@ -35,7 +35,7 @@ namespace LorbeTra.Mobile.Page.Bookings
                 Orientation = StackOrientation.Horizontal,
                 Children = { new Label { Text = "Online Payment", HorizontalOptions = LayoutOptions.FillAndExpand }, gatewayIndicator }
             };
-            gatewayOption.GestureRecognizers.Add(CreateTap(nameof(PaymentDetailsPageModel.SelectPaymentCommand)));
+            gatewayOption.GestureRecognizers.Add(CreateTap(nameof(PaymentDetailsPageModel.SelectPaymentCommand), "paymentgateway"));
 
             var creditLabel = new Label();
             creditLabel.SetBinding(Label.TextProperty, nameof(PaymentDetailsPageModel.LorbeTraCredit), stringFormat: "{0:N2}");
@@ -47,7 +47,7 @@ namespace LorbeTra.Mobile.Page.Bookings
                 Children = { new Label { Text = "Credit", HorizontalOptions = LayoutOptions.FillAndExpand }, creditLabel, pocketIndicator }
             };
             pocketOption.SetBinding(VisualElement.IsEnabledProperty, nameof(PaymentDetailsPageModel.IsPocketMoneyNotEnough), converter: new InvertedBoolConverter());
-            pocketOption.GestureRecognizers.Add(CreateTap(nameof(PaymentDetailsPageModel.SelectPaymentCommand)));
+            pocketOption.GestureRecognizers.Add(CreateTap(nameof(PaymentDetailsPageModel.SelectPaymentCommand), "LorbeTraPocket"));
 
             var notEnoughLabel = new Label { Text = "Insufficient credit", TextColor = Color.Red };
             notEnoughLabel.SetBinding(VisualElement.IsVisibleProperty, nameof(PaymentDetailsPageModel.IsPocketMoneyNotEnough));
@@ -85,6 +85,12 @@ namespace LorbeTra.Mobile.Page.Bookings
             tosLabel.GestureRecognizers.Add(CreateTap(nameof(PaymentDetailsPageModel.OpenTosCommand)));
             var privacyLabel = new Label { Text = "Privacy Policy", TextColor = Color.Accent, VerticalOptions = LayoutOptions.Center };
             privacyLabel.GestureRecognizers.Add(CreateTap(nameof(PaymentDetailsPageModel.OpenPPCommand)));
+            var bookingTncLabel = new Label { Text = "Booking Terms and Conditions", TextColor = Color.Accent };
+            bookingTncLabel.GestureRecognizers.Add(CreateTap(nameof(PaymentDetailsPageModel.GoTncPageCommand)));
+
+            var payButton = new Button { Text = "Pay Now" };
+            payButton.SetBinding(Button.CommandProperty, nameof(PaymentDetailsPageModel.PayCommand));
+
             var tncRow = new StackLayout
             {
                 Orientation = StackOrientation.Horizontal,
@@ -124,15 +130,18 @@ namespace LorbeTra.Mobile.Page.Bookings
                         CreateAmountRow("Voucher Discount", nameof(PaymentDetailsPageModel.VoucherDiscountTotal)),
                         bookingReminderLabel,
                         tncRow,
-                        CreateAmountRow("Grand Total", nameof(PaymentDetailsPageModel.GrandTotal))
+                        bookingTncLabel,
+                        CreateAmountRow("Grand Total", nameof(PaymentDetailsPageModel.GrandTotal)),
+                        payButton
                     }
                 }
             };
         }
 
-        private static TapGestureRecognizer CreateTap(string commandPath)
+        private static TapGestureRecognizer CreateTap(string commandPath, string commandParameter = null)
         {
-            var tap = new TapGestureRecognizer();
+            // The parameter, when given, tells a shared command which option was tapped.
+            var tap = new TapGestureRecognizer { CommandParameter = commandParameter };
             // The binding inherits the BindingContext of the view the tap is added to.
             tap.SetBinding(TapGestureRecognizer.CommandProperty, commandPath);
             return tap;

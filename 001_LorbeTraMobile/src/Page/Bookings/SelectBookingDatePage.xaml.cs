@@ -1,5 +1,6 @@
 using Syncfusion.SfCalendar.XForms;
 using LorbeTra.Mobile.PageModel.Bookings;
+using LorbeTra.Mobile.Resources.Language;
 using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.Forms;
 
@@ -11,12 +12,12 @@ namespace LorbeTra.Mobile.Page.Bookings
         /// Every binding here names a SelectBookingDatePageModel member by nameof and gives no
         /// Source, so each one resolves against the page's BindingContext.
         /// </summary>
-        public SelectBookingDatePage()
+        private void InitializeComponent()
         {
             var backButton = new ImageButton();
             backButton.SetBinding(ImageButton.CommandProperty, nameof(SelectBookingDatePageModel.BackCommand));
 
-            var clearButton = new Button();
+            var clearButton = new Button { Text = AppResources.Clear };
             clearButton.SetBinding(BackgroundColorProperty, nameof(SelectBookingDatePageModel.ClearButtonColor));
             clearButton.SetBinding(Button.CommandProperty, nameof(SelectBookingDatePageModel.ClearDateCommand));
 
@@ -41,13 +42,13 @@ namespace LorbeTra.Mobile.Page.Bookings
             monthChangedBehavior.SetBinding(EventToCommandBehavior.CommandProperty, nameof(SelectBookingDatePageModel.ChangeMonthCommand));
             calendar.Behaviors.Add(monthChangedBehavior);
 
-            var previousMonthButton = new Button();
+            var previousMonthButton = new Button { Text = "<" };
             previousMonthButton.SetBinding(Button.CommandProperty, nameof(SelectBookingDatePageModel.PreviousMonthCommand));
 
             var selectedMonthLabel = new Label();
             selectedMonthLabel.SetBinding(Label.TextProperty, nameof(SelectBookingDatePageModel.DisplaySelectedMonth));
 
-            var nextMonthButton = new Button();
+            var nextMonthButton = new Button { Text = ">" };
             nextMonthButton.SetBinding(Button.CommandProperty, nameof(SelectBookingDatePageModel.NextMonthCommand));
 
             // MonthViewSettings is created here, bound, and then assigned. Its bound
@@ -56,7 +57,7 @@ namespace LorbeTra.Mobile.Page.Bookings
             monthViewSettings.SetBinding(MonthViewSettings.TodayBorderColorProperty, nameof(SelectBookingDatePageModel.TodayDateBorderColor));
             calendar.MonthViewSettings = monthViewSettings;
 
-            var unavailableTimeSlotButton = new Button();
+            var unavailableTimeSlotButton = new Button { Text = AppResources.BookedTime };
             unavailableTimeSlotButton.SetBinding(Button.CommandProperty, nameof(SelectBookingDatePageModel.GoUnvailableTimeSlotPageCommand));
 
             var startDateFrame = new Frame();
@@ -76,6 +77,9 @@ namespace LorbeTra.Mobile.Page.Bookings
             AddHideTrigger(endDateLabel, nameof(SelectBookingDatePageModel.DisplayEndDate), null);
             AddHideTrigger(endDateLabel, nameof(SelectBookingDatePageModel.DisplayEndDate), string.Empty);
             endDateFrame.Content = endDateLabel;
+
+            var hostAllowedTimeButton = new Button { Text = AppResources.HostAllowedTime };
+            hostAllowedTimeButton.SetBinding(Button.CommandProperty, nameof(SelectBookingDatePageModel.GoHostAllowedTimePageCommand));
 
             var hostTimeFromLabel = new Label();
             hostTimeFromLabel.SetBinding(Label.TextProperty, nameof(SelectBookingDatePageModel.HostSetTimeFrom));
@@ -98,12 +102,31 @@ namespace LorbeTra.Mobile.Page.Bookings
             // Only null hides this label. An empty DisplayStartTime leaves it visible, unlike the
             // date labels.
             AddHideTrigger(startTimeLabel, nameof(SelectBookingDatePageModel.DisplayStartTime), null);
-            startTimeFrame.Content = new StackLayout { Children = { startTimeDateLabel, startTimeLabel } };
+            startTimeFrame.Content = new StackLayout { Children = { new Label { Text = AppResources.PickupTime }, startTimeDateLabel, startTimeLabel } };
+
+            var endTimeFrame = new Frame();
+            endTimeFrame.SetBinding(OpacityProperty, nameof(SelectBookingDatePageModel.EndTimeOpacity));
+            var dropOffTimeTap = new TapGestureRecognizer();
+            dropOffTimeTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(SelectBookingDatePageModel.PopDropOffTimePicker));
+            endTimeFrame.GestureRecognizers.Add(dropOffTimeTap);
+            var endTimeLabel = new Label();
+            endTimeLabel.SetBinding(Label.TextProperty, nameof(SelectBookingDatePageModel.DisplayEndTime));
+            AddHideTrigger(endTimeLabel, nameof(SelectBookingDatePageModel.DisplayEndTime), null);
+            endTimeFrame.Content = new StackLayout { Children = { new Label { Text = AppResources.DropOffTime }, endTimeLabel } };
 
             // The two pickers are public members on the page so that code outside the constructor
-            // can reach them.
+            // can reach them. Their times are the page model's; leaving a picker shows the time
+            // picked and checks it.
             PickupTimePicker = new TimePicker();
+            PickupTimePicker.SetBinding(TimePicker.TimeProperty, nameof(SelectBookingDatePageModel.StartTime));
+            PickupTimePicker.Unfocused += PickupTimePicker_Unfocused;
             DropOffTimePicker = new TimePicker();
+            DropOffTimePicker.SetBinding(TimePicker.TimeProperty, nameof(SelectBookingDatePageModel.EndTime));
+            DropOffTimePicker.Unfocused += DropOffTimePicker_Unfocused;
+
+            var proceedButton = new Button { Text = AppResources.Proceed };
+            proceedButton.SetBinding(IsEnabledProperty, nameof(SelectBookingDatePageModel.IsProceedEnabled));
+            proceedButton.SetBinding(Button.CommandProperty, nameof(SelectBookingDatePageModel.PopPageCommand));
 
             Content = new ScrollView
             {
@@ -117,9 +140,12 @@ namespace LorbeTra.Mobile.Page.Bookings
                         unavailableTimeSlotButton,
                         new StackLayout { Orientation = StackOrientation.Horizontal, Children = { startDateFrame, endDateFrame } },
                         new StackLayout { Orientation = StackOrientation.Horizontal, Children = { hostTimeFromLabel, hostTimeToLabel } },
+                        hostAllowedTimeButton,
                         startTimeFrame,
                         PickupTimePicker,
-                        DropOffTimePicker
+                        endTimeFrame,
+                        DropOffTimePicker,
+                        proceedButton
                     }
                 }
             };

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.CarAvailability
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AddBlockDateRangePage : ContentPage
     {
     }

@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.CarAvailability
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AddWeekdayPage : ContentPage
     {
-        public AddWeekdayPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Routes hardware back through BackCommand.
         /// </summary>

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.CarAvailability
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AddWeekdayPage : ContentPage
     {
         private DataTemplate CreateWeekdayItemTemplate()

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.CarAvailability
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BlockTimeListPage : ContentPage
     {
     }

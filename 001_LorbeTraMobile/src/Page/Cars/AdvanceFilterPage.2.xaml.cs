@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.Cars
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	/// <summary>
 	/// Code behind for advance filter page
 	/// </summary>

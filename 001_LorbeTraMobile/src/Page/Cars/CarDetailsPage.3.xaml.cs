@@ -9,14 +9,8 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.Cars
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CarDetailsPage : ContentPage
     {
-        public CarDetailsPage ()
-        {
-            InitializeComponent();
-        }
-
         private sealed partial class ReviewTemplate
         {
             /// <summary>

@@ -1,12 +1,10 @@
 using System.Net.Http;
 using Syncfusion.SfRating.XForms;
 using LorbeTra.Mobile.ViewModel.Cars;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace LorbeTra.Mobile.Page.Cars
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class CarDetailsPage : ContentPage
 	{
 		/// <summary>

@@ -15,6 +15,8 @@ namespace LorbeTra.Mobile.Page.Cars
 
         private CarDetailsPageModel _pageModel;
 
+        public Label _descLabel;
+
         #endregion
 
         #region Constructors
@@ -25,6 +27,7 @@ namespace LorbeTra.Mobile.Page.Cars
         public CarDetailsPage()
         {
             this.InitializeComponent();
+            this._descLabel = this.DescLabel;
             // This must run after InitializeComponent, because AdsCV, indicatorView and DescLabel
             // are only assigned there.
             this.ApplyBindings();
@@ -41,12 +44,7 @@ namespace LorbeTra.Mobile.Page.Cars
         {
             base.OnAppearing(); // required
 
-            // The as-cast yields null unless BindingContext is a CarDetailsPageModel, and the next
-            // line would then throw, so the page must be pushed with that page model bound before
-            // it appears.
             this._pageModel = this.BindingContext as CarDetailsPageModel;
-
-            this._pageModel.OnPageAppearing();
         }
 
         /// <summary>

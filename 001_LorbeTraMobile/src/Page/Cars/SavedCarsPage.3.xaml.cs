@@ -1,13 +1,10 @@
-using Rg.Plugins.Popup.Extensions;
 using Syncfusion.SfRating.XForms;
-using Syncfusion.XForms.PullToRefresh;
 using LorbeTra.Mobile.ViewModel.Cars;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.Cars {
- [XamlCompilation(XamlCompilationOptions.Compile)]
  public partial class SavedCarsPage : ContentPage {
   /// <summary>
   /// Builds one list entry per saved car; every binding resolves against the entry's CarViewModel,

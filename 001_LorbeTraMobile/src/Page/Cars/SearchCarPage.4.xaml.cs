@@ -4,28 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.Cars {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchCarPage : ContentPage {
-        public SearchCarPage () {
-            this.InitializeComponent ();
-            // The page model is created here and owns the commands. The toolbar command and the
-            // card bindings both assume this exact type.
-            this.BindingContext = new LorbeTra.Mobile.PageModel.Cars.SearchCarPageModel (this.Navigation);
-            NavigationPage.SetHasNavigationBar (this, false);
-
-            this.ToolbarItems.Add (new ToolbarItem () {
-                IconImageSource = "ic_filter",
-                Command = new Command (async () => await (this.BindingContext as PageModel.Cars.SearchCarPageModel).GotoFilterPage ())
-            });
-
-            // Any string message under key "10" pops this page from its parent stack; the payload
-            // is ignored. The cast requires the page to be hosted directly in a NavigationPage,
-            // otherwise Parent is null here and this throws.
-            MessagingCenter.Subscribe<string> (this, "10", async (value) => {
-                await (this.Parent as NavigationPage).Navigation.PopAsync();
-            });
-        }
-
         /// <summary>
         /// Page-level resources win over application ones. If the key is found nowhere, the
         /// Application indexer throws, and the callers' casts throw if the resource has another

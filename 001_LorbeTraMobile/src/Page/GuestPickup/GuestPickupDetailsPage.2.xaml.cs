@@ -3,28 +3,12 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using LorbeTra.Mobile.PageModel.GuestPickup;
-using Xamarin.CommunityToolkit.Extensions;
 
 namespace LorbeTra.Mobile.Page.GuestPickup
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GuestPickupDetailsPage : ContentPage
     {
         private Button btnShowQR;
-
-        public GuestPickupDetailsPage()
-        {
-            InitializeComponent();
-            // Must follow InitializeComponent, which creates btnShowQR; subscribing earlier would
-            // throw NullReferenceException. A click runs this handler and the bound
-            // GoQRCodeCommand.
-            this.btnShowQR.Clicked += this.BtnShowQR_Clicked;
-        }
-
-        private void BtnShowQR_Clicked(object sender, System.EventArgs e)
-        {
-            this.SetPayloadToQRCode(this.Navigation);
-        }
 
         private void InitializeComponent()
         {

@@ -11,11 +11,11 @@ namespace LorbeTra.Mobile.Page.GuestPickup {
 		/// BindingContext, so it only shows data once the page model is attached, and a renamed
 		/// property fails silently as an empty label.
 		/// </summary>
-		private void BuildLayout() {
-			var backButton = new ImageButton();
+		private void InitializeComponent() {
+			var backButton = new ImageButton { Source = "ic_black_back" };
 			backButton.SetBinding(ImageButton.CommandProperty, nameof(GuestViewPickupDetailsPageModel.BackCommand));
 
-			var helpCenterButton = new ImageButton();
+			var helpCenterButton = new ImageButton { Source = "ic_whatsapp" };
 			helpCenterButton.SetBinding(ImageButton.CommandProperty, nameof(GuestViewPickupDetailsPageModel.ContactHelpCenterCommand));
 
 			var startDateLabel = new Label();
@@ -65,10 +65,10 @@ namespace LorbeTra.Mobile.Page.GuestPickup {
 			var dasherNameLabel = new Label();
 			dasherNameLabel.SetBinding(Label.TextProperty, "Rental.DasherName");
 
-			var callButton = new ImageButton();
+			var callButton = new ImageButton { Source = "ic_green_phone" };
 			callButton.SetBinding(ImageButton.CommandProperty, nameof(GuestViewPickupDetailsPageModel.CallCommand));
 
-			var qrCodeButton = new Button();
+			var qrCodeButton = new Button { Text = LorbeTra.Mobile.Resources.Language.AppResources.ScanQRCode };
 			qrCodeButton.SetBinding(Button.CommandProperty, nameof(GuestViewPickupDetailsPageModel.GoQRCodeCommand));
 
 			var header = new StackLayout {

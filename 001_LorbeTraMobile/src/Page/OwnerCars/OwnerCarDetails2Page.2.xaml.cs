@@ -11,10 +11,6 @@ namespace LorbeTra.Mobile.Page.OwnerCars
     public partial class OwnerCarDetails2Page : ContentPage
     {
         public ICommand SelectTranmissionTypeCommand;
-        public OwnerCarDetails2Page()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Item template of the transmission type list: a tile that highlights when selected

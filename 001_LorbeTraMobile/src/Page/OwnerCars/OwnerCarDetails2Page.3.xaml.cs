@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.OwnerCars
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OwnerCarDetails2Page : ContentPage
     {
         public OwnerCarDetails2Page()
@@ -17,7 +16,11 @@ namespace LorbeTra.Mobile.Page.OwnerCars
             this.On<Xamarin.Forms.PlatformConfiguration.iOS>()
                 .SetUseSafeArea(true);
 
-            BindingContext = FreshPageModelResolver.ResolvePageModel<OwnerCarDetails2Model>();
+            BindableLayout.SetItemTemplate(SeatsLayout, CreateSeatsTypeTemplate());
+            BindableLayout.SetItemTemplate(TranmissionLayout, CreateTranmissionTypeTemplate());
+            BindableLayout.SetItemTemplate(PetrolLayout, CreatePetrolTypeItemTemplate());
+            BindableLayout.SetItemTemplate(DriveTrainLayout, CreateDriveTrainItemTemplate());
+            BindableLayout.SetItemTemplate(FeaturesLayout, CreateFeatureItemTemplate());
         }
 
         private void StackLayout_BindingContextChanged(object sender, System.EventArgs e)
@@ -56,7 +59,7 @@ namespace LorbeTra.Mobile.Page.OwnerCars
                 };
                 // The background follows the item's IsSelected flag, so the highlight changes as
                 // the model changes the selection.
-                frame.SetBinding(VisualElement.BackgroundColorProperty,
+                frame.SetBinding(Xamarin.Forms.VisualElement.BackgroundColorProperty,
                     new Binding("IsSelected", converter: (IValueConverter)FindResource("SelectBoolToObjectConverter")));
                 frame.SetBinding(TouchEffect.CommandProperty,
                     new Binding("BindingContext.SelectPetrolTypeCommand", source: PetrolLayout));
@@ -67,18 +70,6 @@ namespace LorbeTra.Mobile.Page.OwnerCars
 
                 return frame;
             });
-        }
-
-        /// <summary>
-        /// Looks in the page's resources first, then falls back to the application's.
-        /// </summary>
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-
-            // A key missing from both dictionaries fails here.
-            return Application.Current.Resources[key];
         }
     }
 }

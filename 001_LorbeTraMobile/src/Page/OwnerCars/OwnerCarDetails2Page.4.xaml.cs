@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.OwnerCars
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OwnerCarDetails2Page : ContentPage
     {
         private DataTemplate CreateDriveTrainItemTemplate()
@@ -43,15 +42,6 @@ namespace LorbeTra.Mobile.Page.OwnerCars
                 frame.Content = label;
                 return frame;
             });
-        }
-
-        private object FindResource(string key)
-        {
-            // Page resources win over application resources; a key missing from both makes the
-            // application lookup throw.
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
         }
     }
 }

@@ -1,11 +1,9 @@
-using Rg.Plugins.Popup.Extensions;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.OwnerCars
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OwnerCarDetails2Page : ContentPage
     {
         private DataTemplate CreateFeatureItemTemplate()
@@ -61,17 +59,6 @@ namespace LorbeTra.Mobile.Page.OwnerCars
                 frame.Content = stack;
                 return frame;
             });
-        }
-
-        /// <summary>
-        /// Page resources win over application resources with the same key; a key found in neither
-        /// makes the application lookup throw.
-        /// </summary>
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
         }
     }
 }

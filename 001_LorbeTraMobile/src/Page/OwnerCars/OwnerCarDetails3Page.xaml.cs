@@ -1,6 +1,7 @@
 using LorbeTra.Mobile.PageModel.OwnerCars;
 using LorbeTra.Mobile.Utilities;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using Plugin.Connectivity;
 using Syncfusion.XForms.MaskedEdit;
 using Xamarin.Forms.PancakeView;

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.OwnerCars
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OwnerCarListPage : ContentPage
     {
     }

@@ -6,7 +6,6 @@ using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.OwnerCars {
-	[XamlFilePath("Page\\OwnerCars\\OwnerCarListPage.xaml")]
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class OwnerCarListPage : ContentPage {
 		

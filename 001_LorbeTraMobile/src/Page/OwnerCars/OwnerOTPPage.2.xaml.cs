@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.OwnerCars
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OwnerOTPPage : ContentPage
     {
     }

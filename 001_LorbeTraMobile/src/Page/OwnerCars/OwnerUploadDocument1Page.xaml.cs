@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.OwnerCars
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OwnerUploadDocument1Page : ContentPage
     {
     }

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.OwnerCars
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OwnerUploadDocument2Page : ContentPage
     {
         public OwnerUploadDocument2Page()
@@ -15,8 +14,11 @@ namespace LorbeTra.Mobile.Page.OwnerCars
 
         private void BuildLayout()
         {
-            var backButton = new Button { HorizontalOptions = LayoutOptions.Start };
+            var backButton = new Button { Text = "Back", HorizontalOptions = LayoutOptions.Start };
             backButton.SetBinding(Button.CommandProperty, nameof(OwnerUploadDocument2PageModel.BackCommand));
+
+            var nextButton = new Button { Text = "Next" };
+            nextButton.SetBinding(Button.CommandProperty, nameof(OwnerUploadDocument2PageModel.NextPageCommand));
 
             Content = new ScrollView
             {
@@ -27,23 +29,34 @@ namespace LorbeTra.Mobile.Page.OwnerCars
                     Children =
                     {
                         backButton,
-                        BuildPhotoSection(nameof(OwnerUploadDocument2PageModel.IsShowingCoverPhotoError), nameof(OwnerUploadDocument2PageModel.UploadedCoverPhoto), true),
-                        BuildPhotoSection(nameof(OwnerUploadDocument2PageModel.IsShowingExFrontError), nameof(OwnerUploadDocument2PageModel.UploadedExFront), false),
-                        BuildPhotoSection(nameof(OwnerUploadDocument2PageModel.IsShowingExLeftError), nameof(OwnerUploadDocument2PageModel.UploadedExLeft), false),
-                        BuildPhotoSection(nameof(OwnerUploadDocument2PageModel.IsShowingExBackError), nameof(OwnerUploadDocument2PageModel.UploadedExBack), false),
-                        BuildPhotoSection(nameof(OwnerUploadDocument2PageModel.IsShowingExRightError), nameof(OwnerUploadDocument2PageModel.UploadedExRight), false)
+                        BuildPhotoSection("coverPhoto", nameof(OwnerUploadDocument2PageModel.IsShowingCoverPhotoError), nameof(OwnerUploadDocument2PageModel.UploadedCoverPhoto), true),
+                        BuildPhotoSection("exterior_front", nameof(OwnerUploadDocument2PageModel.IsShowingExFrontError), nameof(OwnerUploadDocument2PageModel.UploadedExFront), false),
+                        BuildPhotoSection("exterior_left", nameof(OwnerUploadDocument2PageModel.IsShowingExLeftError), nameof(OwnerUploadDocument2PageModel.UploadedExLeft), false),
+                        BuildPhotoSection("exterior_rear", nameof(OwnerUploadDocument2PageModel.IsShowingExBackError), nameof(OwnerUploadDocument2PageModel.UploadedExBack), false),
+                        BuildPhotoSection("exterior_right", nameof(OwnerUploadDocument2PageModel.IsShowingExRightError), nameof(OwnerUploadDocument2PageModel.UploadedExRight), false),
+                        BuildPhotoSection("exterior_front_right", nameof(OwnerUploadDocument2PageModel.IsShowingExFrontRightError), nameof(OwnerUploadDocument2PageModel.UploadedExFrontRight), false),
+                        BuildPhotoSection("exterior_front_left", nameof(OwnerUploadDocument2PageModel.IsShowingExFrontLeftError), nameof(OwnerUploadDocument2PageModel.UploadedExFrontLeft), false),
+                        BuildPhotoSection("exterior_back_right", nameof(OwnerUploadDocument2PageModel.IsShowingExBackRightError), nameof(OwnerUploadDocument2PageModel.UploadedExBackRight), false),
+                        BuildPhotoSection("exterior_back_left", nameof(OwnerUploadDocument2PageModel.IsShowingExBackLeftError), nameof(OwnerUploadDocument2PageModel.UploadedExBackLeft), false),
+                        BuildPhotoSection("interior_dashboard", nameof(OwnerUploadDocument2PageModel.IsShowingInDashboardError), nameof(OwnerUploadDocument2PageModel.UploadedInDashborad), false),
+                        BuildPhotoSection("interior_rearseat", nameof(OwnerUploadDocument2PageModel.IsShowingInBackError), nameof(OwnerUploadDocument2PageModel.UploadedInBackSeat), false),
+                        BuildPhotoSection("interior_driverseat", nameof(OwnerUploadDocument2PageModel.IsShowingInDriverError), nameof(OwnerUploadDocument2PageModel.UploadedInDriverSeat), false),
+                        BuildPhotoSection("interior_optional", nameof(OwnerUploadDocument2PageModel.IsShowingOptionalError), nameof(OwnerUploadDocument2PageModel.UploadedOptional), false),
+                        BuildPhotoSection("instrument_panel", nameof(OwnerUploadDocument2PageModel.IsShowingPanelError), nameof(OwnerUploadDocument2PageModel.UploadedPanel), false),
+                        BuildPhotoSection("boot", nameof(OwnerUploadDocument2PageModel.IsShowingBootError), nameof(OwnerUploadDocument2PageModel.UploadedBoot), false),
+                        nextButton
                     }
                 }
             };
         }
 
         /// <summary>
-        /// The paths are property names on the page model, which must be the binding context.
+        /// The paths are property names on the page model, which must be the binding context. The
+        /// slot's class id is the commands' parameter and names its tap targets.
         /// </summary>
-        private static View BuildPhotoSection(string errorPath, string photoPath, bool hasPlaceholder)
+        private static View BuildPhotoSection(string classId, string errorPath, string photoPath, bool hasPlaceholder)
         {
-            var takePhoto = new TapGestureRecognizer();
-            // Every slot binds the same command with no parameter, so the slot is not passed in.
+            var takePhoto = new TapGestureRecognizer { CommandParameter = classId };
             takePhoto.SetBinding(TapGestureRecognizer.CommandProperty, nameof(OwnerUploadDocument2PageModel.TakePhotoCommand));
 
             var errorLabel = new Label { TextColor = Color.Red };
@@ -56,7 +69,7 @@ namespace LorbeTra.Mobile.Page.OwnerCars
             // 180-high area to take the tap.
             photo.Triggers.Add(VisibilityWhenEmpty(typeof(Image), photoPath, false));
 
-            var photoArea = new Grid { HeightRequest = 180 };
+            var photoArea = new Grid { HeightRequest = 180, AutomationId = classId };
             if (hasPlaceholder)
             {
                 // Starts hidden and is shown only by the trigger while the cover photo is null;
@@ -71,7 +84,7 @@ namespace LorbeTra.Mobile.Page.OwnerCars
             // hidden.
             photoArea.GestureRecognizers.Add(takePhoto);
 
-            var clearButton = new Button { HorizontalOptions = LayoutOptions.End };
+            var clearButton = new Button { Text = "Remove", AutomationId = classId + "_clear", CommandParameter = classId, HorizontalOptions = LayoutOptions.End };
             clearButton.SetBinding(Button.CommandProperty, nameof(OwnerUploadDocument2PageModel.ClearPhotoCommand));
 
             return new StackLayout

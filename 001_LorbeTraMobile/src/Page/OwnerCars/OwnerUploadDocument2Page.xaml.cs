@@ -7,10 +7,6 @@ namespace LorbeTra.Mobile.Page.OwnerCars
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OwnerUploadDocument2Page : ContentPage
     {
-        public OwnerUploadDocument2Page()
-        {
-            InitializeComponent();
-        }
         /// <summary>
         /// Returning true consumes the hardware back press and keeps this page; false lets normal
         /// back navigation proceed.

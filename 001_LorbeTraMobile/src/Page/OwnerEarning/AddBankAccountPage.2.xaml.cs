@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.OwnerEarning
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AddBankAccountPage : ContentPage
     {
         /// <summary>

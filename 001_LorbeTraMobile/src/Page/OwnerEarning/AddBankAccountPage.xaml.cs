@@ -11,7 +11,7 @@ namespace LorbeTra.Mobile.Page.OwnerEarning
     {
         public AddBankAccountPage()
         {
-            InitializeComponent();
+            InitializeLayout();
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.OwnerEarning
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OwnerEarningPage :ContentPage
     {
         /// <summary>
@@ -14,7 +13,7 @@ namespace LorbeTra.Mobile.Page.OwnerEarning
         {
             InitializeComponent();
             // Assigned after InitializeComponent so the XAML elements exist to inherit it.
-            BindingContext = pageModel;
+            base.BindingContext = pageModel;
         }
     }
 }

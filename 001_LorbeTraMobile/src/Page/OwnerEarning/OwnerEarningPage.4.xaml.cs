@@ -1,5 +1,6 @@
 using FreshMvvm;
 using Newtonsoft.Json;
+using LorbeTra.Mobile.PageModel.OwnerEarning;
 using LorbeTra.Mobile.Services;
 using LorbeTra.Mobile.Utilities;
 using LorbeTra.Mobile.ViewModel;
@@ -13,7 +14,7 @@ namespace LorbeTra.Mobile.Page.OwnerEarning
     {
 #pragma warning disable CS0109 // Member does not hide an inherited member; new keyword is not required
 
-        public new OwnerEarningPageModel BindingContext => (OwnerEarningPageModel)ViewModel;
+        public new OwnerEarningPageModel BindingContext => (OwnerEarningPageModel)base.BindingContext;
 
 #pragma warning restore CS0109 // Member does not hide an inherited member; new keyword is not required
 

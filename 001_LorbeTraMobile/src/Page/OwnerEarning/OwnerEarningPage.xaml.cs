@@ -7,12 +7,13 @@ namespace LorbeTra.Mobile.Page.OwnerEarning
     public partial class OwnerEarningPage : ContentPage
     {
         /// <summary>
-        /// Code-behind only loads the XAML; screen behaviour lives elsewhere.
+        /// Code-behind loads the XAML and gives the transaction list its row template.
         /// </summary>
         public OwnerEarningPage()
         {
             // Builds the controls declared in the XAML; must run before touching named elements.
             InitializeComponent();
+            TransactionsCV.ItemTemplate = CreateTransactionItemTemplate();
         }
 
     }

@@ -7,16 +7,12 @@ using LorbeTra.Mobile.PageModel.Rental;
 
 namespace LorbeTra.Mobile.Page.Rental
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class AllRentalPage : ContentPage
 	{
-        public AllRentalPage()
-		{
-            // The context is set before the tree is built so every path-based binding below
-            // resolves against this page model.
-            BindingContext = new AllRentalPageModel();
-			InitializeComponent();
-		}
+        private SfTabView JobTab;
+        private CollectionView onGoingLV;
+        private CollectionView UpcomingLV;
+        private CollectionView CompletedLV;
 
         void InitializeComponent()
         {
@@ -58,6 +54,10 @@ namespace LorbeTra.Mobile.Page.Rental
                 nameof(AllRentalPageModel.SelectedCompletedRentals),
                 nameof(AllRentalPageModel.CompletedRentalState));
 
+            onGoingLV.ItemTemplate = CreateRentalItemTemplate();
+            UpcomingLV.ItemTemplate = CreateRentalItemTemplate();
+            CompletedLV.ItemTemplate = CreateRentalItemTemplate();
+
             JobTab = new SfTabView
             {
                 Items =
@@ -67,6 +67,7 @@ namespace LorbeTra.Mobile.Page.Rental
                     CreateTab("Completed", CompletedLV, nameof(AllRentalPageModel.CompletedRentalState))
                 }
             };
+            JobTab.SelectionChanged += JobTab_SelectionChanged;
 
             var body = new Grid { VerticalOptions = LayoutOptions.FillAndExpand };
             body.Children.Add(JobTab);

@@ -5,7 +5,6 @@ namespace LorbeTra.Mobile.Page.Rental
     using Xamarin.Forms.Xaml;
     using LorbeTra.Mobile.ViewModel.Trips;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AllRentalPage : global::Xamarin.Forms.ContentPage
     {
         /// <summary>

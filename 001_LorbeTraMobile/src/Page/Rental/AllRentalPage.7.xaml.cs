@@ -1,5 +1,3 @@
-using ShimmerView.TestApp;
-using Syncfusion.SfListView.XForms;
 using LorbeTra.Mobile.ViewModel.Rental;
 using LorbeTra.Mobile.ViewModel.Trips;
 using Xamarin.Forms;
@@ -7,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.Rental
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AllRentalPage : ContentPage
     {
     }

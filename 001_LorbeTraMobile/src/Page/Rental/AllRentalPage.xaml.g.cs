@@ -4,6 +4,7 @@ namespace LorbeTra.Mobile.Page.Rental {
     public partial class AllRentalPage : global::Xamarin.Forms.ContentPage {
         
         private partial class go {
+            internal object[] parentValues;
             
             internal object LoadDataTemplate() {
                 var root = new Grid {

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.Rental
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DeliverCollectMethodPage : ContentPage
     {
         

@@ -13,6 +13,8 @@ namespace LorbeTra.Mobile.Page.Rental
         {
             // Must run first so named XAML elements exist before any later use.
             InitializeComponent();
+            // The XAML's item template is empty; the request card is built in code.
+            requestLV.ItemTemplate = LoadDataTemplate();
         }
     }
 }

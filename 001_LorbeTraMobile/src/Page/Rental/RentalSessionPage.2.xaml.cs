@@ -1,12 +1,10 @@
 using LorbeTra.Mobile.PageModel.Rental;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.Rental
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RentalSessionPage : ContentPage
     {
         /// <summary>
@@ -18,8 +16,16 @@ namespace LorbeTra.Mobile.Page.Rental
         public RentalSessionPage()
         {
             InitializeComponent();
+            // Must follow InitializeComponent, which creates downArrow; assigning earlier would
+            // store null.
+            _downArrow = downArrow;
 
             Microsoft.AppCenter.Analytics.Analytics.TrackEvent(EventConstants.RENTAL_SESSION_PAGE);
+        }
+
+        private void InitializeComponent()
+        {
+            Content = BuildSessionContent();
         }
 
         /// <summary>
@@ -99,9 +105,9 @@ namespace LorbeTra.Mobile.Page.Rental
 
             // Proceed
             var proceedButton = new Button { Text = "Proceed" };
-            // Visibility and enablement come from separate properties: the button appears once a
-            // dasher is found but can remain disabled until IsEnableProceed is true.
-            proceedButton.SetBinding(VisualElement.IsVisibleProperty, "IsDasherFound");
+            // Visibility and enablement come from separate properties: the button appears once the
+            // session has ended but can remain disabled until IsEnableProceed is true.
+            proceedButton.SetBinding(VisualElement.IsVisibleProperty, "IsSessionEnded");
             proceedButton.SetBinding(VisualElement.IsEnabledProperty, "IsEnableProceed");
             proceedButton.SetBinding(Button.CommandProperty, "ProceedScanQRCommand");
 
@@ -222,6 +228,9 @@ namespace LorbeTra.Mobile.Page.Rental
                 HeightRequest = 16,
                 HorizontalOptions = LayoutOptions.Center
             };
+            var downArrowTap = new TapGestureRecognizer();
+            downArrowTap.SetBinding(TapGestureRecognizer.CommandProperty, "HideShowMoreDetailsCommand");
+            downArrow.GestureRecognizers.Add(downArrowTap);
 
             var carSection = new StackLayout
             {

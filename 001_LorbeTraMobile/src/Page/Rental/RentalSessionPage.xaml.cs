@@ -13,13 +13,5 @@ namespace LorbeTra.Mobile.Page.Rental
 		/// Public copy of the layout's downArrow image.
 		/// </summary>
 		public Image _downArrow;
-
-		public RentalSessionPage()
-		{
-			InitializeComponent();
-			// Must follow InitializeComponent, which creates the XAML-named downArrow element;
-			// assigning earlier would store null.
-			_downArrow = downArrow;
-		}
 	}
 }

@@ -7,14 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.Trips
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ExtendRentalPeriodPage : ContentPage
     {
-        public ExtendRentalPeriodPage()
-        {
-            InitializeComponent();
-        }
-
         public ExtendRentalPeriodPage(ExtendRentalPeriodPageModel _viewMode, RentalCalendar rentalCalendar)
         {
             InitializeComponent();
@@ -32,8 +26,10 @@ namespace LorbeTra.Mobile.Page.Trips
             var loadingIndicator = new ActivityIndicator { IsRunning = true, IsVisible = false };
             loadingIndicator.Triggers.Add(CreateTrigger(typeof(ActivityIndicator), nameof(ExtendRentalPeriodPageModel.RentalPeriodState), State.Loading, VisualElement.IsVisibleProperty, true));
 
-            var periodList = new CollectionView { SelectionMode = SelectionMode.Single };
+            var periodList = new CollectionView { SelectionMode = SelectionMode.Single, ItemTemplate = CreatePeriodTemplate() };
             periodList.SetBinding(ItemsView.ItemsSourceProperty, nameof(ExtendRentalPeriodPageModel.Periods));
+            periodList.SetBinding(SelectableItemsView.SelectionChangedCommandProperty, nameof(ExtendRentalPeriodPageModel.SelectPeriodCommand));
+            periodList.SetBinding(SelectableItemsView.SelectionChangedCommandParameterProperty, new Binding(nameof(CollectionView.SelectedItem), source: periodList));
             periodList.Triggers.Add(CreateTrigger(typeof(CollectionView), nameof(ExtendRentalPeriodPageModel.RentalPeriodState), State.Loading, VisualElement.IsVisibleProperty, false));
 
             var gatewayCheck = new Label { Text = "\u2713", HorizontalOptions = LayoutOptions.EndAndExpand };
@@ -45,6 +41,7 @@ namespace LorbeTra.Mobile.Page.Trips
             };
             var gatewayTap = new TapGestureRecognizer();
             gatewayTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(ExtendRentalPeriodPageModel.SelectPaymentCommand));
+            gatewayTap.CommandParameter = "paymentgateway";
             gatewayOption.GestureRecognizers.Add(gatewayTap);
 
             var creditLabel = new Label();
@@ -58,6 +55,7 @@ namespace LorbeTra.Mobile.Page.Trips
             };
             var pocketTap = new TapGestureRecognizer();
             pocketTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(ExtendRentalPeriodPageModel.SelectPaymentCommand));
+            pocketTap.CommandParameter = "LorbeTraPocket";
             pocketOption.GestureRecognizers.Add(pocketTap);
             pocketOption.Triggers.Add(CreateTrigger(typeof(StackLayout), nameof(ExtendRentalPeriodPageModel.IsPocketMoneyNotEnough), true, VisualElement.OpacityProperty, 0.5));
 

@@ -7,68 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.Trips
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ExtendRentalPeriodPage : ContentPage
     {
-        public ExtendRentalPeriodPage()
-        {
-            InitializeComponent();
-
-            // The template is set before the items source so each card is built with it as the
-            // items are added.
-            BindableLayout.SetItemTemplate(PeriodStackLayout, CreatePeriodTemplate());
-
-            // Each item holds the page's SelectPeriodCommand as read at this point in the
-            // constructor, so a value assigned later does not reach the cards. Prices are fixed
-            // here; Amount doubles with each step after 3 months (600, 1200, 2400).
-            BindableLayout.SetItemsSource(PeriodStackLayout, new List<PeriodExtensionViewModel>
-            {
-                 new PeriodExtensionViewModel
-                {
-                    Display = "1 Month",
-                    Duration = "1 Month",
-                    Amount = 200,
-                     PrimaryBackgroundColor = (Color)Application.Current.Resources["PrimaryBackgroundColor"],
-                     TextColor = (Color)Application.Current.Resources["PrimaryLabelColor"],
-                     BorderColor = Color.Transparent,
-                    SelectPeriodCommand = SelectPeriodCommand
-                },
-                 new PeriodExtensionViewModel
-                {
-                    Display = "3 Months",
-                    Duration = "3 Months",
-                    Amount = 600,
-                     PrimaryBackgroundColor = (Color)Application.Current.Resources["PrimaryBackgroundColor"],
-                     TextColor = (Color)Application.Current.Resources["PrimaryLabelColor"],
-                     BorderColor = Color.Transparent,
-                    SelectPeriodCommand = SelectPeriodCommand
-                },
-                  new PeriodExtensionViewModel
-                {
-                    Display = "6 Months",
-                    Duration = "6 Months",
-                    Amount = 1200,
-                     PrimaryBackgroundColor = (Color)Application.Current.Resources["PrimaryBackgroundColor"],
-                     TextColor = (Color)Application.Current.Resources["PrimaryLabelColor"],
-                     BorderColor = Color.Transparent,
-                    SelectPeriodCommand = SelectPeriodCommand
-                },
-                    new PeriodExtensionViewModel
-                {
-                    Display = "12 Months",
-                    Duration = "12 Months",
-                    Amount = 2400,
-                     PrimaryBackgroundColor = (Color)Application.Current.Resources["PrimaryBackgroundColor"],
-                     TextColor = (Color)Application.Current.Resources["PrimaryLabelColor"],
-                     BorderColor = Color.Transparent,
-                    SelectPeriodCommand = SelectPeriodCommand
-                },
-
-            });
-
-
-        }
-
         /// <summary>
         /// The factory runs once per item; the resource lookups throw if "ShadowCake" or
         /// "PrimaryBackgroundColor" is missing from the application resources.

@@ -5,6 +5,17 @@ namespace LorbeTra.Mobile.Page.Trips
     public partial class JourneyDetailsPage : ContentPage
     {
         /// <summary>
+        /// The page is the journey view followed by the fee summary, in one scrolling column.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            Content = new ScrollView
+            {
+                Content = new StackLayout { Children = { CreateJourneyDetailsView(), CreateTripSummary() } }
+            };
+        }
+
+        /// <summary>
         /// Builds the trip view in code. All bindings are relative to the page's BindingContext, so
         /// the paths assume the view model exposes TripViewModel, TripDetail and IsCancelled at its
         /// root; a wrong path fails silently and leaves the field blank.

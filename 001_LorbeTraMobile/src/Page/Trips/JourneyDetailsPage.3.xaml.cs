@@ -5,25 +5,8 @@ using LorbeTra.Mobile.PageModel.Trips;
 
 namespace LorbeTra.Mobile.Page.Trips
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JourneyDetailsPage : ContentPage
     {
-        /// <summary>
-        /// Builds the trip summary page; labels resolve against the page's BindingContext, which
-        /// must expose TripViewModel and TripDetail.
-        /// </summary>
-        public JourneyDetailsPage()
-        {
-            InitializeComponent();
-
-            // The Syncfusion license must be registered before any Syncfusion control is created.
-            SyncfusionLicenseProvider.RegisterLicense(Constants.SyncfusionKey);
-
-            // Replaces the XAML-built Content, so the summary is the only thing shown; ScrollView
-            // keeps all eleven rows reachable on short screens.
-            Content = new ScrollView { Content = CreateTripSummary() };
-        }
-
         private static View CreateTripSummary()
         {
             return new StackLayout

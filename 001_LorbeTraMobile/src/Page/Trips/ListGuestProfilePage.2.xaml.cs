@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.Trips
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ListGuestProfilePage : ContentPage
     {
         /// <summary>
@@ -258,7 +257,7 @@ namespace LorbeTra.Mobile.Page.Trips
             Grid.SetColumnSpan(reviewsList, 2);
 
             var reviewTemplate = new DataTemplate();
-            var reviewTemplateLoader = new ReviewTemplateLoader();
+            var reviewTemplateLoader = new ReviewTemplate();
             reviewTemplateLoader.parentValues = new object[]
             {
                 reviewTemplate, reviewsList, reviewsGrid, reviewsCard, reviewsCardHolder, reviewsSection, rootLayout, this

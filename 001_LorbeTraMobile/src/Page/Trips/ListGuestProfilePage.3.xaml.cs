@@ -11,6 +11,9 @@ namespace LorbeTra.Mobile.Page.Trips
     {
         private sealed partial class ReviewTemplate
         {
+            internal object[] parentValues;
+            internal ListGuestProfilePage root;
+
             internal object LoadDataTemplate()
             {
                 Grid main;

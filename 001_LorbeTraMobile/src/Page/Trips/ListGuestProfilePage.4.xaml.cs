@@ -5,7 +5,6 @@ using FreshMvvm;
 
 namespace LorbeTra.Mobile.Page.Trips
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ListGuestProfilePage : ContentPage
     {
        

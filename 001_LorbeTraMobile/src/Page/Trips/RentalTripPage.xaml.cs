@@ -1,4 +1,3 @@
-using Com.OneSignal;
 using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.Trips

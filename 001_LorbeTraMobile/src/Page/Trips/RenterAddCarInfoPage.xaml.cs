@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.Trips
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RenterAddCarInfoPage : ContentPage
     {
         protected override bool OnBackButtonPressed()

@@ -6,7 +6,6 @@ using Syncfusion.SfRating.XForms;
 
 namespace LorbeTra.Mobile.Page.Trips
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RenterEndSessionPage : ContentPage
     {
     }

@@ -8,6 +8,8 @@ namespace LorbeTra.Mobile.Page.Trips {
 
     public partial class RenterUploadDamagedPhotoPage : Xamarin.Forms.ContentPage {
 
+        private StackLayout CarDamagesSL;
+
         /// <summary>
         /// Proceed stays disabled and drawn at 0.7 opacity until IsUploadedPhoto is true, then full
         /// opacity.
@@ -144,7 +146,7 @@ namespace LorbeTra.Mobile.Page.Trips {
 
             carDamagesLayout.SetBinding(BindableLayout.ItemsSourceProperty, "CarDamages");
             var carDamageTemplate = new DataTemplate();
-            var templateLoader = new CarDamageTemplateLoader();
+            var templateLoader = new gj();
             templateLoader.parentValues = new object[] { carDamageTemplate, carDamagesLayout, contentLayout, mainLayout, scrollView, contentView, this };
             templateLoader.root = this;
             ((IDataTemplate)carDamageTemplate).LoadTemplate = templateLoader.LoadDataTemplate;

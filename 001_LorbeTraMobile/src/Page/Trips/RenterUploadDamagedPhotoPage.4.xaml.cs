@@ -11,6 +11,9 @@ namespace LorbeTra.Mobile.Page.Trips
 	{
 		private sealed partial class gj
 		{
+			internal object[] parentValues;
+			internal RenterUploadDamagedPhotoPage root;
+
 			internal object LoadDataTemplate()
 			{
 				var frame = new PancakeView

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 namespace LorbeTra.Mobile.Page.Trips
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Page\\Trips\\TripDetailPage.xaml")]
     public partial class TripDetailPage : ContentPage
     {
         /// <summary>

@@ -9,15 +9,8 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.Trips
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class TripsMainPage : ContentPage
 	{
-
-		public TripsMainPage()
-		{
-			InitializeComponent ();
-		}
-
 		/// <summary>
 		/// View Data template of list item
 		/// </summary>

@@ -3,13 +3,11 @@ using LorbeTra.Mobile.ViewModel.Trips;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 using PancakeView = Xamarin.Forms.PancakeView.PancakeView;
 
 namespace LorbeTra.Mobile.Page.Trips
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TripsMainPage : ContentPage
     {
         /// <summary>

@@ -1,6 +1,4 @@
 using FreshMvvm;
-using Syncfusion.SfListView.XForms;
-using Syncfusion.SfTabView.XForms;
 using LorbeTra.Mobile.ViewModel.Trips;
 using Xamarin.Essentials;
 using Xamarin.Forms;

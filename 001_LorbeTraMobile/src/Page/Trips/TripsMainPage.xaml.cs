@@ -13,6 +13,11 @@ namespace LorbeTra.Mobile.Page.Trips
         {
             InitializeComponent();
             _tripTab = TripTab;
+            // The trip cards are built in code: the ongoing card by the template loader, the
+            // upcoming and history cards by CreateTripItemTemplate.
+            OnGoingLV.ItemTemplate = new DataTemplate(new TripItemTemplate().LoadDataTemplate);
+            UpcomingLV.ItemTemplate = CreateTripItemTemplate();
+            CompletedLV.ItemTemplate = CreateTripItemTemplate();
         }
         void TripTab_SelectionChanged(object sender, Syncfusion.XForms.TabView.SelectionChangedEventArgs e)
         {

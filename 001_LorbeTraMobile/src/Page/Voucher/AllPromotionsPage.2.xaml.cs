@@ -1,5 +1,6 @@
 using Syncfusion.XForms.TabView;
 using LorbeTra.Mobile.Templates;
+using LorbeTra.Mobile.ViewModel.Voucher;
 using Xamarin.CommunityToolkit.Converters;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
@@ -9,6 +10,11 @@ namespace LorbeTra.Mobile.Page.Voucher
 {
     public partial class AllPromotionsPage : ContentPage
     {
+        private Image RefreshImage;
+        private SfTabView promoTab;
+        private CollectionView VoucherLV;
+        private CollectionView RedeemVoucherLV;
+
         /// <summary>
         /// Builds the whole page in code; every binding path here is resolved against the page's
         /// BindingContext.
@@ -202,6 +208,37 @@ namespace LorbeTra.Mobile.Page.Voucher
 
             root.Children.Add(promoTab);
             Content = root;
+        }
+
+        /// <summary>
+        /// One of the user's own vouchers: title, description, code and expiry; a tap opens its
+        /// details.
+        /// </summary>
+        private object LoadVoucherTemplate()
+        {
+            var title = new Label { Style = (Style)GetResource("PrimaryText") };
+            title.SetBinding(Label.TextProperty, nameof(VoucherViewModel.Title));
+            var shortDesc = new Label { Style = (Style)GetResource("SecondaryText") };
+            shortDesc.SetBinding(Label.TextProperty, nameof(VoucherViewModel.ShortDesc));
+            var code = new Label { Style = (Style)GetResource("PrimaryText") };
+            code.SetBinding(Label.TextProperty, nameof(VoucherViewModel.Code));
+            var expiredDate = new Label { Style = (Style)GetResource("SecondaryText") };
+            expiredDate.SetBinding(Label.TextProperty, nameof(VoucherViewModel.ExpiredDate), stringFormat: "exp {0:dd MMM yyyy}");
+
+            var card = new StackLayout { Padding = 10, Children = { title, shortDesc, code, expiredDate } };
+            var tap = new TapGestureRecognizer();
+            tap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.GoVoucherDetailsPageCommand", source: VoucherLV));
+            tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+            card.GestureRecognizers.Add(tap);
+            return card;
+        }
+
+        /// <summary>
+        /// A public voucher: the promotion card, with its Redeem button.
+        /// </summary>
+        private object LoadRedeemVoucherTemplate()
+        {
+            return CreatePromotionItemTemplate().CreateContent();
         }
 
         private CollectionView CreateVoucherList(string itemsPath, DataTemplate itemTemplate)

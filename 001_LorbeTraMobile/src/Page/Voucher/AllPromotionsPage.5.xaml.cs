@@ -69,19 +69,19 @@ namespace LorbeTra.Mobile.Page.Voucher
 
 							new Label
 							{
-								Style = (Style)App.Current.Resources["PrimaryText"],
+								Style = (Style)GetResource("PrimaryText"),
 							}.Bind(Label.TextProperty, nameof(VoucherViewModel.Title))
 							 .Column(1),
 
 							new Label
 							{
-								Style = (Style)App.Current.Resources["SecondaryText"],
+								Style = (Style)GetResource("SecondaryText"),
 							}.Bind(Label.TextProperty, nameof(VoucherViewModel.ShortDesc))
 							 .Column(1).Row(1),
 
 							new Label
 							{
-								Style = (Style)App.Current.Resources["PrimaryText"],
+								Style = (Style)GetResource("PrimaryText"),
 								FontSize = 9,
 								TextColor = (Color)App.Current.Resources["PrimaryButtonColor"]
 							}.Bind(Label.TextProperty, nameof(VoucherViewModel.Code))
@@ -99,7 +99,7 @@ namespace LorbeTra.Mobile.Page.Voucher
 										// Renders as e.g. "exp 05 Mar 2025"; the format only
 										// applies if ExpiredDate is a date type, otherwise the raw
 										// value is inserted.
-										Style = (Style)App.Current.Resources["SecondaryText"],
+										Style = (Style)GetResource("SecondaryText"),
 										TextColor = (Color)App.Current.Resources["SecondaryEntryBorderColor"]
 									}.Bind(Label.TextProperty, nameof(VoucherViewModel.ExpiredDate), stringFormat: "exp {0:dd MMM yyyy}"),
 

@@ -1,4 +1,3 @@
-using Rg.Plugins.Popup.Extensions;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;

@@ -14,6 +14,7 @@ using LorbeTra.Mobile.Utilities;
 using LorbeTra.Mobile.ViewModel.Bookings;
 using LorbeTra.Mobile.ViewModel.Cars;
 using Xamarin.Forms;
+using SelectionChangedEventArgs = Syncfusion.SfCalendar.XForms.SelectionChangedEventArgs;
 
 namespace LorbeTra.Mobile.PageModel.Bookings
 {

@@ -1,5 +1,4 @@
 using LorbeTra.Mobile.Utilities;
-using Rg.Plugins.Popup.Extensions;
 using Syncfusion.SfCalendar.XForms;
 using System;
 using System.Collections.Generic;

@@ -442,14 +442,14 @@ namespace LorbeTra.Mobile.PageModel.CarAvailability
         private void GetWeekDay()
         {
             DisplayWeekDays.Clear();
-            List<string> dayNames = Enum.GetNames(typeof(DayOfWeek)).ToList();
+            List<string> dayNames = System.Enum.GetNames(typeof(DayOfWeek)).ToList();
             foreach (string dayName in dayNames)
             {
                 DayOfWeekViewModel dayOfWeekViewModel = new DayOfWeekViewModel();
                 // Each day is shown by its first letter, so Tuesday and Thursday both show T, and
                 // so do Saturday and Sunday. ActualValue keeps them apart.
                 dayOfWeekViewModel.DisplayValue = dayName.FirstOrDefault().ToString();
-                dayOfWeekViewModel.ActualValue = (DayOfWeek)Enum.Parse(typeof(DayOfWeek), dayName);
+                dayOfWeekViewModel.ActualValue = (DayOfWeek)System.Enum.Parse(typeof(DayOfWeek), dayName);
                 DisplayWeekDays.Add(dayOfWeekViewModel);
             }
         }

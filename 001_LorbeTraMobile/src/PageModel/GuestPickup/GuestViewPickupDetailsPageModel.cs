@@ -138,7 +138,7 @@ namespace LorbeTra.Mobile.PageModel.GuestPickup
         async void InitMap()
         {
             // Casts the current page, so this model works only with GuestViewPickupDetailsPage.
-            Map map = ((GuestViewPickupDetailsPage)CurrentPage)._map;
+            Xamarin.Forms.GoogleMaps.Map map = ((GuestViewPickupDetailsPage)CurrentPage)._map;
             if (map != null)
             {
                 // The pin and region need both coordinates; if either is missing the map stays at

@@ -13,7 +13,6 @@ using LorbeTra.Mobile.Resources.Language;
 using LorbeTra.Mobile.Utilities;
 using LorbeTra.Mobile.ViewModel.Cars;
 using LorbeTra.Mobile.ViewModel.General;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -1,4 +1,3 @@
-using Syncfusion.XForms.Buttons;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using Syncfusion.XForms.Buttons;
 using LorbeTra.Mobile.Page.Payment;
 using LorbeTra.Mobile.ViewModel.Payment;
 using LorbeTra.Mobile.ViewModel.Payment.Enum;

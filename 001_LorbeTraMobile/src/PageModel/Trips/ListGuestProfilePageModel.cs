@@ -7,7 +7,6 @@ using LorbeTra.Mobile.Abstractions;
 using LorbeTra.Mobile.Page.PopupPages;
 using LorbeTra.Mobile.Utilities;
 using LorbeTra.Mobile.ViewModel.Cars;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Command = Xamarin.Forms.Command;
 
