@@ -18,6 +18,7 @@ namespace LorbeTra.Device
         static string lastDataDirectory;
         readonly (string Name, string Value)[] savedEnvironment;
         readonly Action<string> onOpened;
+        string platform;
 
         DeviceHost((string, string)[] savedEnvironment)
         {
@@ -49,12 +50,13 @@ namespace LorbeTra.Device
         /// port (LORBETRA_MAPS_URL follows it unless set). dataDirectory, when given, is the phone's storage (where
         /// the app's cache keeps the sign-in): the same directory again is the same phone after a restart, another one
         /// is a new phone (no location, no permission granted).
+        /// platform is what Device.RuntimePlatform answers: Android, or iOS where the app behaves otherwise there.
         /// </summary>
-        public static async Task<DeviceHost> StartAsync(string apiUrl = null, string dataDirectory = null)
+        public static async Task<DeviceHost> StartAsync(string apiUrl = null, string dataDirectory = null, string platform = Xamarin.Forms.Device.Android)
         {
             var saved = new[] { "LORBETRA_API_URL", "LORBETRA_MAPS_URL", "XDG_DATA_HOME" }
                 .Select(name => (name, Environment.GetEnvironmentVariable(name))).ToArray();
-            var host = new DeviceHost(saved);
+            var host = new DeviceHost(saved) { platform = platform };
             try
             {
                 apiUrl = apiUrl ?? Environment.GetEnvironmentVariable("LORBETRA_API_URL");
@@ -93,7 +95,7 @@ namespace LorbeTra.Device
         /// <summary>What MainActivity.OnCreate and OnStart do, on the UI thread.</summary>
         void Launch()
         {
-            PlatformServices.Init(Loop, Notices);
+            PlatformServices.Init(Loop, Notices, platform);
             Essentials.Platform.Opened += onOpened;
             DependencyService.RegisterSingleton<IToastMessage>(new ToastMessageService(Notices));
             DependencyService.RegisterSingleton<IStatusBar>(new StatusBarService(Phone));

@@ -20,17 +20,19 @@ namespace LorbeTra.Device
         readonly UiLoop loop;
         readonly Notices notices;
 
-        public PlatformServices(UiLoop loop, Notices notices)
+        public PlatformServices(UiLoop loop, Notices notices, string runtimePlatform)
         {
             this.loop = loop;
             this.notices = notices;
+            RuntimePlatform = runtimePlatform;
         }
 
-        /// <summary>Sets Xamarin.Forms up for this device, as Forms.Init does on Android.</summary>
-        public static void Init(UiLoop loop, Notices notices)
+        /// <summary>Sets Xamarin.Forms up for this device, as Forms.Init does on Android (or, when the app is asked
+        /// about iOS, as it would on an iPhone: only Device.RuntimePlatform differs).</summary>
+        public static void Init(UiLoop loop, Notices notices, string runtimePlatform)
         {
             Ticker.SetDefault(null);
-            Xamarin.Forms.Device.PlatformServices = new PlatformServices(loop, notices);
+            Xamarin.Forms.Device.PlatformServices = new PlatformServices(loop, notices, runtimePlatform);
             Xamarin.Forms.Device.Info = new PhoneInfo();
             Xamarin.Forms.Device.SetIdiom(TargetIdiom.Phone);
             Xamarin.Forms.Device.SetFlowDirection(FlowDirection.LeftToRight);
@@ -41,7 +43,7 @@ namespace LorbeTra.Device
 
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
-        public string RuntimePlatform => Xamarin.Forms.Device.Android;
+        public string RuntimePlatform { get; }
 
         public void BeginInvokeOnMainThread(Action action)
         {

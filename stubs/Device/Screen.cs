@@ -466,7 +466,7 @@ namespace LorbeTra.Device
             {
                 if (entry.Kind == "item")
                 {
-                    string current = view is CarouselView carousel && carousel.Position == index ? " (current)" : "";
+                    string current = view is Xamarin.Forms.CarouselView carousel && carousel.Position == index ? " (current)" : "";
                     var itemLine = ItemLine(view, entry.Data, index++, depth, entry.View);
                     itemLine.Shown += current;
                     lines.Add(itemLine);
@@ -649,7 +649,7 @@ namespace LorbeTra.Device
                 return null;
             }
             var line = new Line { Element = element, Depth = depth, Id = id };
-            line.Shown = (id ?? "-") + " " + kind + (text == null ? "" : " \"" + text + "\"") + extra
+            line.Shown = (id ?? "-") + " " + kind + (text == null ? "" : " \"" + text.Replace("\r", "").Replace("\n", "\\n") + "\"") + extra
                 + (tappable ? " [tap]" : "") + (IsEnabled(element) ? "" : " (disabled)");
             if (!string.IsNullOrEmpty(text))
             {
@@ -999,7 +999,7 @@ namespace LorbeTra.Device
                         multiple.SelectedItems.Add(item.Item);
                     }
                     return;
-                case CarouselView carousel:
+                case Xamarin.Forms.CarouselView carousel:
                     carousel.CurrentItem = item.Item;
                     return;
                 case ItemsView _:

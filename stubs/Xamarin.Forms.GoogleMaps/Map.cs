@@ -23,6 +23,8 @@ namespace Xamarin.Forms.GoogleMaps
 
         public event EventHandler<PinClickedEventArgs> PinClicked;
 
+        public event EventHandler<MapClickedEventArgs> MapClicked;
+
         public event EventHandler<CameraIdledEventArgs> CameraIdled;
 
         public bool MyLocationEnabled

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorbeTra.Mobile.Page.Cars
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchCarPage : ContentPage
     {
         /// <summary>

@@ -131,9 +131,7 @@ namespace LorbeTra.Mobile.Page.General
             {
                 foreach (object parent in parentValues)
                 {
-                    // IsResourcesCreated is checked first so that reading Resources does not
-                    // create an empty dictionary on a parent that has none.
-                    if (parent is IResourcesProvider provider && provider.IsResourcesCreated && provider.Resources.TryGetValue(key, out object value))
+                    if (parent is VisualElement element && element.Resources.TryGetValue(key, out object value))
                         return value;
                 }
                 return Application.Current.Resources[key];

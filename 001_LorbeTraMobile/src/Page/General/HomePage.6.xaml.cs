@@ -56,7 +56,7 @@ namespace LorbeTra.Mobile.Page.General
                 cardGrid.Children.Add (airportImage);
 
                 airportNameLabel.SetBinding (Xamarin.Forms.Label.TextProperty,
-                    CreateBinding<string> ("AirportName", jav, jaw, jax));
+                    CreateBinding<string> ("AirportName", GetAirportName, SetAirportName, GetAirportNameSource));
                 airportNameLabel.Style = (Xamarin.Forms.Style)ProvideStaticResource ("SecondaryText", Xamarin.Forms.VisualElement.StyleProperty, nameScope, 335, 93, airportNameLabel, cardGrid, carCard);
                 // The label text uses the same colour key as the grid background, so the name
                 // stands out against the picture rather than against the panel colour.
@@ -182,6 +182,24 @@ namespace LorbeTra.Mobile.Page.General
             }
 
             private static object GetImageUrlSource (LorbeTra.Mobile.ViewModel.Bookings.AirportViewModel airport)
+            {
+                return airport;
+            }
+
+            private static System.ValueTuple<string, bool> GetAirportName (LorbeTra.Mobile.ViewModel.Bookings.AirportViewModel airport)
+            {
+                if (airport != null)
+                    return new System.ValueTuple<string, bool> (airport.AirportName, true);
+                return default(System.ValueTuple<string, bool>);
+            }
+
+            private static void SetAirportName (LorbeTra.Mobile.ViewModel.Bookings.AirportViewModel airport, string airportName)
+            {
+                if (airport != null)
+                    airport.AirportName = airportName;
+            }
+
+            private static object GetAirportNameSource (LorbeTra.Mobile.ViewModel.Bookings.AirportViewModel airport)
             {
                 return airport;
             }

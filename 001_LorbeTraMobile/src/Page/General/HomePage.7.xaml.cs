@@ -8,6 +8,7 @@ using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
+using Application = Xamarin.Forms.Application;
 
 namespace LorbeTra.Mobile.Page.General
 {

@@ -97,7 +97,7 @@ namespace LorbeTra.Mobile.Page.General
         /// </summary>
         public async void RefreshStatus()
         {
-            await viewModel.RefreshSelfieStatus();
+            await viewModel.UpdateProfilePictureAsync();
         }
     }
 }

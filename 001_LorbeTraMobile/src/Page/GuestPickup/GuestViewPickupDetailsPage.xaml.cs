@@ -5,6 +5,12 @@ using Map = Xamarin.Forms.GoogleMaps.Map;
 namespace LorbeTra.Mobile.Page.GuestPickup {
 	public partial class GuestViewPickupDetailsPage : ContentPage {
 		private Map map;
+		public Map _map;
+
+		public GuestViewPickupDetailsPage() {
+			InitializeComponent();
+			_map = map;
+		}
 
 		/// <summary>
 		/// Builds the page in code; every binding path is resolved against the page's

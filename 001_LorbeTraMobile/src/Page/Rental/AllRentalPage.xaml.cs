@@ -16,6 +16,8 @@ namespace LorbeTra.Mobile.Page.Rental
         {
             InitializeComponent();
             _rentalTab = JobTab;
+            // The XAML's lists take the rental card that CreateRentalItemTemplate builds in code.
+            onGoingLV.ItemTemplate = UpcomingLV.ItemTemplate = CompletedLV.ItemTemplate = CreateRentalItemTemplate();
         }
 
         /// <summary>

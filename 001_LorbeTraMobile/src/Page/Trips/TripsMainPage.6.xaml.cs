@@ -3,19 +3,12 @@ using Xamarin.Forms.Xaml;
 
 using LorbeTra.Mobile.ViewModel;
 using LorbeTra.Mobile.ViewModel.Trips;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms.PancakeView;
 
 namespace LorbeTra.Mobile.Page.Trips
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class TripsMainPage : ContentPage
 	{
-
-		public TripsMainPage()
-		{
-			this.InitializeComponent();
-		}
 
 		/// <summary>
 		/// Builds the card shown for one trip. Each binding path is a TripViewModel property name
