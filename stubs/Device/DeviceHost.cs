@@ -74,6 +74,8 @@ namespace LorbeTra.Device
                 }
                 if (dataDirectory != null)
                 {
+                    // The system answers a folder under the phone's storage only once that storage exists.
+                    System.IO.Directory.CreateDirectory(dataDirectory);
                     Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataDirectory);
                     if (dataDirectory != lastDataDirectory)
                     {

@@ -791,9 +791,11 @@ namespace LorbeTra.Device
             {
                 case Button button:
                     button.SendClicked();
+                    TapGestures(button);
                     return;
                 case ImageButton imageButton:
                     imageButton.SendClicked();
+                    TapGestures(imageButton);
                     return;
                 case CheckBox check:
                     check.IsChecked = !check.IsChecked;
