@@ -20,7 +20,8 @@
 //   location LAT LNG      set the device's position;  location off  turns location off
 //   grant [PERMISSION]    allow the open permission prompt (or set the permission in the system settings)
 //   deny [PERMISSION]     deny it
-//   wait [MS]             let time pass (1000 ms by default)
+//   wait [MS]             let time pass (1000 ms by default); beyond its first 2 s, the timers of Device.StartTimer
+//                         have it pass at once (each tick in turn), so a long wait takes little real time
 //   show                  print the screen again
 using System;
 using System.Collections;
@@ -81,7 +82,10 @@ namespace LorbeTra.Device
             var wait = Regex.Match(line, @"^wait(?:\s+(\d+))?$");
             if (wait.Success)
             {
-                Thread.Sleep(wait.Groups[1].Success ? int.Parse(wait.Groups[1].Value) : 1000);
+                int ms = wait.Groups[1].Success ? int.Parse(wait.Groups[1].Value) : 1000;
+                var slept = System.Diagnostics.Stopwatch.StartNew();
+                Thread.Sleep(Math.Min(ms, 2000));
+                loop.AdvanceTimers(TimeSpan.FromMilliseconds(Math.Max(0, ms - slept.ElapsedMilliseconds)));
             }
             else if (line.Length > 0 && line != "show")
             {

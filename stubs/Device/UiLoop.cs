@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -12,12 +13,15 @@ namespace LorbeTra.Device
     {
         readonly object gate = new object();
         readonly Queue<(Action Work, bool Background)> queue = new Queue<(Action, bool)>();
-        readonly HashSet<Timer> timers = new HashSet<Timer>();
+        readonly object timerGate = new object();
+        readonly List<DeviceTimer> timers = new List<DeviceTimer>();
         readonly Stopwatch clock = Stopwatch.StartNew();
         readonly Thread thread;
         long lastActivity;
         bool running;
         bool stopped;
+        long skippedMs;
+        int timersFiring;
         int operations;
         int requests;
         IDisposable httpSubscription;
@@ -26,6 +30,7 @@ namespace LorbeTra.Device
         {
             thread = new Thread(Run) { IsBackground = true, Name = "UI" };
             thread.Start();
+            new Thread(RunTimers) { IsBackground = true, Name = "Timers" }.Start();
             httpSubscription = HttpWatch.Subscribe(delta => Interlocked.Add(ref requests, delta));
         }
 
@@ -101,35 +106,92 @@ namespace LorbeTra.Device
         /// <summary>Device.StartTimer: calls back on the UI thread after each interval while it returns true.</summary>
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
-            Timer timer = null;
-            timer = new Timer(_ => PostBackground(() =>
+            lock (timerGate)
             {
-                bool again = false;
-                try
-                {
-                    again = callback();
-                }
-                finally
-                {
-                    lock (gate)
-                    {
-                        if (again && !stopped)
-                        {
-                            timer.Change(interval, Timeout.InfiniteTimeSpan);
-                        }
-                        else
-                        {
-                            timers.Remove(timer);
-                            timer.Dispose();
-                        }
-                    }
-                }
-            }));
-            lock (gate)
-            {
-                timers.Add(timer);
-                timer.Change(interval, Timeout.InfiniteTimeSpan);
+                long ms = Math.Max(1, (long)interval.TotalMilliseconds);
+                timers.Add(new DeviceTimer { Due = TimerNow() + ms, Interval = ms, Callback = callback });
+                Monitor.PulseAll(timerGate);
             }
+        }
+
+        /// <summary>
+        /// Lets the given time pass for the timers at once (the user waits): each timer due within it fires in turn,
+        /// on the UI thread, as often as it would have, and is settled before the next one.
+        /// </summary>
+        public void AdvanceTimers(TimeSpan time)
+        {
+            lock (timerGate)
+            {
+                long target = TimerNow() + (long)time.TotalMilliseconds;
+                while (!stopped)
+                {
+                    long now = TimerNow();
+                    if (timersFiring == 0)
+                    {
+                        long next = timers.Count == 0 ? long.MaxValue : timers.Min(t => t.Due);
+                        if (next > target)
+                        {
+                            skippedMs += Math.Max(0, target - now);
+                            return;
+                        }
+                        skippedMs += Math.Max(0, next - now);
+                        Monitor.PulseAll(timerGate);
+                    }
+                    Monitor.Wait(timerGate, 100);
+                }
+            }
+        }
+
+        /// <summary>The timers' clock: real time plus the time let pass at once.</summary>
+        long TimerNow() => clock.ElapsedMilliseconds + skippedMs;
+
+        void RunTimers()
+        {
+            lock (timerGate)
+            {
+                while (!stopped)
+                {
+                    long now = TimerNow();
+                    var due = timers.Where(t => t.Due <= now).OrderBy(t => t.Due).FirstOrDefault();
+                    if (due == null)
+                    {
+                        Monitor.Wait(timerGate, timers.Count == 0 ? Timeout.Infinite : (int)Math.Min(int.MaxValue, timers.Min(t => t.Due) - now));
+                        continue;
+                    }
+                    timers.Remove(due);
+                    timersFiring++;
+                    PostBackground(() => Fire(due));
+                }
+            }
+        }
+
+        void Fire(DeviceTimer timer)
+        {
+            bool again = false;
+            try
+            {
+                again = timer.Callback();
+            }
+            finally
+            {
+                lock (timerGate)
+                {
+                    timersFiring--;
+                    if (again && !stopped)
+                    {
+                        timer.Due = TimerNow() + timer.Interval;
+                        timers.Add(timer);
+                    }
+                    Monitor.PulseAll(timerGate);
+                }
+            }
+        }
+
+        sealed class DeviceTimer
+        {
+            public long Due;
+            public long Interval;
+            public Func<bool> Callback;
         }
 
         /// <summary>
@@ -210,13 +272,13 @@ namespace LorbeTra.Device
             lock (gate)
             {
                 stopped = true;
-                foreach (var timer in timers)
-                {
-                    timer.Dispose();
-                }
-                timers.Clear();
                 queue.Clear();
                 Monitor.PulseAll(gate);
+            }
+            lock (timerGate)
+            {
+                timers.Clear();
+                Monitor.PulseAll(timerGate);
             }
             httpSubscription?.Dispose();
             httpSubscription = null;
