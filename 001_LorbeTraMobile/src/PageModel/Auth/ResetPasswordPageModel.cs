@@ -351,7 +351,7 @@ namespace LorbeTra.Mobile.PageModel.Auth
         {
             if (string.IsNullOrEmpty(PhoneNumber))
             {
-                PhoneNumberErrorText = AppResources.IsRequired;
+                PhoneNumberErrorText = string.Format(AppResources.IsRequired, AppResources.PhoneNumber) + " ";
                 return;
             }
 
