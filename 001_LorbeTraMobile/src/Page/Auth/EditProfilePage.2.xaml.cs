@@ -78,6 +78,10 @@ namespace LorbeTra.Mobile.Page.Auth
             stateTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(EditProfilePageModel.SelectStateCommand));
             stateFrame.GestureRecognizers.Add(stateTap);
 
+            // The message that the page model's address check sets.
+            var addressErrorLabel = new Label { TextColor = Color.Red };
+            addressErrorLabel.SetBinding(Label.TextProperty, nameof(EditProfilePageModel.AddressError));
+
             var phoneField = new Entry { Placeholder = "Phone", Keyboard = Keyboard.Telephone };
             phoneField.SetBinding(Entry.TextProperty, nameof(EditProfilePageModel.Phone));
 
@@ -107,6 +111,7 @@ namespace LorbeTra.Mobile.Page.Auth
                         CityField,
                         PostCodeField,
                         stateFrame,
+                        addressErrorLabel,
                         phoneField,
                         emailField,
                         updateButton
