@@ -501,7 +501,7 @@ namespace LorbeTra.Mobile.PageModel.Auth
             {
                 // The true argument is passed to VerifyInfoPageModel as init data. The OTP flow
                 // pushes the same page without it.
-                await CoreMethods.PushPageModel<VerifyInfoPageModel>(true);
+                await CoreMethods.PushPageModel<VerifyInfoPageModel>(true, false);
             }
             IsPressEnabled = true;
         }
@@ -575,7 +575,7 @@ namespace LorbeTra.Mobile.PageModel.Auth
             }
             if (IsVerified == false)
             {
-                await CoreMethods.PushPageModel<VerifyInfoPageModel>(true);
+                await CoreMethods.PushPageModel<VerifyInfoPageModel>(true, false);
                 return;
             }
             if (!IsPressEnabled)
