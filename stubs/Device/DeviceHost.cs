@@ -18,11 +18,12 @@ namespace LorbeTra.Device
         static string lastDataDirectory;
         readonly (string Name, string Value)[] savedEnvironment;
         readonly Action<string> onOpened;
-        string platform;
+        readonly string platform;
 
-        DeviceHost((string, string)[] savedEnvironment)
+        DeviceHost((string, string)[] savedEnvironment, string platform)
         {
             this.savedEnvironment = savedEnvironment;
+            this.platform = platform;
             Loop = new UiLoop();
             Notices = new Notices();
             Phone = new PhoneState();
@@ -56,7 +57,7 @@ namespace LorbeTra.Device
         {
             var saved = new[] { "LORBETRA_API_URL", "LORBETRA_MAPS_URL", "XDG_DATA_HOME" }
                 .Select(name => (name, Environment.GetEnvironmentVariable(name))).ToArray();
-            var host = new DeviceHost(saved) { platform = platform };
+            var host = new DeviceHost(saved, platform);
             try
             {
                 apiUrl = apiUrl ?? Environment.GetEnvironmentVariable("LORBETRA_API_URL");

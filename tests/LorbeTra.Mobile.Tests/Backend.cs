@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using LorbeTra.Api;
 using LorbeTra.Device;
 using Xunit;
@@ -9,6 +10,20 @@ using Xunit;
 
 namespace LorbeTra.Mobile.Tests
 {
+    /// <summary>A test with a backend stand-in of its own, started before the test and stopped after it.</summary>
+    public abstract class BackendTest : IAsyncLifetime
+    {
+        readonly StringWriter log = new StringWriter();
+        protected ApiServer api;
+
+        public async Task InitializeAsync() => api = await ApiServer.StartAsync("http://127.0.0.1:0", TextWriter.Synchronized(log));
+
+        public async Task DisposeAsync() => await api.StopAsync();
+
+        /// <summary>The API calls made so far, as the backend logged them.</summary>
+        protected string Calls => log.ToString();
+    }
+
     /// <summary>What the app's other parties did earlier (registered, listed a car, booked one), put straight into
     /// the backend's stand-in as they would have left it.</summary>
     static class Backend
@@ -37,6 +52,12 @@ namespace LorbeTra.Mobile.Tests
         }
 
         public const string Password = "secret123";
+
+        /// <summary>Signs the user in through the Login page of a phone at the onboarding page and returns the dashboard.</summary>
+        public static string SignIn(this DeviceHost phone, User user)
+        {
+            return phone.Do("location 3.1390 101.6869", "tap Login", "type PhoneNumberField = " + user.Username.Substring(2), "type PasswordField = " + Password, "tap Next", "grant");
+        }
 
         public static User Registered(ApiServer api, string phone)
         {

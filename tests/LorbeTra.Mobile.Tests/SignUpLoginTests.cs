@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using LorbeTra.Api;
@@ -8,18 +7,9 @@ using Xunit;
 namespace LorbeTra.Mobile.Tests
 {
     /// <summary>The account: sign up, verify the phone with its OTP, log in, reset a forgotten password.</summary>
-    public class SignUpLoginTests : IAsyncLifetime
+    public class SignUpLoginTests : BackendTest
     {
         const string NewPassword = "Secret#123";
-        readonly StringWriter log = new StringWriter();
-        ApiServer api;
-
-        public async Task InitializeAsync() => api = await ApiServer.StartAsync("http://127.0.0.1:0", TextWriter.Synchronized(log));
-
-        public async Task DisposeAsync() => await api.StopAsync();
-
-        /// <summary>The API calls made so far, as the backend logged them.</summary>
-        string Calls => log.ToString();
 
         static string SignUp(DeviceHost phone, string number, string password, string confirm, string email)
         {
@@ -138,10 +128,9 @@ namespace LorbeTra.Mobile.Tests
         [Fact]
         public async Task AVerifiedAccountLogsInToTheDashboard()
         {
-            Backend.Registered(api, "60123456789");
-            string storage = Backend.NewPhone();
-            await using var phone = await DeviceHost.StartAsync(api.Address, storage);
-            string home = phone.Do("location 3.1390 101.6869", "tap Login", "type PhoneNumberField = 123456789", "type PasswordField = " + Backend.Password, "tap Next", "grant");
+            var me = Backend.Registered(api, "60123456789");
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            string home = phone.SignIn(me);
 
             Assert.Contains("== page HomePage", home);
             Assert.Contains("RenterLayout Grid", home);
