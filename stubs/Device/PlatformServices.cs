@@ -113,9 +113,10 @@ namespace LorbeTra.Device
             return http.GetStreamAsync(uri, cancellationToken);
         }
 
+        /// <summary>The app's own store, a folder under the phone's storage, as Android gives each app.</summary>
         public IIsolatedStorageFile GetUserStoreForApplication()
         {
-            throw new NotSupportedException("This device keeps no isolated storage.");
+            return new AppStore(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "IsolatedStorage"));
         }
 
         public void OpenUriAction(Uri uri)
@@ -137,6 +138,36 @@ namespace LorbeTra.Device
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint)
         {
             return new SizeRequest(new Size(Math.Max(0, view.WidthRequest), Math.Max(0, view.HeightRequest)));
+        }
+
+        /// <summary>Files at paths relative to the store's folder.</summary>
+        sealed class AppStore : IIsolatedStorageFile
+        {
+            readonly string root;
+
+            public AppStore(string root)
+            {
+                this.root = root;
+                Directory.CreateDirectory(root);
+            }
+
+            string Full(string path) => Path.Combine(root, path);
+
+            public Task CreateDirectoryAsync(string path)
+            {
+                Directory.CreateDirectory(Full(path));
+                return Task.CompletedTask;
+            }
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
         }
 
         /// <summary>A portrait phone of 1080 x 2400 pixels at 2.625 pixels a point.</summary>

@@ -17,6 +17,8 @@ namespace LorbeTra.Mobile.Tests
             user.IsPersonalDetailsSubmitted = true;
             user.IsVerified = true;
             user.LicenseExpiryDate = DateTime.UtcNow.AddYears(2);
+            api.State.Files["selfie.jpg"] = new byte[] { 1, 2, 3 };
+            user.Documents[7] = api.Address + "files/selfie.jpg";
             user.Address = new Location { Id = 7001, Address = "2 Jalan Lama ", AddressOne = "2 Jalan Lama", CityName = "Petaling Jaya", PostalCode = 46000, StateId = 12, StateName = "Selangor", Username = phone };
             return user;
         }
@@ -39,6 +41,7 @@ namespace LorbeTra.Mobile.Tests
             Assert.Contains("Entry \"46000\" placeholder \"Postcode\"", edit);
             Assert.Contains("Label \"Selangor\"", edit);
             Assert.Contains("Entry \"60123456789\" placeholder \"Phone\"", edit);
+            Assert.DoesNotContain("crash", edit);
 
             string states = phone.Do("type Address 1 = 1 Jalan Ampang", "type Address 2 = Tingkat 3", "type City = Kuala Lumpur", "type Postcode = 50450", "tap Selangor");
             Assert.Contains("== popup ListPopupPage", states);
