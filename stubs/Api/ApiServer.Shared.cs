@@ -47,7 +47,7 @@ namespace LorbeTra.Api
                 return true;
             });
 
-            Get(app, "/maps/api/geocode/json", false, r => Geocode(r.Query("address"), r.Query("key")));
+            Get(app, "/maps/api/geocode/json", false, r => Geocode(r.Query("address"), r.Query("latlng"), r.Query("key")));
             Get(app, "/senangpay/payment/{merchant}", false, r => Checkout(r));
             Get(app, "/files/{name}", false, r => State.Files.TryGetValue((string)r.Http.Request.RouteValues["name"], out var data) ? Results.Bytes(data, "image/jpeg") : Results.NotFound());
         }
@@ -77,17 +77,20 @@ namespace LorbeTra.Api
             return o;
         }
 
-        /// <summary>Google's geocoding answer, from the addresses this server holds: owner and car locations, airports and states.</summary>
-        object Geocode(string address, string key)
+        /// <summary>Google's geocoding answer, from the addresses this server holds: owner and car locations, airports and states.
+        /// A position (latlng) is the phone's own reverse lookup, which bears no app key: the places held within 1 km, nearest first.</summary>
+        object Geocode(string address, string latlng, string key)
         {
-            if (string.IsNullOrEmpty(key))
+            if (string.IsNullOrEmpty(key) && string.IsNullOrEmpty(latlng))
                 return new { results = new object[0], status = "REQUEST_DENIED", error_message = "You must use an API key to authenticate each request." };
             string query = Words(address);
             var places = State.Locations.Where(l => l.Latitude != null && l.Longitude != null).Select(l => (Full: l.FullAddress, Line: l.Address, Lat: l.Latitude.Value, Lng: l.Longitude.Value, Type: "street_address"))
                 .Concat(State.Seed.Airports.Select(a => (Full: $"{a.Name}, {a.Address}", Line: a.Name, Lat: a.Latitude ?? 0, Lng: a.Longitude ?? 0, Type: "airport")))
                 .Concat(State.Seed.States.Select(s => (Full: s.Name + ", Malaysia", Line: s.Name, Lat: s.Latitude, Lng: s.Longitude, Type: "administrative_area_level_1")))
                 .ToList();
-            var found = query.Length == 0 ? places.Take(0).ToList()
+            var at = string.IsNullOrEmpty(latlng) ? null : latlng.Split(',').Select(x => double.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            var found = at != null ? places.Where(p => p.Type != "administrative_area_level_1" && DistanceKm(at[0], at[1], p.Lat, p.Lng) <= 1).OrderBy(p => DistanceKm(at[0], at[1], p.Lat, p.Lng)).ToList()
+                : query.Length == 0 ? places.Take(0).ToList()
                 : places.Where(p => Words(p.Full) == query || Words(p.Line) == query).ToList();
             if (found.Count == 0 && query.Length > 0)
                 found = places.Where(p => p.Type != "administrative_area_level_1" && (Words(p.Full).Contains(query) || Words(p.Line).Length >= 5 && query.Contains(Words(p.Line)))).ToList();

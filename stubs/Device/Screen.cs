@@ -7,8 +7,8 @@
 // their list as "item N" with their elements below. The notices that came up since the last step (toasts, what the
 // app opened, crashes) follow, each after "* ".
 //
-// Input, one action a line (TARGET is an element's name, else its text, else part of its text; a trailing " #N"
-// takes the Nth match):
+// Input, one action a line (TARGET is an element's name, else its text, else part of its text, else its image's
+// file; a trailing " #N" takes the Nth match):
 //   tap TARGET            Button, ImageButton, a tap gesture or touch effect (the nearest one above TARGET),
 //                         CheckBox/Switch (toggles), RadioButton, Entry (focuses), a tab or toolbar item, a list item
 //   type TARGET = TEXT    focus an Entry/Editor and replace its text
@@ -268,6 +268,7 @@ namespace LorbeTra.Device
             public int Depth;
             public string Id;
             public string Shown;
+            public string Image;
             public List<string> Words = new List<string>();
             public Action Tap;
             public Element List;
@@ -652,7 +653,7 @@ namespace LorbeTra.Device
             {
                 return null;
             }
-            var line = new Line { Element = element, Depth = depth, Id = id };
+            var line = new Line { Element = element, Depth = depth, Id = id, Image = image };
             line.Shown = (id ?? "-") + " " + kind + (text == null ? "" : " \"" + text.Replace("\r", "").Replace("\n", "\\n") + "\"") + extra
                 + (tappable ? " [tap]" : "") + (IsEnabled(element) ? "" : " (disabled)");
             if (!string.IsNullOrEmpty(text))
@@ -769,6 +770,7 @@ namespace LorbeTra.Device
                 lines.Where(l => l.Id == target).ToList(),
                 lines.Where(l => l.Words.Any(w => string.Equals(w?.Trim(), target, StringComparison.OrdinalIgnoreCase))).ToList(),
                 lines.Where(l => l.Words.Any(w => w != null && w.IndexOf(target, StringComparison.OrdinalIgnoreCase) >= 0)).ToList(),
+                lines.Where(l => l.Image == "image " + target).ToList(),
             };
             var found = tiers.FirstOrDefault(t => t.Count > 0);
             if (found == null || found.Count < nth)

@@ -25,7 +25,9 @@ namespace Xamarin.Forms.GoogleMaps
                 JoinNonEmpty(" ", placemark.PostalCode, placemark.AdminArea),
                 placemark.CountryName
             };
-            return JoinNonEmpty(", ", parts);
+            // Without the address's parts, its line is the whole address as the service formatted it.
+            string line = JoinNonEmpty(", ", parts);
+            return line.Length > 0 ? line : placemark.FeatureName;
         }
 
         static string JoinNonEmpty(string separator, params string[] parts)
