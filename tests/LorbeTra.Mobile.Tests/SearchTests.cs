@@ -12,6 +12,7 @@ namespace LorbeTra.Mobile.Tests
     /// map, a car's details and the saved cars.</summary>
     public class SearchTests : BackendTest
     {
+
         /// <summary>A renter and an owner's approved cars: in Kuala Lumpur by the phone a new automatic hybrid Perodua
         /// hatchback and, 2 km away, a manual Toyota sedan open to rush bookings; a luxury Mercedes-Benz by KLIA
         /// (Selangor); a Honda in Penang.</summary>
@@ -96,6 +97,88 @@ namespace LorbeTra.Mobile.Tests
 
             Assert.Equal("Mercedes-Benz C-Class 2021", Cars(phone.Do("type entryInput = Selangor", "tap ic_search")));
             Assert.Equal("Perodua Myvi 2021 | Toyota Vios 2021", Cars(phone.Do("type entryInput = Car park 9001", "tap ic_search")));
+        }
+
+        [Fact]
+        public async Task ACategoryOrAirportTileListsOnlyTheCarsWithThatTagOrAtThatAirport()
+        {
+            var me = Seeded(api);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            string hybrid = phone.Do("tap Hybrid");
+            Assert.Contains("entryInput Entry \"tag:Hybrid\"", hybrid);
+            Assert.Equal("Perodua Myvi 2021", Cars(hybrid));
+            Assert.Equal("Mercedes-Benz C-Class 2021", Cars(phone.Do("back", "tap Luxuries")));
+
+            string klia = phone.Do("back", "tap KLIA");
+            Assert.Contains("entryInput Entry \"airport:KLIA\"", klia);
+            Assert.Equal("Mercedes-Benz C-Class 2021", Cars(klia));
+            Assert.Equal("Honda City 2021", Cars(phone.Do("back", "tap Penang Airport")));
+        }
+
+        [Fact]
+        public async Task ATileWithoutCarsShowsTheEmptyStateAndATagOrAirportTypedInTheResultsSearchesByIt()
+        {
+            var me = Seeded(api);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            string seater = phone.Do("tap 6-seater");
+            Assert.Equal("", Cars(seater));
+            Assert.Contains("Label \"No car available\"", seater);
+            string senai = phone.Do("back", "tap Senai Airport");
+            Assert.Equal("", Cars(senai));
+            Assert.Contains("Label \"No car available\"", senai);
+
+            string hybrid = phone.Do("type entryInput = tag:Hybrid", "tap ic_search");
+            Assert.Equal("Perodua Myvi 2021", Cars(hybrid));
+            Assert.DoesNotContain("No car available", hybrid);
+            Assert.Equal("Honda City 2021", Cars(phone.Do("type entryInput = airport:Penang Airport", "tap ic_search")));
+        }
+
+        [Fact]
+        public async Task TheAdvancedFilterNarrowsTheResultsByTransmissionAndBrandAndClearingItRestoresThem()
+        {
+            var me = Seeded(api);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+            Assert.Equal("Perodua Myvi 2021 | Toyota Vios 2021", Cars(phone.Do("tap ViewAllNearbyCarLabel")));
+
+            string filter = phone.Do("tap Filters");
+            Assert.Contains("== page AdvanceFilterPage", filter);
+            Assert.Contains("Label \"Hatchback\"", filter);
+            Assert.Contains("Label \"Sedan\"", filter);
+            Assert.Equal("Toyota Vios 2021", Cars(phone.Do("tap Manual", "tap Show cars")));
+
+            // Reopened, the filter shows the last choices; reset, with prices by the hour again, it lists every car.
+            Assert.Contains("CheckBox [x] (disabled)\n- Button \"Manual\"", phone.Do("tap Filters"));
+            Assert.Equal("Perodua Myvi 2021 | Toyota Vios 2021", Cars(phone.Do("tap Reset", "tap PerHourOnlySwitch", "tap Show cars")));
+
+            string brands = phone.Do("tap Filters", "tap -");
+            Assert.Contains("== popup ListPopupPage", brands);
+            Assert.Contains("Label \"Perodua\"", brands);
+            Assert.Contains("Label \"Toyota\"", brands);
+            Assert.DoesNotContain("Honda", brands);
+            Assert.Contains("Button \"Perodua\"", phone.Do("tap Perodua"));
+            Assert.Equal("Perodua Myvi 2021", Cars(phone.Do("tap Show cars")));
+        }
+
+        [Fact]
+        public async Task EachFilterStartsFromAllTheResultsByTypeNewOrRushAndAutoUnticksManual()
+        {
+            var me = Seeded(api);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+            phone.Do("tap ViewAllNearbyCarLabel");
+
+            Assert.Equal("Toyota Vios 2021", Cars(phone.Do("tap Filters", "tap Sedan", "tap Show cars")));
+            Assert.Equal("Perodua Myvi 2021", Cars(phone.Do("tap Filters", "tap Reset", "tap PerHourOnlySwitch", "tap NewOnlySwitch", "tap Show cars")));
+            Assert.Equal("Toyota Vios 2021", Cars(phone.Do("tap Filters", "tap NewOnlySwitch", "tap RushOnlySwitch", "tap Show cars")));
+
+            string auto = phone.Do("tap Filters", "tap RushOnlySwitch", "tap Manual", "tap Auto");
+            Assert.Contains("CheckBox [x] (disabled)\n- Button \"Auto\"\n- CheckBox [ ] (disabled)\n- Button \"Manual\"", auto);
+            Assert.Equal("Perodua Myvi 2021", Cars(phone.Do("tap Show cars")));
         }
     }
 }
