@@ -305,7 +305,7 @@ namespace LorbeTra.Api
                     throw new ApiException("Insufficient balance");
                 var request = new WithdrawalRequest { Id = State.NewId(), Username = r.User.Username, Amount = amount, WithdrawalInfoId = info.Id };
                 State.WithdrawalRequests.Add(request);
-                State.OwnerTransactions.Add(new WalletTransaction { Id = State.NewId(), Username = r.User.Username, TransactAt = DateTime.UtcNow, Debit = amount, Type = 2, Status = 0, WithdrawalRequestId = request.Id });
+                State.OwnerTransactions.Add(new WalletTransaction { Id = State.NewId(), Username = r.User.Username, TransactAt = DateTime.UtcNow, Credit = amount, Type = 2, Status = 0, WithdrawalRequestId = request.Id });
                 return true;
             });
             Post(app, O + "GetTransactionHistory", true, r => new
@@ -323,7 +323,7 @@ namespace LorbeTra.Api
                 var guest = State.Users[rental.RenterUsername];
                 return new
                 {
-                    Amount = t.Credit - t.Debit,
+                    Amount = t.Debit - t.Credit,
                     DateTime = t.TransactAt,
                     GuestName = guest.Name,
                     GuestPhotoUrl = guest.PhotoUrl,

@@ -246,6 +246,7 @@ namespace LorbeTra.Api
         public int Id { get; set; }
         public string Username { get; set; }
         public DateTime TransactAt { get; set; }
+        /// <summary>In owner transactions the app reads Debit as money in (an earning) and Credit as money out (a withdrawal).</summary>
         public decimal Debit { get; set; }
         public decimal Credit { get; set; }
         /// <summary>UserWalletTransactionType, or CarOwnerWalletTransactionType for owner transactions.</summary>
@@ -549,7 +550,7 @@ namespace LorbeTra.Api
             decimal earnable = rental.RentalFee + rental.TravelPackageFee + rental.DeliveryFee + rental.ExtensionFee;
             rental.PlatformFee = Math.Round(earnable * SettingDecimal("PlatformFeePercent") / 100m, 2);
             rental.OwnerEarning = earnable - rental.PlatformFee.Value;
-            OwnerTransactions.Add(new WalletTransaction { Id = NewId(), Username = car.OwnerUsername, TransactAt = DateTime.UtcNow, Credit = rental.OwnerEarning, Type = 1, RentalId = rental.Id });
+            OwnerTransactions.Add(new WalletTransaction { Id = NewId(), Username = car.OwnerUsername, TransactAt = DateTime.UtcNow, Debit = rental.OwnerEarning, Type = 1, RentalId = rental.Id });
             Notify(car.OwnerUsername, 25, "Earning credited", $"RM{rental.OwnerEarning:0.00} from {car.DisplayName} has been credited.");
             if (rental.Deposit > 0 && Users.TryGetValue(rental.RenterUsername, out var renter))
             {
@@ -562,7 +563,7 @@ namespace LorbeTra.Api
 
         public decimal OwnerBalance(string username)
         {
-            return OwnerTransactions.Where(t => t.Username == username && t.Status != 1).Sum(t => t.Credit - t.Debit);
+            return OwnerTransactions.Where(t => t.Username == username && t.Status != 1).Sum(t => t.Debit - t.Credit);
         }
     }
 }
