@@ -119,5 +119,69 @@ namespace LorbeTra.Mobile.Tests
             Assert.Empty(api.State.WithdrawalRequests);
             Assert.Equal(54m, api.State.OwnerBalance(me.Username));
         }
+        [Fact]
+        public async Task ABankAccountWithItsStatementIsSubmittedAndShownOnTheCashOutPage()
+        {
+            var me = OwnerWithEarning(api);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            OpenCashOut(phone, me);
+
+            string form = phone.Do("tap AddBankAccountButton", "type Account holder name = Ali Abu", "tap BankPicker");
+            Assert.Contains("== page SelectBankPage", form);
+            Assert.Contains("Label \"Public Bank\"", form);
+            string picked = phone.Do("pick Maybank");
+            Assert.Contains("== page AddBankAccountPage", picked);
+            Assert.Contains("Label \"Maybank\"", Backend.Section(picked, "BankPicker", "- Label \"Account number\""));
+
+            string photo = phone.Do("type Bank account number = 11223344", "tap Upload bank statement", "grant", "grant");
+            Assert.Contains("Image image (StreamImageSource)", photo);
+            string asked = phone.Do("tap Confirm");
+            Assert.Contains("Confirm add bank account", asked);
+            Assert.Contains("Submitted for approval", phone.Do("tap Confirm"));
+
+            string cashOut = phone.Do("tap Confirm");
+            Assert.Contains("== page CashOutPage", cashOut);
+            Assert.Contains("Label \"Maybank\"", cashOut);
+            Assert.Contains("Label \"Ali Abu\"", cashOut);
+            Assert.Contains("Label \"11223344\"", cashOut);
+            Assert.Contains("ChangeBankAccountButton", cashOut);
+
+            var info = Assert.Single(api.State.WithdrawalInfos);
+            Assert.Equal(me.Username, info.Username);
+            Assert.Equal("Ali Abu", info.BeneficiaryName);
+            Assert.Equal("Maybank", info.BankName);
+            Assert.Equal("11223344", info.AccountNumber);
+            Assert.True(api.State.Files.ContainsKey(info.PhotoUrl.Substring(info.PhotoUrl.LastIndexOf('/') + 1)));
+
+            string change = phone.Do("tap ChangeBankAccountButton");
+            Assert.Contains("Entry \"Ali Abu\"", change);
+            Assert.Contains("Entry \"11223344\"", change);
+            Assert.Contains("Image image " + info.PhotoUrl, change);
+        }
+
+        [Fact]
+        public async Task EachMissingFieldIsNamedAndACancelledConfirmationSendsNothing()
+        {
+            var me = OwnerWithEarning(api);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            OpenCashOut(phone, me);
+
+            string name = phone.Do("tap AddBankAccountButton", "tap Confirm");
+            Assert.Contains("Label \"Is required Bank account holder full name \"", name);
+            string bank = phone.Do("type Account holder name = Ali Abu", "tap Confirm");
+            Assert.Contains("Label \"Is required Bank \"", bank);
+            string number = phone.Do("tap BankPicker", "pick RHB Now", "tap Confirm");
+            Assert.Contains("Label \"Is required Bank account number \"", number);
+            string statement = phone.Do("type Bank account number = 55667788", "tap Confirm");
+            Assert.Contains("Label \"Is required Bank statement \"", statement);
+
+            string removed = phone.Do("tap Upload bank statement", "grant", "grant", "tap Remove photo", "tap Confirm");
+            Assert.DoesNotContain("StreamImageSource", removed);
+            Assert.DoesNotContain("== popup", removed);
+
+            string cancelled = phone.Do("tap Upload bank statement", "tap Confirm", "tap Cancel");
+            Assert.Contains("== page AddBankAccountPage", cancelled);
+            Assert.Empty(api.State.WithdrawalInfos);
+        }
     }
 }

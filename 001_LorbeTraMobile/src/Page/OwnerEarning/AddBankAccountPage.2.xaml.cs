@@ -25,7 +25,7 @@ namespace LorbeTra.Mobile.Page.OwnerEarning
             bankNameLabel.SetBinding(Label.TextProperty, nameof(AddBankAccountPageModel.BankName));
             // A tappable frame around a label stands in for the bank picker. Taps go to
             // PopBankCommand, and the label only shows the BankName the page model holds.
-            var bankPicker = new Frame { Padding = new Thickness(12), HasShadow = false, Content = bankNameLabel };
+            var bankPicker = new Frame { AutomationId = "BankPicker", Padding = new Thickness(12), HasShadow = false, Content = bankNameLabel };
             var bankTap = new TapGestureRecognizer();
             bankTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(AddBankAccountPageModel.PopBankCommand));
             bankPicker.GestureRecognizers.Add(bankTap);

@@ -18,7 +18,7 @@ namespace LorbeTra.Mobile.PageModel.Payment
         private ICommand _getBanks;
         private ICommand _selectBank;
         private ObservableCollection<BankViewModel> _banks = new ObservableCollection<BankViewModel>();
-        private BankViewModel _selectedBank = new BankViewModel();
+        private BankViewModel _selectedBank;
         /// <summary>
         /// The bank passed in at Init, used only to mark the matching entry as selected on first
         /// show.
