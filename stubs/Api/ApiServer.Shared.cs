@@ -1,4 +1,4 @@
-// Stands in for the backend's reference-data, announcement and voucher endpoints, and for the outside services the app calls: Google geocoding and the senangPay checkout page.
+// Stands in for the backend's reference-data, announcement and voucher endpoints, and for the outside services the app calls: Google geocoding and the senangPay checkout page and its return to the merchant.
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -49,6 +49,13 @@ namespace LorbeTra.Api
 
             Get(app, "/maps/api/geocode/json", false, r => Geocode(r.Query("address"), r.Query("key")));
             Get(app, "/senangpay/payment/{merchant}", false, r => Checkout(r));
+            Get(app, "/senangpay/return", false, r =>
+            {
+                var payment = State.Payments.FirstOrDefault(p => p.OrderId == r.Query("order_id"));
+                bool paid = payment?.IsPaid == true;
+                string message = paid ? "Payment successful" : payment == null ? "Unknown order" : "Payment was not completed";
+                return Results.Redirect($"{State.Setting("PaymentReturnUrl")}?status={(paid ? 1 : 0)}&order_id={WebUtility.UrlEncode(r.Query("order_id"))}&message={WebUtility.UrlEncode(message)}");
+            });
             Get(app, "/files/{name}", false, r => State.Files.TryGetValue((string)r.Http.Request.RouteValues["name"], out var data) ? Results.Bytes(data, "image/jpeg") : Results.NotFound());
         }
 
@@ -117,7 +124,8 @@ namespace LorbeTra.Api
             return string.Join(" ", sb.ToString().Split(' ', StringSplitOptions.RemoveEmptyEntries));
         }
 
-        /// <summary>The gateway's checkout page: it checks the order and its hash and shows it unpaid; only ApiState.MarkPaid pays it.</summary>
+        /// <summary>The gateway's checkout page: it checks the order and its hash and shows it unpaid; only ApiState.MarkPaid pays it.
+        /// Its link back to the merchant sends the payer to the merchant's return address with the order's state.</summary>
         IResult Checkout(Req r)
         {
             string merchant = (string)r.Http.Request.RouteValues["merchant"], key = State.Setting("PaymentMerchantKey");
@@ -136,7 +144,7 @@ namespace LorbeTra.Api
                 payment.IsCheckoutOpened = true;
                 message = payment.IsPaid ? "Paid." : "Awaiting payment.";
             }
-            string html = $"<html><body><h1>Payment</h1><p>{WebUtility.HtmlEncode(detail)}</p><p>Order {WebUtility.HtmlEncode(orderId)}: RM {WebUtility.HtmlEncode(amount)}</p><p>{message}</p></body></html>";
+            string html = $"<html><body><h1>Payment</h1><p>{WebUtility.HtmlEncode(detail)}</p><p>Order {WebUtility.HtmlEncode(orderId)}: RM {WebUtility.HtmlEncode(amount)}</p><p>{message}</p><a href=\"/senangpay/return?order_id={WebUtility.UrlEncode(orderId)}\">Return to merchant</a></body></html>";
             return Results.Content(html, "text/html");
         }
     }

@@ -2,6 +2,7 @@
 // device, registers the platform services, points the app at the backend and loads App on the UI thread.
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using LorbeTra.Api;
 using LorbeTra.Mobile;
@@ -111,7 +112,7 @@ namespace LorbeTra.Device
             App.SendStart();
         }
 
-        /// <summary>Closes the app and the device: the popups go, Application.Current is cleared, the API stand-in
+        /// <summary>Closes the app and the device: the popups and the app's subscriptions go, Application.Current is cleared, the API stand-in
         /// (if this device started it) stops and the environment is as before.</summary>
         public async ValueTask DisposeAsync()
         {
@@ -135,6 +136,8 @@ namespace LorbeTra.Device
                         App.SendSleep();
                     }
                     Application.ClearCurrent();
+                    // The app's process ends, and its MessagingCenter subscriptions with it.
+                    typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
                 });
             }
             finally

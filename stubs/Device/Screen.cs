@@ -10,7 +10,8 @@
 // Input, one action a line (TARGET is an element's name, else its text, else part of its text; a trailing " #N"
 // takes the Nth match):
 //   tap TARGET            Button, ImageButton, a tap gesture or touch effect (the nearest one above TARGET),
-//                         CheckBox/Switch (toggles), RadioButton, Entry (focuses), a tab or toolbar item, a list item
+//                         CheckBox/Switch (toggles), RadioButton, Entry (focuses), a tab or toolbar item, a list item,
+//                         a link of the page in a web view (its text and links show under the view)
 //   type TARGET = TEXT    focus an Entry/Editor and replace its text
 //   enter TARGET = TEXT   the same, then the keyboard's return key (Completed)
 //   pick TARGET = ITEM    choose an item of a list (its text or #N) or of a Picker; a TimePicker's HH:mm; a Slider's value
@@ -102,7 +103,7 @@ namespace LorbeTra.Device
             {
                 loop.WaitUntilIdle(WaitingOnUser);
                 bool changed = false;
-                loop.Invoke(() => Guard(() => changed = SyncPages()));
+                loop.Invoke(() => Guard(() => changed = SyncPages() | LoadWebViews()));
                 if (!changed)
                 {
                     return;
@@ -223,6 +224,13 @@ namespace LorbeTra.Device
             }
             shown = now;
             return changed;
+        }
+
+        /// <summary>Lets the web views on screen load the address that the app gave them, as their renderer does.</summary>
+        bool LoadWebViews()
+        {
+            var (where, page) = TopPage();
+            return page != null && Lines(where, page).Select(l => l.Element).OfType<WebView>().ToList().Count(WebViews.Load) > 0;
         }
 
         static IEnumerable<Page> AllPages()
@@ -406,6 +414,11 @@ namespace LorbeTra.Device
             {
                 WalkItems(itemsView, depth, lines);
                 return;
+            }
+            if (element is WebView web && WebViews.PageOf(web) is WebPage page)
+            {
+                lines.AddRange(page.Text.Select(t => new Line { Depth = depth, Shown = "- text \"" + t + "\"", Words = { t } }));
+                lines.AddRange(page.Links.Select(l => new Line { Depth = depth, Shown = "- link \"" + l.Text + "\" [tap]", Words = { l.Text }, Tap = () => WebViews.Go(web, page.Source, l.Href) }));
             }
             if (IsLeaf(element))
             {

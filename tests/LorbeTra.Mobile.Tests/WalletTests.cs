@@ -42,6 +42,13 @@ namespace LorbeTra.Mobile.Tests
             return phone.Screen.Text;
         }
 
+        /// <summary>Pays the gateway's open order as the payer does at the bank, then returns from the checkout page to the app.</summary>
+        static string PaidAtGateway(ApiServer api, DeviceHost phone, string kind)
+        {
+            Assert.True(api.State.MarkPaid(api.State.Payments.Last(p => p.Kind == kind).OrderId));
+            return phone.Do("tap Return to merchant");
+        }
+
         [Fact]
         public async Task PocketShowsTheCreditAndTheBillsAndABillLeadsToItsJourney()
         {
@@ -64,6 +71,51 @@ namespace LorbeTra.Mobile.Tests
             Assert.Contains("== page JourneyDetailsPage", journey);
             Assert.Contains("Label \"WXY 9001\"", journey);
             Assert.Contains("Label \"Car park 9001, Kuala Lumpur\"", journey);
+        }
+
+        [Fact]
+        public async Task ATopupPaidAtTheGatewayAddsItsAmountToTheCredit()
+        {
+            var me = Billed(api, 30);
+            await using var phone = await Pocket(api, me);
+
+            string checkout = phone.Do("tap Topup", "tap RM 50", "tap Topup #2");
+            Assert.Contains("== page PaymentWebviewPage", checkout);
+            Assert.Contains("text \"Order TOPUP@", checkout);
+            Assert.Contains("RM 50.00\"", checkout);
+            Assert.Contains("text \"Awaiting payment.\"", checkout);
+
+            string done = PaidAtGateway(api, phone, "TOPUP");
+            Assert.Contains("== popup ResultPopupPage", done);
+            Assert.Contains("Label \"Topup successful\"", done);
+            string pocket = phone.Do("tap Ok");
+            Assert.Contains("== page PaymentMethodsPage", pocket);
+            Assert.Contains("Label \"RM 80.00\"", pocket);
+            Assert.Equal(80, api.State.Users[me.Username].Credit);
+        }
+
+        [Fact]
+        public async Task ARefusedAmountSendsNothingAndAnUnpaidTopupLeavesTheCredit()
+        {
+            var me = Billed(api, 30);
+            await using var phone = await Pocket(api, me);
+
+            string refused = phone.Do("tap Topup", "type etAmount = abc", "tap Topup #2");
+            Assert.Contains("== alert", refused);
+            Assert.Contains("Topup amount must greater than zero", refused);
+            Assert.Contains("== page TopupPage", phone.Do("answer Ok"));
+            Assert.DoesNotContain("TopupWallet", Calls);
+
+            string checkout = phone.Do("type etAmount = 12.3", "tap Topup #2");
+            Assert.Contains("RM 13.00\"", checkout);
+            string unpaid = phone.Do("tap Return to merchant");
+            Assert.Contains("Label \"Payment was not completed\"", unpaid);
+            Assert.Contains("== page TopupPage", phone.Do("tap Ok"));
+            Assert.Contains("Label \"RM 30.00\"", phone.Do("back"));
+            var payment = api.State.Payments.Single();
+            Assert.Equal(13, payment.Amount);
+            Assert.False(payment.IsPaid);
+            Assert.Equal(30, api.State.Users[me.Username].Credit);
         }
     }
 }
