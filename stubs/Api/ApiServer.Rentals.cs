@@ -124,7 +124,7 @@ namespace LorbeTra.Api
                 x.Car.IsDaily,
                 x.Car.IsRushHourBooking,
             }).ToList());
-            Post(app, R + "GetGuestTotalAcceptedBooking", true, r => State.Rentals.Count(x => x.RenterUsername == r.User.Username && (x.RequestStatus == 1 || x.RequestStatus == 3)));
+            Post(app, R + "GetGuestTotalAcceptedBooking", true, r => State.Rentals.Count(x => x.RenterUsername == r.User.Username && x.RequestStatus == 1));
             Post(app, R + "GetExtensionPeriodOption", true, r => ExtensionOptions(RenterRental(r)).Select(o => new { o.Display, o.Price, o.ExtensionMinutes }).ToList());
             Post(app, R + "SubmitExtendRentalPeriod", true, r =>
             {

@@ -117,5 +117,45 @@ namespace LorbeTra.Mobile.Tests
             Assert.False(payment.IsPaid);
             Assert.Equal(30, api.State.Users[me.Username].Credit);
         }
+
+        [Fact]
+        public async Task TheBillsArePaidFromPocketCredit()
+        {
+            var me = Billed(api, 100);
+            await using var phone = await Pocket(api, me);
+
+            string pay = phone.Do("tap Make payment");
+            Assert.Contains("== page PayOutstandingPage", pay);
+            Assert.Contains("Label \"RM 65.50\"", pay);
+            Assert.DoesNotContain("Insufficient amount", pay);
+
+            string pocket = phone.Do("tap Lorbe tra pocket", "tap Pay now");
+            Assert.Contains("== page PaymentMethodsPage", pocket);
+            Assert.Contains("Label \"RM 34.50\"", pocket);
+            Assert.Contains("PaymentLV CollectionView (0 items)", pocket);
+            Assert.Equal(34.5m, api.State.Users[me.Username].Credit);
+            Assert.All(api.State.Outstandings, o => Assert.True(o.IsPaid));
+        }
+
+        [Fact]
+        public async Task PayingNeedsAMethodAndCreditBeyondTheDepositsOfAcceptedBookings()
+        {
+            var me = Billed(api, 150);
+            Backend.Booked(api, api.State.Cars.Single(), me, 9102, 1);
+            await using var phone = await Pocket(api, me);
+
+            string pay = phone.Do("tap Make payment");
+            Assert.Contains("Label \"Lorbe tra pocket\"\n  - Label \"RM 50.00\"", pay);
+            Assert.Contains("Label \"Insufficient amount\"", pay);
+
+            string none = phone.Do("tap Pay now");
+            Assert.Contains("Label \"Please select a payment method\"", none);
+            string short_ = phone.Do("tap OK", "tap Lorbe tra pocket", "tap Pay now");
+            Assert.Contains("Label \"Insufficient lorbetra credit topup min 65.5\"", short_);
+            Assert.Contains("== page PayOutstandingPage", phone.Do("tap OK"));
+            Assert.DoesNotContain("PayOutstandingBill", Calls);
+            Assert.Equal(150, api.State.Users[me.Username].Credit);
+            Assert.All(api.State.Outstandings, o => Assert.False(o.IsPaid));
+        }
     }
 }

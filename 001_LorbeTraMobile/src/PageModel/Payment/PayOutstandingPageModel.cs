@@ -346,13 +346,9 @@ namespace LorbeTra.Mobile.PageModel.Payment
             // page does not stack a second handler for the next attempt.
             MessagingCenter.Unsubscribe<PaymentWebviewPage, string>(this, "SENANGPAY");
 
-            // These three run at the same time, so CheckPocketEnoughAsync compares against the
-            // GrandTotal and AvailableCredit values from before this refresh.
-            await Task.WhenAll(GetPocketCreditAsync(), CheckPocketEnoughAsync(), GetUserProfile());
-
-            // GrandTotal is set only after the checks above, so on the first appearance the
-            // shortfall flag is computed against zero.
             CalculateGrandTotal();
+            await Task.WhenAll(GetPocketCreditAsync(), GetUserProfile());
+            await CheckPocketEnoughAsync();
         }
 
         private async Task TopupAsync()
