@@ -157,5 +157,27 @@ namespace LorbeTra.Mobile.Tests
             Assert.Equal(150, api.State.Users[me.Username].Credit);
             Assert.All(api.State.Outstandings, o => Assert.False(o.IsPaid));
         }
+
+        [Fact]
+        public async Task TheHistoryListsEachTopupAndPaymentWithItsAmount()
+        {
+            var me = Billed(api, 30);
+            await using var phone = await Pocket(api, me);
+
+            string pay = phone.Do("tap Make payment");
+            Assert.Contains("Label \"Insufficient amount\"", pay);
+            Assert.Contains("== page TopupPage", phone.Do("tap Topup"));
+            phone.Do("tap RM 50", "tap Topup #2");
+            PaidAtGateway(api, phone, "TOPUP");
+            string topped = phone.Do("tap Ok");
+            Assert.Contains("== page PayOutstandingPage", topped);
+            Assert.Contains("Label \"RM 80.00\"", topped);
+
+            Assert.Contains("Label \"RM 14.50\"", phone.Do("tap Lorbe tra pocket", "tap Pay now"));
+            phone.Do("tap Recent transactions");
+            string history = Shown(phone, "item 2");
+            Assert.Contains("== page PaymentTransactionPage", history);
+            Assert.Matches("item 1\n.*Label \"Additional charges\"\n.*\n.*Label \"- RM 65.5\"\n.*item 2\n.*Label \"Topup\"\n.*\n.*Label \"\\+ RM 50.0\"", history);
+        }
     }
 }
