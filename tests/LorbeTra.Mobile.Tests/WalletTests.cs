@@ -179,5 +179,24 @@ namespace LorbeTra.Mobile.Tests
             Assert.Contains("== page PaymentTransactionPage", history);
             Assert.Matches("item 1\n.*Label \"Additional charges\"\n.*\n.*Label \"- RM 65.5\"\n.*item 2\n.*Label \"Topup\"\n.*\n.*Label \"\\+ RM 50.0\"", history);
         }
+
+        [Fact]
+        public async Task TheBillsPaidOnlineAtTheGatewayAreSettledAndTheCreditStays()
+        {
+            var me = Billed(api, 30);
+            await using var phone = await Pocket(api, me);
+
+            string checkout = phone.Do("tap Make payment", "tap Online banking", "tap Pay now");
+            Assert.Contains("text \"Order OUTSTANDING@", checkout);
+            Assert.Contains("RM 65.50\"", checkout);
+            Assert.All(api.State.Outstandings, o => Assert.False(o.IsPaid));
+
+            Assert.Contains("Label \"Outstanding payment successful\"", PaidAtGateway(api, phone, "OUTSTANDING"));
+            string pocket = phone.Do("tap Ok");
+            Assert.Contains("PaymentLV CollectionView (0 items)", pocket);
+            Assert.Contains("Label \"RM 30.00\"", pocket);
+            Assert.All(api.State.Outstandings, o => Assert.True(o.IsPaid));
+            Assert.Equal(30, api.State.Users[me.Username].Credit);
+        }
     }
 }

@@ -327,7 +327,7 @@ namespace LorbeTra.Mobile.PageModel.Payment
             {
                 Utils.ShowAlert(AppResources.Alert, "Invalid Profile");
                 // With no profile the page is popped, but the caller does not stop, so
-                // ViewIsAppearing still computes GrandTotal.
+                // ViewIsAppearing still runs the shortfall check.
                 await CoreMethods.PopPageModel(animate: true, modal: false);
                 return;
             }
