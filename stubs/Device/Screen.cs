@@ -15,6 +15,7 @@
 //   enter TARGET = TEXT   the same, then the keyboard's return key (Completed)
 //   pick TARGET = ITEM    choose an item of a list (its text or #N) or of a Picker; a TimePicker's HH:mm; a Slider's value
 //   pick ITEM             choose the list item that shows ITEM, in any list on the screen
+//   pick MAP = LAT LNG    drag a map's camera to that position (a map's pins are shown under it, tapped by their text)
 //   answer BUTTON         press a button of the open alert or action sheet
 //   back                  the Android back button
 //   location LAT LNG      set the device's position;  location off  turns location off
@@ -406,6 +407,15 @@ namespace LorbeTra.Device
             if (element is ItemsView itemsView)
             {
                 WalkItems(itemsView, depth, lines);
+                return;
+            }
+            if (element is Xamarin.Forms.GoogleMaps.Map map)
+            {
+                foreach (var pin in map.Pins.ToList())
+                {
+                    string icon = string.Join(" ", Descendants(pin.Icon?.View).OfType<Label>().Select(l => l.Text));
+                    lines.Add(new Line { Depth = depth, Shown = "pin \"" + icon + "\" " + pin.Label + " [tap]", Words = { icon, pin.Label }, Tap = () => map.SendPinClicked(pin) });
+                }
                 return;
             }
             if (IsLeaf(element))
@@ -935,7 +945,7 @@ namespace LorbeTra.Device
             }
             string value = parts.Groups[2].Value.Trim();
             var line = Find(parts.Groups[1].Value, l => l.Element is ItemsView || l.Element is Picker || l.Element is TimePicker
-                || l.Element is Slider || StandInItems(l.Element) != null);
+                || l.Element is Slider || l.Element is Xamarin.Forms.GoogleMaps.Map || StandInItems(l.Element) != null);
             if (!IsEnabled(line.Element))
             {
                 notices.Add("pick in " + Name(line) + ": it is disabled, nothing happens");
@@ -965,6 +975,10 @@ namespace LorbeTra.Device
                     return;
                 case Slider slider:
                     slider.Value = double.Parse(value, CultureInfo.InvariantCulture);
+                    return;
+                case Xamarin.Forms.GoogleMaps.Map map:
+                    var at = value.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(x => double.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+                    map.MoveToRegion(new Xamarin.Forms.GoogleMaps.MapSpan(new Xamarin.Forms.GoogleMaps.Position(at[0], at[1]), 0.01, 0.01));
                     return;
             }
             var item = FindItem(line.Element, value) ?? throw new ScreenException(Name(line) + " has no item \"" + value + "\"");

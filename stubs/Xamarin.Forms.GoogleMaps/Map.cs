@@ -64,6 +64,12 @@ namespace Xamarin.Forms.GoogleMaps
         // The region on show; set by MoveToRegion.
         public MapSpan Region { get; private set; }
 
+        // A touch on a pin, as the native map reports it.
+        public void SendPinClicked(Pin pin)
+        {
+            PinClicked?.Invoke(this, new PinClickedEventArgs(pin));
+        }
+
         // The camera settles on the new region at once, so the camera-idle handlers run here.
         public void MoveToRegion(MapSpan mapSpan, bool animate = true)
         {

@@ -31,6 +31,9 @@ namespace Xamarin.Forms.GoogleMaps
 
         // Tells descriptors apart, e.g. as a cache key for their native bitmaps.
         public string Id { get; } = Guid.NewGuid().ToString();
+
+        // The view a pin's icon is drawn from.
+        public View View { get; internal set; }
     }
 
     public static class BitmapDescriptorFactory
@@ -42,7 +45,7 @@ namespace Xamarin.Forms.GoogleMaps
 
         public static BitmapDescriptor FromView(View view)
         {
-            return new BitmapDescriptor();
+            return new BitmapDescriptor { View = view };
         }
     }
 

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using LorbeTra.Api;
 using LorbeTra.Device;
 using Xunit;
+using Xunit.Abstractions;
 
 namespace LorbeTra.Mobile.Tests
 {
@@ -12,19 +13,28 @@ namespace LorbeTra.Mobile.Tests
     /// map, a car's details and the saved cars.</summary>
     public class SearchTests : BackendTest
     {
+        readonly ITestOutputHelper output;
+        public SearchTests(ITestOutputHelper output) { this.output = output; }
+
 
         /// <summary>A renter and an owner's approved cars: in Kuala Lumpur by the phone a new automatic hybrid Perodua
-        /// hatchback and, 2 km away, a manual Toyota sedan open to rush bookings; a luxury Mercedes-Benz by KLIA
-        /// (Selangor); a Honda in Penang.</summary>
+        /// hatchback (RM 12 an hour) and, 2 km away, a manual Toyota sedan open to rush bookings (RM 15); a luxury
+        /// Mercedes-Benz by KLIA, in Selangor (RM 40); a Honda in Penang.</summary>
         static User Seeded(ApiServer api)
         {
             var me = Backend.Registered(api, "60123456789");
             var owner = Backend.Registered(api, "60198887777");
+            owner.FirstName = "Aiman";
+            owner.LastName = "Lee";
             var myvi = Car(api, owner, 9001, 3.1400, 101.6870, 14, "Perodua Myvi", 2, 3);
             myvi.Specs.Add("Hybrid");
             myvi.ApprovedAt = DateTime.UtcNow.AddDays(-2);
-            Car(api, owner, 9002, 3.1500, 101.7000, 14, "Toyota Vios", 1, 2).IsRushHourBooking = true;
-            Car(api, owner, 9003, 2.7460, 101.7070, 12, "Mercedes-Benz C-Class", 2, 2).Specs.Add("Luxuries");
+            var vios = Car(api, owner, 9002, 3.1500, 101.7000, 14, "Toyota Vios", 1, 2);
+            vios.IsRushHourBooking = true;
+            vios.RentalPrice = 15;
+            var benz = Car(api, owner, 9003, 2.7460, 101.7070, 12, "Mercedes-Benz C-Class", 2, 2);
+            benz.Specs.Add("Luxuries");
+            benz.RentalPrice = 40;
             Car(api, owner, 9004, 5.4141, 100.3288, 9, "Honda City", 2, 2);
             return me;
         }
@@ -40,7 +50,22 @@ namespace LorbeTra.Mobile.Tests
             car.Transmission = transmission;
             car.BodyType = bodyType;
             car.ApprovedAt = DateTime.UtcNow.AddYears(-1);
+            foreach (int type in new[] { 12, 1, 5 })
+            {
+                api.State.Files[id + "-" + type + ".jpg"] = new byte[] { 1, 2, 3 };
+                car.Photos.Add(new CarPhoto { Type = type, Url = api.Address + "files/" + id + "-" + type + ".jpg" });
+            }
             return car;
+        }
+
+        /// <summary>A new phone at the dashboard, signed in by the user, who lets the app use the location. The first
+        /// start of a run can take a while to ask for the location.</summary>
+        static async Task<DeviceHost> SignedInAsync(ApiServer api, User user)
+        {
+            var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            Assert.Contains("== page HomePage", phone.Do("location 3.1390 101.6869", "tap Login", "type PhoneNumberField = " + user.Username.Substring(2),
+                "type PasswordField = " + Backend.Password, "tap Next", "wait", "grant"));
+            return phone;
         }
 
         /// <summary>The cars the search results list, in their order.</summary>
@@ -53,8 +78,7 @@ namespace LorbeTra.Mobile.Tests
         public async Task SearchingAStateOrAPlaceListsOnlyTheCarsThereAndViewAllTheCarsNearThePhone()
         {
             var me = Seeded(api);
-            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
-            phone.SignIn(me);
+            await using var phone = await SignedInAsync(api, me);
 
             string states = phone.Do("tap SearchButton");
             Assert.Contains("== page FilterPage", states);
@@ -84,8 +108,7 @@ namespace LorbeTra.Mobile.Tests
         public async Task PartOfAStateNameSearchesTheStateAndTheResultsPageSearchesItsOwnTextAgain()
         {
             var me = Seeded(api);
-            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
-            phone.SignIn(me);
+            await using var phone = await SignedInAsync(api, me);
 
             // An empty search stays on the list of states.
             Assert.Contains("== page FilterPage", phone.Do("tap SearchButton", "tap ic_search"));
@@ -103,8 +126,7 @@ namespace LorbeTra.Mobile.Tests
         public async Task ACategoryOrAirportTileListsOnlyTheCarsWithThatTagOrAtThatAirport()
         {
             var me = Seeded(api);
-            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
-            phone.SignIn(me);
+            await using var phone = await SignedInAsync(api, me);
 
             string hybrid = phone.Do("tap Hybrid");
             Assert.Contains("entryInput Entry \"tag:Hybrid\"", hybrid);
@@ -121,8 +143,7 @@ namespace LorbeTra.Mobile.Tests
         public async Task ATileWithoutCarsShowsTheEmptyStateAndATagOrAirportTypedInTheResultsSearchesByIt()
         {
             var me = Seeded(api);
-            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
-            phone.SignIn(me);
+            await using var phone = await SignedInAsync(api, me);
 
             string seater = phone.Do("tap 6-seater");
             Assert.Equal("", Cars(seater));
@@ -141,8 +162,7 @@ namespace LorbeTra.Mobile.Tests
         public async Task TheAdvancedFilterNarrowsTheResultsByTransmissionAndBrandAndClearingItRestoresThem()
         {
             var me = Seeded(api);
-            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
-            phone.SignIn(me);
+            await using var phone = await SignedInAsync(api, me);
             Assert.Equal("Perodua Myvi 2021 | Toyota Vios 2021", Cars(phone.Do("tap ViewAllNearbyCarLabel")));
 
             string filter = phone.Do("tap Filters");
@@ -168,8 +188,7 @@ namespace LorbeTra.Mobile.Tests
         public async Task EachFilterStartsFromAllTheResultsByTypeNewOrRushAndAutoUnticksManual()
         {
             var me = Seeded(api);
-            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
-            phone.SignIn(me);
+            await using var phone = await SignedInAsync(api, me);
             phone.Do("tap ViewAllNearbyCarLabel");
 
             Assert.Equal("Toyota Vios 2021", Cars(phone.Do("tap Filters", "tap Sedan", "tap Show cars")));
@@ -179,6 +198,122 @@ namespace LorbeTra.Mobile.Tests
             string auto = phone.Do("tap Filters", "tap RushOnlySwitch", "tap Manual", "tap Auto");
             Assert.Contains("CheckBox [x] (disabled)\n- Button \"Auto\"\n- CheckBox [ ] (disabled)\n- Button \"Manual\"", auto);
             Assert.Equal("Perodua Myvi 2021", Cars(phone.Do("tap Show cars")));
+        }
+
+        [Fact]
+        public async Task TheMapShowsThePricesOfTheCarsNearItsCentreWhereverItMovesAndAPinOpensTheCar()
+        {
+            var me = Seeded(api);
+            await using var phone = await SignedInAsync(api, me);
+
+            string map = phone.Do("tap MapButton");
+            Assert.Contains("== page CarsMapPage", map);
+            Assert.Contains("pin \"RM12/h\" Car park 9001, Kuala Lumpur [tap]", map);
+            Assert.Contains("pin \"RM15/h\" Car park 9002, Kuala Lumpur [tap]", map);
+            Assert.DoesNotContain("Car park 9003", map);
+
+            // The map reloads its cars once it has stood still for 3 s.
+            string klia = phone.Do("wait 2000", "wait 2000", "pick carMap = 2.7456 101.7072");
+            Assert.Contains("pin \"RM40/h\" Car park 9003, Selangor [tap]", klia);
+            Assert.DoesNotContain("Car park 9001", klia);
+
+            string searched = phone.Do("wait 2000", "wait 2000", "enter entryInput = Car park 9001");
+            Assert.Contains("pin \"RM12/h\" Car park 9001, Kuala Lumpur [tap]", searched);
+            Assert.Contains("pin \"RM15/h\" Car park 9002, Kuala Lumpur [tap]", searched);
+            Assert.DoesNotContain("Car park 9003", searched);
+
+            string popup = phone.Do("tap Car park 9002");
+            Assert.Contains("== popup CarDetailsPopupPage", popup);
+            Assert.Contains("Label \"Toyota Vios 2021\"", popup);
+            Assert.Contains("Label \"RM 15\"", popup);
+            Assert.Matches("Label \"RM 162(\\.0*)?\"", popup);
+            string details = phone.Do("tap Book it");
+            Assert.Contains("== page CarDetailsPage", details);
+            Assert.Contains("Label \"Toyota Vios 2021\"", details);
+        }
+
+        [Fact]
+        public async Task WithLocationDeniedTheMapStaysClosedUntilAllowedInSettingsAndAnUnknownAddressAsksForMore()
+        {
+            var me = Seeded(api);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            Assert.Contains("== page HomePage", phone.Do("tap Login", "type PhoneNumberField = 123456789", "type PasswordField = " + Backend.Password, "tap Next", "wait", "deny"));
+
+            string asked = phone.Do("tap MapButton");
+            Assert.Contains("== alert \"Alert\"", asked);
+            Assert.Contains("Go to settings", asked);
+            string settings = phone.Do("answer Go to settings");
+            Assert.Contains("== page HomePage", settings);
+            Assert.Contains("* opened: app settings", settings);
+
+            string map = phone.Do("grant LocationWhenInUse", "location 3.1390 101.6869", "tap MapButton");
+            Assert.Contains("== page CarsMapPage", map);
+            Assert.Contains("pin \"RM12/h\" Car park 9001, Kuala Lumpur [tap]", map);
+            string unknown = phone.Do("enter entryInput = Nowhere at all");
+            Assert.Contains("Please key in more details", unknown);
+            Assert.Contains("pin \"RM12/h\" Car park 9001, Kuala Lumpur [tap]", phone.Do("tap Ok"));
+        }
+
+        [Fact]
+        public async Task ACarsDetailsShowItsDataPriceAndOwnerThenAllItsPicturesReviewsAndFeatures()
+        {
+            var me = Seeded(api);
+            var vios = api.State.Cars.First(c => c.Id == 9002);
+            vios.Description = "A clean sedan.";
+            vios.Specs.AddRange(new[] { "Bluetooth", "Child Seat" });
+            var reviews = new[] { "Great car", "Good", "Fine" };
+            for (int i = 0; i < reviews.Length; i++)
+            {
+                var renter = Backend.Registered(api, "6011111111" + i);
+                api.State.Reviews.Add(new Review { CarId = 9002, Username = renter.Username, Rating = 5 - i, Text = reviews[i], CreatedAt = DateTime.UtcNow.AddDays(i - 3) });
+            }
+            await using var phone = await SignedInAsync(api, me);
+
+            string details = phone.Do("tap ViewAllNearbyCarLabel", "pick SavedCarsLV = Toyota Vios 2021");
+            Assert.Contains("== page CarDetailsPage", details);
+            Assert.Contains("AdsCV CarouselView (3 items)", details);
+            Assert.Contains("Label \"RM 15\"", details);
+            Assert.Contains("Label \"Toyota Vios 2021\"", details);
+            Assert.Contains("Label \"4.0\"", details);
+            Assert.Contains("Label \"Car park 9002, Kuala Lumpur\"", details);
+            Assert.Contains("Label \"Aiman L.\"", details);
+            Assert.Contains("DescLabel Label \"A clean sedan.\"", details);
+            Assert.Contains("Label \"Bluetooth\"", details);
+            Assert.Contains("Label \"Child Seat\"", details);
+            Assert.Contains("Label \"Fine\"", details);
+            Assert.Contains("Label \"Good\"", details);
+            Assert.DoesNotContain("Great car", details);
+
+            string pictures = phone.Do("tap View all");
+            Assert.Contains("== page MorePicturesPage", pictures);
+            Assert.Contains("ImageCV CollectionView", pictures);
+            Assert.Equal(3, Regex.Matches(pictures, "files/9002-").Count);
+            string zoomed = phone.Do("pick ImageCV = #2");
+            Assert.Contains("== page ImagePopupPage", zoomed);
+            Assert.Contains("popImage CachedImage image " + api.Address + "files/9002-12.jpg", zoomed);
+
+            string all = phone.Do("back", "back", "tap See all reviews");
+            Assert.Contains("== page MoreReviewPage", all);
+            Assert.Contains("VoucherLV CollectionView (3 items)", all);
+            Assert.Contains("Label \"Great car\"", all);
+            Assert.Contains("== page MoreFeaturesPage", phone.Do("back", "tap View all features"));
+        }
+
+        [Fact]
+        public async Task TheCarsInformationShowsOnRequestAndRushTellsTheHoursOfTheSetting()
+        {
+            var me = Seeded(api);
+            await using var phone = await SignedInAsync(api, me);
+
+            string details = phone.Do("tap ViewAllNearbyCarLabel", "pick SavedCarsLV = Toyota Vios 2021");
+            Assert.DoesNotContain("Manual", details);
+            Assert.Contains("Label \"Manual\"", phone.Do("tap Car information"));
+            Assert.DoesNotContain("Manual", phone.Do("tap Car information"));
+
+            string rush = phone.Do("tap Rush hour");
+            Assert.Contains("within 3 hours before session start", rush);
+            api.State.Seed.Settings.First(x => x.Key == "RushBookingTime").Value = "5";
+            Assert.Contains("within 5 hours before session start", phone.Do("answer Ok", "back", "pick SavedCarsLV = Toyota Vios 2021", "tap Rush hour"));
         }
     }
 }

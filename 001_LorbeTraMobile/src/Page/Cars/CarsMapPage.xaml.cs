@@ -56,6 +56,7 @@ namespace LorbeTra.Mobile.Page.Cars
             try
             {
                 var pageModel = BindingContext as PageModel.Cars.CarsMapPageModel;
+                pageModel?.MapCameraChangedCommand.Execute(e.Position);
             }
             catch (Exception)
             {
