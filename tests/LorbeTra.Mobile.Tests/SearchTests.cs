@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using LorbeTra.Api;
 using LorbeTra.Device;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace LorbeTra.Mobile.Tests
 {
@@ -13,8 +12,7 @@ namespace LorbeTra.Mobile.Tests
     /// map, a car's details and the saved cars.</summary>
     public class SearchTests : BackendTest
     {
-        readonly ITestOutputHelper output;
-        public SearchTests(ITestOutputHelper output) { this.output = output; }
+
 
 
         /// <summary>A renter and an owner's approved cars: in Kuala Lumpur by the phone a new automatic hybrid Perodua
@@ -314,6 +312,64 @@ namespace LorbeTra.Mobile.Tests
             Assert.Contains("within 3 hours before session start", rush);
             api.State.Seed.Settings.First(x => x.Key == "RushBookingTime").Value = "5";
             Assert.Contains("within 5 hours before session start", phone.Do("answer Ok", "back", "pick SavedCarsLV = Toyota Vios 2021", "tap Rush hour"));
+        }
+
+        [Fact]
+        public async Task CarsSavedFromTheDashboardTheResultsAndTheDetailsAreExactlyTheSavedCarsOfTheProfile()
+        {
+            var me = Seeded(api);
+            await using var phone = await SignedInAsync(api, me);
+
+            string home = phone.Do("tap ic_round_bookmark");
+            Assert.Equal(new[] { 9001 }, me.FavouriteCarIds);
+            Assert.Matches("ic_round_bookmarked\\s+- Label \"Perodua Myvi 2021\"", home);
+
+            string results = phone.Do("tap ViewAllNearbyCarLabel");
+            Assert.Matches("ic_bookmarked \\[tap\\]\\s+- Label \"Perodua Myvi 2021\"", results);
+            Assert.Matches("ic_bookmark \\[tap\\]\\s+- Label \"Toyota Vios 2021\"", results);
+            phone.Do("tap ic_bookmark");
+            Assert.Equal(new[] { 9001, 9002 }, me.FavouriteCarIds);
+            string unsaved = phone.Do("tap ic_bookmarked");
+            Assert.Equal(new[] { 9002 }, me.FavouriteCarIds);
+            Assert.Matches("ic_bookmark \\[tap\\]\\s+- Label \"Perodua Myvi 2021\"", unsaved);
+
+            string details = phone.Do("back", "tap KLIA", "pick SavedCarsLV = Mercedes-Benz C-Class 2021");
+            Assert.Contains("Label \"☆\"", details);
+            Assert.Contains("Label \"★\"", phone.Do("tap ☆"));
+            Assert.Equal(new[] { 9002, 9003 }, me.FavouriteCarIds);
+
+            string saved = phone.Do("back", "back", "tap ProfileLabel", "tap Saved cars");
+            Assert.Contains("== page SavedCarsPage", saved);
+            Assert.Equal("Toyota Vios 2021 | Mercedes-Benz C-Class 2021", Cars(saved));
+            string opened = phone.Do("pick SavedCarsLV = Toyota Vios 2021");
+            Assert.Contains("== page CarDetailsPage", opened);
+            Assert.Contains("Label \"Toyota Vios 2021\"", opened);
+            Assert.Contains("Label \"★\"", opened);
+
+            string removed = phone.Do("back", "tap Remove #2");
+            Assert.Equal("Toyota Vios 2021", Cars(removed));
+            Assert.Equal(new[] { 9002 }, me.FavouriteCarIds);
+        }
+
+        [Fact]
+        public async Task ACarSavedBeforeShowsSavedInTheResultsAndUnsavedOnItsDetailsLeavesNoSavedCars()
+        {
+            var me = Seeded(api);
+            me.FavouriteCarIds.Add(9002);
+            await using var phone = await SignedInAsync(api, me);
+
+            string results = phone.Do("tap ViewAllNearbyCarLabel");
+            Assert.Matches("ic_bookmark \\[tap\\]\\s+- Label \"Perodua Myvi 2021\"", results);
+            Assert.Matches("ic_bookmarked \\[tap\\]\\s+- Label \"Toyota Vios 2021\"", results);
+
+            string details = phone.Do("pick SavedCarsLV = Toyota Vios 2021");
+            Assert.Contains("Label \"★\"", details);
+            Assert.Contains("Label \"☆\"", phone.Do("tap ★"));
+            Assert.Empty(me.FavouriteCarIds);
+
+            string saved = phone.Do("back", "back", "tap ProfileLabel", "tap Saved cars");
+            Assert.Equal("", Cars(saved));
+            Assert.Contains("No saved cars", saved);
         }
     }
 }

@@ -393,7 +393,7 @@ namespace LorbeTra.Mobile.PageModel.Cars
             }
         }
         /// <summary>
-        /// Car details and saved favourites load together only on the first appearance, because
+        /// Saved favourites, then car details, load only on the first appearance, because
         /// favourite status needs the saved list before it is computed in LoadCarDetail. The rush
         /// setting is retried on each appearance until a non-empty list arrives.
         /// </summary>
@@ -404,15 +404,9 @@ namespace LorbeTra.Mobile.PageModel.Cars
             {
                 IsFirstLoad = false;
 
-                // Both tasks start here. LoadCarDetail reads SavedFavouriteCar, so if GetSavedCars
-                // has not finished by then, IsFavorite is computed against the empty initial list.
-                var tasks = new Task[]
-                {
-                    LoadCarDetail(),
-                    GetSavedCars(),
-                };
-
-                await Task.WhenAll(tasks);
+                // LoadCarDetail reads SavedFavouriteCar, so the saved cars are fetched first.
+                await GetSavedCars();
+                await LoadCarDetail();
             }
             if (RushBookingSettings.Count == 0)
             {

@@ -416,6 +416,11 @@ namespace LorbeTra.Mobile.PageModel.Cars
             RushBookingHour = RushBookingSettings.FirstOrDefault(x => x.Key == "RushBookingTime").Value;
         }
 
+        async Task GetSavedCars()
+        {
+            SavedFavouriteCar = await _userService.GetSavedFavouriteCar();
+        }
+
         async Task GetCurrentLocationAsync()
         {
             Location currentLocation = null;
@@ -470,7 +475,7 @@ namespace LorbeTra.Mobile.PageModel.Cars
 
             // Favourites are fetched again on every appearance, so bookmarks changed on other
             // pages can be reflected here.
-            GetFavouriteCarsTask = _userService.GetSavedFavouriteCar();
+            GetFavouriteCarsTask = GetSavedCars();
             taskList.Add(GetFavouriteCarsTask);
 
             // The initial search runs only on the first appearance. Returning from details or the
