@@ -15,6 +15,7 @@ namespace LorbeTra.Mobile.Tests
 
 
 
+
         /// <summary>A renter and an owner's approved cars: in Kuala Lumpur by the phone a new automatic hybrid Perodua
         /// hatchback (RM 12 an hour) and, 2 km away, a manual Toyota sedan open to rush bookings (RM 15); a luxury
         /// Mercedes-Benz by KLIA, in Selangor (RM 40); a Honda in Penang.</summary>
@@ -370,6 +371,19 @@ namespace LorbeTra.Mobile.Tests
             string saved = phone.Do("back", "back", "tap ProfileLabel", "tap Saved cars");
             Assert.Equal("", Cars(saved));
             Assert.Contains("No saved cars", saved);
+        }
+
+        [Fact]
+        public async Task AGuestFindsTheCarsOfAStateAndSavingOneSendsThemToTheOnboardingPage()
+        {
+            Seeded(api);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone(), Xamarin.Forms.Device.iOS);
+            Assert.Contains("== page HomePage", phone.Do("location 3.1390 101.6869", "tap Continue without login", "wait", "grant"));
+
+            string penang = phone.Do("tap SearchButton", "tap Pulau Pinang");
+            Assert.Equal("Honda City 2021", Cars(penang));
+            Assert.Contains("== page OnBoardingPage", phone.Do("tap ic_bookmark"));
+            Assert.All(api.State.Users.Values, u => Assert.Empty(u.FavouriteCarIds));
         }
     }
 }
