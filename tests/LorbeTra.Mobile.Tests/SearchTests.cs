@@ -12,10 +12,6 @@ namespace LorbeTra.Mobile.Tests
     /// map, a car's details and the saved cars.</summary>
     public class SearchTests : BackendTest
     {
-
-
-
-
         /// <summary>A renter and an owner's approved cars: in Kuala Lumpur by the phone a new automatic hybrid Perodua
         /// hatchback (RM 12 an hour) and, 2 km away, a manual Toyota sedan open to rush bookings (RM 15); a luxury
         /// Mercedes-Benz by KLIA, in Selangor (RM 40); a Honda in Penang.</summary>
@@ -25,20 +21,21 @@ namespace LorbeTra.Mobile.Tests
             var owner = Backend.Registered(api, "60198887777");
             owner.FirstName = "Aiman";
             owner.LastName = "Lee";
-            var myvi = Car(api, owner, 9001, 3.1400, 101.6870, 14, "Perodua Myvi", 2, 3);
+            var myvi = Parked(api, owner, 9001, 3.1400, 101.6870, 14, "Perodua Myvi", 2, 3);
             myvi.Specs.Add("Hybrid");
             myvi.ApprovedAt = DateTime.UtcNow.AddDays(-2);
-            var vios = Car(api, owner, 9002, 3.1500, 101.7000, 14, "Toyota Vios", 1, 2);
+            var vios = Parked(api, owner, 9002, 3.1500, 101.7000, 14, "Toyota Vios", 1, 2);
             vios.IsRushHourBooking = true;
             vios.RentalPrice = 15;
-            var benz = Car(api, owner, 9003, 2.7460, 101.7070, 12, "Mercedes-Benz C-Class", 2, 2);
+            var benz = Parked(api, owner, 9003, 2.7460, 101.7070, 12, "Mercedes-Benz C-Class", 2, 2);
             benz.Specs.Add("Luxuries");
             benz.RentalPrice = 40;
-            Car(api, owner, 9004, 5.4141, 100.3288, 9, "Honda City", 2, 2);
+            Parked(api, owner, 9004, 5.4141, 100.3288, 9, "Honda City", 2, 2);
             return me;
         }
 
-        static Car Car(ApiServer api, User owner, int id, double latitude, double longitude, int stateId, string name, int transmission, int bodyType)
+        /// <summary>A listed car of the owner, parked in the given state, with its cover, front and interior pictures.</summary>
+        static Car Parked(ApiServer api, User owner, int id, double latitude, double longitude, int stateId, string name, int transmission, int bodyType)
         {
             var car = Backend.Listed(api, owner, id, latitude, longitude);
             var location = api.State.Locations.Last();
