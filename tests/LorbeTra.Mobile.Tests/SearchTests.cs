@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using LorbeTra.Api;
 using LorbeTra.Device;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace LorbeTra.Mobile.Tests
 {
@@ -13,10 +12,6 @@ namespace LorbeTra.Mobile.Tests
     /// map, a car's details and the saved cars.</summary>
     public class SearchTests : BackendTest
     {
-        readonly ITestOutputHelper output;
-        public SearchTests(ITestOutputHelper output) { this.output = output; }
-
-
         /// <summary>A renter and an owner's approved cars: in Kuala Lumpur by the phone a new automatic hybrid Perodua
         /// hatchback (RM 12 an hour) and, 2 km away, a manual Toyota sedan open to rush bookings (RM 15); a luxury
         /// Mercedes-Benz by KLIA, in Selangor (RM 40); a Honda in Penang.</summary>
@@ -26,20 +21,21 @@ namespace LorbeTra.Mobile.Tests
             var owner = Backend.Registered(api, "60198887777");
             owner.FirstName = "Aiman";
             owner.LastName = "Lee";
-            var myvi = Car(api, owner, 9001, 3.1400, 101.6870, 14, "Perodua Myvi", 2, 3);
+            var myvi = Parked(api, owner, 9001, 3.1400, 101.6870, 14, "Perodua Myvi", 2, 3);
             myvi.Specs.Add("Hybrid");
             myvi.ApprovedAt = DateTime.UtcNow.AddDays(-2);
-            var vios = Car(api, owner, 9002, 3.1500, 101.7000, 14, "Toyota Vios", 1, 2);
+            var vios = Parked(api, owner, 9002, 3.1500, 101.7000, 14, "Toyota Vios", 1, 2);
             vios.IsRushHourBooking = true;
             vios.RentalPrice = 15;
-            var benz = Car(api, owner, 9003, 2.7460, 101.7070, 12, "Mercedes-Benz C-Class", 2, 2);
+            var benz = Parked(api, owner, 9003, 2.7460, 101.7070, 12, "Mercedes-Benz C-Class", 2, 2);
             benz.Specs.Add("Luxuries");
             benz.RentalPrice = 40;
-            Car(api, owner, 9004, 5.4141, 100.3288, 9, "Honda City", 2, 2);
+            Parked(api, owner, 9004, 5.4141, 100.3288, 9, "Honda City", 2, 2);
             return me;
         }
 
-        static Car Car(ApiServer api, User owner, int id, double latitude, double longitude, int stateId, string name, int transmission, int bodyType)
+        /// <summary>A listed car of the owner, parked in the given state, with its cover, front and interior pictures.</summary>
+        static Car Parked(ApiServer api, User owner, int id, double latitude, double longitude, int stateId, string name, int transmission, int bodyType)
         {
             var car = Backend.Listed(api, owner, id, latitude, longitude);
             var location = api.State.Locations.Last();
@@ -314,6 +310,77 @@ namespace LorbeTra.Mobile.Tests
             Assert.Contains("within 3 hours before session start", rush);
             api.State.Seed.Settings.First(x => x.Key == "RushBookingTime").Value = "5";
             Assert.Contains("within 5 hours before session start", phone.Do("answer Ok", "back", "pick SavedCarsLV = Toyota Vios 2021", "tap Rush hour"));
+        }
+
+        [Fact]
+        public async Task CarsSavedFromTheDashboardTheResultsAndTheDetailsAreExactlyTheSavedCarsOfTheProfile()
+        {
+            var me = Seeded(api);
+            await using var phone = await SignedInAsync(api, me);
+
+            string home = phone.Do("tap ic_round_bookmark");
+            Assert.Equal(new[] { 9001 }, me.FavouriteCarIds);
+            Assert.Matches("ic_round_bookmarked\\s+- Label \"Perodua Myvi 2021\"", home);
+
+            string results = phone.Do("tap ViewAllNearbyCarLabel");
+            Assert.Matches("ic_bookmarked \\[tap\\]\\s+- Label \"Perodua Myvi 2021\"", results);
+            Assert.Matches("ic_bookmark \\[tap\\]\\s+- Label \"Toyota Vios 2021\"", results);
+            phone.Do("tap ic_bookmark");
+            Assert.Equal(new[] { 9001, 9002 }, me.FavouriteCarIds);
+            string unsaved = phone.Do("tap ic_bookmarked");
+            Assert.Equal(new[] { 9002 }, me.FavouriteCarIds);
+            Assert.Matches("ic_bookmark \\[tap\\]\\s+- Label \"Perodua Myvi 2021\"", unsaved);
+
+            string details = phone.Do("back", "tap KLIA", "pick SavedCarsLV = Mercedes-Benz C-Class 2021");
+            Assert.Contains("Label \"☆\"", details);
+            Assert.Contains("Label \"★\"", phone.Do("tap ☆"));
+            Assert.Equal(new[] { 9002, 9003 }, me.FavouriteCarIds);
+
+            string saved = phone.Do("back", "back", "tap ProfileLabel", "tap Saved cars");
+            Assert.Contains("== page SavedCarsPage", saved);
+            Assert.Equal("Toyota Vios 2021 | Mercedes-Benz C-Class 2021", Cars(saved));
+            string opened = phone.Do("pick SavedCarsLV = Toyota Vios 2021");
+            Assert.Contains("== page CarDetailsPage", opened);
+            Assert.Contains("Label \"Toyota Vios 2021\"", opened);
+            Assert.Contains("Label \"★\"", opened);
+
+            string removed = phone.Do("back", "tap Remove #2");
+            Assert.Equal("Toyota Vios 2021", Cars(removed));
+            Assert.Equal(new[] { 9002 }, me.FavouriteCarIds);
+        }
+
+        [Fact]
+        public async Task ACarSavedBeforeShowsSavedInTheResultsAndUnsavedOnItsDetailsLeavesNoSavedCars()
+        {
+            var me = Seeded(api);
+            me.FavouriteCarIds.Add(9002);
+            await using var phone = await SignedInAsync(api, me);
+
+            string results = phone.Do("tap ViewAllNearbyCarLabel");
+            Assert.Matches("ic_bookmark \\[tap\\]\\s+- Label \"Perodua Myvi 2021\"", results);
+            Assert.Matches("ic_bookmarked \\[tap\\]\\s+- Label \"Toyota Vios 2021\"", results);
+
+            string details = phone.Do("pick SavedCarsLV = Toyota Vios 2021");
+            Assert.Contains("Label \"★\"", details);
+            Assert.Contains("Label \"☆\"", phone.Do("tap ★"));
+            Assert.Empty(me.FavouriteCarIds);
+
+            string saved = phone.Do("back", "back", "tap ProfileLabel", "tap Saved cars");
+            Assert.Equal("", Cars(saved));
+            Assert.Contains("No saved cars", saved);
+        }
+
+        [Fact]
+        public async Task AGuestFindsTheCarsOfAStateAndSavingOneSendsThemToTheOnboardingPage()
+        {
+            Seeded(api);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone(), Xamarin.Forms.Device.iOS);
+            Assert.Contains("== page HomePage", phone.Do("location 3.1390 101.6869", "tap Continue without login", "wait", "grant"));
+
+            string penang = phone.Do("tap SearchButton", "tap Pulau Pinang");
+            Assert.Equal("Honda City 2021", Cars(penang));
+            Assert.Contains("== page OnBoardingPage", phone.Do("tap ic_bookmark"));
+            Assert.All(api.State.Users.Values, u => Assert.Empty(u.FavouriteCarIds));
         }
     }
 }
