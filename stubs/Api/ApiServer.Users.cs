@@ -1,4 +1,4 @@
-// Stands in for the backend's account endpoints (api/v1/user, api/v1/notification): sign-up, OTP, sign-in, KYC, profile, favourites, Pocket balance.
+// Stands in for the backend's account endpoints (api/v1/user, api/v1/notification): sign-up, OTP, sign-in, KYC, profile, favourites, Pocket balance; and OneSignal's delivery of pushes to a device.
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -178,6 +178,13 @@ namespace LorbeTra.Api
                     throw new ApiException("The tag does not belong to the signed-in user", 403);
                 r.User.OneSignalPlayerId = r.Str("OnesignalPlayerId");
                 return true;
+            });
+            // OneSignal's delivery to a device: the pushes it holds for the player id, one a line (id, a tab, the type).
+            Get(app, "/onesignal/notifications", false, r =>
+            {
+                var due = State.Pushes.Where(p => p.PlayerId == r.Query("player") && !p.IsDelivered).ToList();
+                due.ForEach(p => p.IsDelivered = true);
+                return Results.Text(string.Concat(due.Select(p => p.Id + "\t" + p.Type + "\n")));
             });
         }
 

@@ -115,7 +115,9 @@ namespace LorbeTra.Api
             app.Use(async (http, next) =>
             {
                 await next();
-                server.State.Log.WriteLine($"{http.Request.Method} {http.Request.Path}{http.Request.QueryString} {http.Response.StatusCode}");
+                // A device asks for its pushes several times a second: that is no call of the app's.
+                if (!http.Request.Path.StartsWithSegments("/onesignal"))
+                    server.State.Log.WriteLine($"{http.Request.Method} {http.Request.Path}{http.Request.QueryString} {http.Response.StatusCode}");
             });
             server.MapUsers(app);
             server.MapCars(app);

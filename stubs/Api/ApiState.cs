@@ -303,6 +303,15 @@ namespace LorbeTra.Api
         public DateTime CreatedAt { get; set; }
     }
 
+    /// <summary>A push that OneSignal holds for a device (by its player id) until the device takes it.</summary>
+    public class Push
+    {
+        public int Id { get; set; }
+        public string PlayerId { get; set; }
+        public string Type { get; set; }
+        public bool IsDelivered { get; set; }
+    }
+
     public class Otp
     {
         public string Username { get; set; }
@@ -345,6 +354,8 @@ namespace LorbeTra.Api
         public List<Setting> Settings { get; set; } = new List<Setting>();
         public JsonArray Vouchers { get; set; } = new JsonArray();
         public JsonArray Announcements { get; set; } = new JsonArray();
+        /// <summary>The names of the notification types, by number, as a push's "type" carries them.</summary>
+        public List<string> NotificationTypes { get; set; } = new List<string>();
     }
 
     public class ApiState
@@ -381,6 +392,7 @@ namespace LorbeTra.Api
         public List<WithdrawalRequest> WithdrawalRequests { get; } = new List<WithdrawalRequest>();
         public List<Outstanding> Outstandings { get; } = new List<Outstanding>();
         public List<Notification> Notifications { get; } = new List<Notification>();
+        public List<Push> Pushes { get; } = new List<Push>();
         public List<RedeemedVoucher> RedeemedVouchers { get; } = new List<RedeemedVoucher>();
         public Dictionary<string, byte[]> Files { get; } = new Dictionary<string, byte[]>();
 
@@ -430,7 +442,11 @@ namespace LorbeTra.Api
 
         internal void Notify(string username, int type, string title, string message)
         {
-            Notifications.Add(new Notification { Id = NewId(), Username = username, Type = type, Title = title, Message = message, CreatedAt = DateTime.UtcNow });
+            var notification = new Notification { Id = NewId(), Username = username, Type = type, Title = title, Message = message, CreatedAt = DateTime.UtcNow };
+            Notifications.Add(notification);
+            // The backend pushes it through OneSignal to the device that registered for the user.
+            if (Users.TryGetValue(username, out var user) && user.OneSignalPlayerId != null)
+                Pushes.Add(new Push { Id = notification.Id, PlayerId = user.OneSignalPlayerId, Type = Seed.NotificationTypes.ElementAtOrDefault(type) });
         }
 
         internal void WalletEntry(User user, decimal credit, decimal debit, int type)

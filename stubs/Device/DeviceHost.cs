@@ -48,14 +48,14 @@ namespace LorbeTra.Device
 
         /// <summary>
         /// Starts the app. The backend is apiUrl, else LORBETRA_API_URL, else an API stand-in started here on a free
-        /// port (LORBETRA_MAPS_URL follows it unless set). dataDirectory, when given, is the phone's storage (where
+        /// port (LORBETRA_MAPS_URL and LORBETRA_ONESIGNAL_URL follow it unless set). dataDirectory, when given, is the phone's storage (where
         /// the app's cache keeps the sign-in): the same directory again is the same phone after a restart, another one
         /// is a new phone (no location, no permission granted).
         /// platform is what Device.RuntimePlatform answers: Android, or iOS where the app behaves otherwise there.
         /// </summary>
         public static async Task<DeviceHost> StartAsync(string apiUrl = null, string dataDirectory = null, string platform = Xamarin.Forms.Device.Android)
         {
-            var saved = new[] { "LORBETRA_API_URL", "LORBETRA_MAPS_URL", "XDG_DATA_HOME" }
+            var saved = new[] { "LORBETRA_API_URL", "LORBETRA_MAPS_URL", "LORBETRA_ONESIGNAL_URL", "XDG_DATA_HOME" }
                 .Select(name => (name, Environment.GetEnvironmentVariable(name))).ToArray();
             var host = new DeviceHost(saved, platform);
             try
@@ -72,6 +72,10 @@ namespace LorbeTra.Device
                 if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("LORBETRA_MAPS_URL")))
                 {
                     Environment.SetEnvironmentVariable("LORBETRA_MAPS_URL", apiUrl + "maps/");
+                }
+                if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("LORBETRA_ONESIGNAL_URL")))
+                {
+                    Environment.SetEnvironmentVariable("LORBETRA_ONESIGNAL_URL", apiUrl + "onesignal/");
                 }
                 if (dataDirectory != null)
                 {

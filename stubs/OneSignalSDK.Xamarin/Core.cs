@@ -7,6 +7,8 @@ namespace OneSignalSDK.Xamarin.Core
 
     public delegate void NotificationOpenedDelegate(NotificationOpenedResult result);
 
+    public delegate void PushSubscriptionStateChangedDelegate(PushSubscriptionState current, PushSubscriptionState previous);
+
     public class Notification
     {
         public string notificationId { get; set; }

@@ -1,6 +1,11 @@
-// Stand-in for the OneSignal SDK's entry point OneSignal.Default: records what the app sets, in memory.
+// Stand-in for the OneSignal SDK's entry point OneSignal.Default: records what the app sets, in memory; once push is on,
+// the device is subscribed (its player id kept in the phone's storage) and the pushes that OneSignal's service at
+// LORBETRA_ONESIGNAL_URL holds for it are shown to the app's handler.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 using OneSignalSDK.Xamarin.Core;
 
@@ -26,13 +31,101 @@ namespace OneSignalSDK.Xamarin
 
         public event NotificationOpenedDelegate NotificationOpened;
 
+        public event PushSubscriptionStateChangedDelegate PushSubscriptionStateChanged;
+
         internal string AppId { get; private set; }
 
-        public bool PushEnabled { get; set; }
+        private SynchronizationContext _appContext;
+        private CancellationTokenSource _delivery;
+        private bool _pushEnabled;
 
+        public bool PushEnabled
+        {
+            get => _pushEnabled;
+            set
+            {
+                _pushEnabled = value;
+                if (value && _delivery == null)
+                {
+                    Subscribe();
+                }
+            }
+        }
+
+        /// <summary>
+        /// The app's start: the handlers and the delivery of an earlier run of the app are dropped.
+        /// </summary>
         public void Initialize(string appId)
         {
             AppId = appId;
+            _appContext = SynchronizationContext.Current;
+            _delivery?.Cancel();
+            _delivery = null;
+            NotificationWillShow = null;
+            NotificationOpened = null;
+            PushSubscriptionStateChanged = null;
+        }
+
+        /// <summary>
+        /// A phone subscribes once: its new player id is a subscription state change; later runs keep the stored id.
+        /// </summary>
+        private void Subscribe()
+        {
+            string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "onesignal-player-id");
+            string playerId = File.Exists(file) ? File.ReadAllText(file) : null;
+            bool isNew = playerId == null;
+            if (isNew)
+            {
+                playerId = Guid.NewGuid().ToString();
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.WriteAllText(file, playerId);
+            }
+            _delivery = new CancellationTokenSource();
+            string service = Environment.GetEnvironmentVariable("LORBETRA_ONESIGNAL_URL");
+            if (service != null)
+            {
+                Task.Run(() => DeliverAsync(service, playerId, _appContext, _delivery.Token));
+            }
+            if (isNew)
+            {
+                PushSubscriptionStateChanged?.Invoke(new PushSubscriptionState { isSubscribed = true, userId = playerId }, new PushSubscriptionState());
+            }
+        }
+
+        /// <summary>
+        /// Asks the service for the device's pushes (one a line: id, a tab, its type) and hands each, while push is on, to
+        /// NotificationWillShow on the app's thread; stops when the app starts again or the service is gone.
+        /// </summary>
+        private async Task DeliverAsync(string service, string playerId, SynchronizationContext context, CancellationToken stop)
+        {
+            using (var http = new HttpClient())
+            {
+                while (!stop.IsCancellationRequested)
+                {
+                    string text;
+                    try
+                    {
+                        text = await http.GetStringAsync(service + "notifications?player=" + Uri.EscapeDataString(playerId));
+                        await Task.Delay(250, stop);
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
+                    foreach (var line in text.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        var parts = line.Split('\t');
+                        var notification = new Notification { notificationId = parts[0], additionalData = new Dictionary<string, object> { ["type"] = parts[1] } };
+                        context.Post(_ =>
+                        {
+                            if (_pushEnabled && !stop.IsCancellationRequested)
+                            {
+                                NotificationWillShow?.Invoke(notification);
+                            }
+                        }, null);
+                    }
+                }
+            }
         }
 
         /// <summary>

@@ -48,6 +48,7 @@ namespace LorbeTra.Mobile.Services
 
             OneSignal.Default.NotificationOpened += Default_NotificationOpened;
             OneSignal.Default.NotificationWillShow += Default_NotificationWillShow;
+            OneSignal.Default.PushSubscriptionStateChanged += Default_PushSubscriptionStateChanged;
             OneSignal.Default.PushEnabled = true;
             // Tagging "sub" with the username links this device to the user for server-side
             // targeting.

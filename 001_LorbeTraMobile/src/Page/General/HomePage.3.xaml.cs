@@ -18,7 +18,7 @@ namespace LorbeTra.Mobile.Page.General
             return new DataTemplate(
                 () =>
                 {
-                    Grid grid = new Grid();
+                    Grid grid = new Grid { AutomationId = "AdCard" };
 
                     TapGestureRecognizer tap = new TapGestureRecognizer();
                     // Each item's BindingContext is its announcement, so the command is looked up

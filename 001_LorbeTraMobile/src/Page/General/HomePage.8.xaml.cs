@@ -10,7 +10,7 @@ namespace LorbeTra.Mobile.Page.General
             // The factory runs once per row, so each row gets its own recognizer and image.
             return new DataTemplate(() =>
             {
-                var grid = new Grid();
+                var grid = new Grid { AutomationId = "AdCard" };
 
                 var tap = new TapGestureRecognizer();
                 // Each row's BindingContext is the advert, so the command is looked up through

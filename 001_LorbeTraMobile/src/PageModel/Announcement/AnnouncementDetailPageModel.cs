@@ -64,6 +64,7 @@ namespace LorbeTra.Mobile.PageModel.Announcement
             if (initData is AnnouncementViewModel vm)
             {
                 Announcement = vm;
+                IsExternalLinkVisible = vm.Contacts.Count > 0;
             }
         }
         /// <summary>
