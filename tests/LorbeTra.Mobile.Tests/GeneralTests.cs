@@ -85,9 +85,11 @@ namespace LorbeTra.Mobile.Tests
         }
 
         [Fact]
-        public async Task SettingsHelpAndContactUsOpenWhatTheyOffer()
+        public async Task SettingsHelpContactUsAndARentalsHelpCentreOpenWhatTheyOffer()
         {
             var me = Backend.Registered(api, "60123456789");
+            var owner = Backend.Registered(api, "60199999999");
+            await RespondAsOwner(api, owner, Backend.Booked(api, Backend.Listed(api, owner, 9001, 3.1400, 101.6870), me, 9101, 0), 1);
             await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
             phone.SignIn(me);
 
@@ -102,6 +104,11 @@ namespace LorbeTra.Mobile.Tests
             Assert.Contains("* opened: launcher mailto:help@carshare.example", phone.Do("tap Email us"));
             Assert.Contains("* opened: launcher tel:+1700000000", phone.Do("tap Call us"));
             Assert.Contains("* opened: browser https://wa.me/60100000000", phone.Do("tap Whats app us"));
+
+            // A rental's page reaches the help centre's chat.
+            string rental = phone.Do("back", "back", "back", "tap CurrentBookingCard");
+            Assert.Contains("== page TripStatusPage", rental);
+            Assert.Contains("* opened: browser https://wa.me/60000000000", phone.Do("tap Help centre"));
 
         }
 
