@@ -39,6 +39,9 @@ namespace OneSignalSDK.Xamarin
         private CancellationTokenSource _delivery;
         private bool _pushEnabled;
 
+        /// <summary>
+        /// On: the phone is subscribed and takes its pushes; off: it takes none (the service keeps them).
+        /// </summary>
         public bool PushEnabled
         {
             get => _pushEnabled;
@@ -49,6 +52,11 @@ namespace OneSignalSDK.Xamarin
                 {
                     Subscribe();
                 }
+                else if (!value)
+                {
+                    _delivery?.Cancel();
+                    _delivery = null;
+                }
             }
         }
 
@@ -58,7 +66,7 @@ namespace OneSignalSDK.Xamarin
         public void Initialize(string appId)
         {
             AppId = appId;
-            _appContext = SynchronizationContext.Current;
+            _appContext = SynchronizationContext.Current ?? new SynchronizationContext();
             _delivery?.Cancel();
             _delivery = null;
             NotificationWillShow = null;

@@ -61,6 +61,40 @@ namespace LorbeTra.Mobile.Tests
         }
 
         [Fact]
+        public async Task ARestartedPhoneKeepsItsRegistrationAndStillGetsPushesUntilTheUserLogsOut()
+        {
+            var me = Backend.Registered(api, "60123456789");
+            var other = Backend.Registered(api, "60199999999");
+            var mine = Backend.Listed(api, me, 9002, 3.1500, 101.6900);
+            var theirs = Backend.Listed(api, other, 9001, 3.1400, 101.6870);
+            var accepted = Backend.Booked(api, theirs, me, 9101, 0);
+            var rejected = Backend.Booked(api, theirs, me, 9103, 0);
+            rejected.StartTime = rejected.StartTime.AddDays(1);
+            string storage = Backend.NewPhone();
+            await using (var phone = await DeviceHost.StartAsync(api.Address, storage))
+            {
+                phone.SignIn(me);
+            }
+            string playerId = api.State.Users[me.Username].OneSignalPlayerId;
+
+            await using (var phone = await DeviceHost.StartAsync(api.Address, storage))
+            {
+                phone.Do("tap SwitchCircle");
+                Backend.Booked(api, mine, other, 9102, 0);
+                await RespondAsOwner(api, other, accepted, 1);
+                Assert.Contains("RentalRequestCard PancakeView", phone.Do("wait 1000"));
+                Assert.Equal(playerId, api.State.Users[me.Username].OneSignalPlayerId);
+                Assert.Single(Calls.Split('\n'), l => l.Contains("registerOneSignalAccTag"));
+
+                Assert.Contains("== page OnBoardingPage", phone.Do("tap ProfileImage", "tap Log out", "answer Yes"));
+                await RespondAsOwner(api, other, rejected, 2);
+                phone.Do("wait 1000");
+                Assert.Equal("HostRejectBooking", api.State.Pushes.Last().Type);
+                Assert.False(api.State.Pushes.Last().IsDelivered);
+            }
+        }
+
+        [Fact]
         public async Task TheRenterAndOwnerAdsOpenTheirDetailsWhoseLinksOpenMailPhoneMapAndWebsite()
         {
             var me = Backend.Registered(api, "60123456789");
