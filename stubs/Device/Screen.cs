@@ -7,13 +7,14 @@
 // their list as "item N" with their elements below. The notices that came up since the last step (toasts, what the
 // app opened, crashes) follow, each after "* ".
 //
-// Input, one action a line (TARGET is an element's name, else its text, else part of its text; a trailing " #N"
-// takes the Nth match):
+// Input, one action a line (TARGET is an element's name, else its text, else part of its text, else its kind; a
+// trailing " #N" takes the Nth match):
 //   tap TARGET            Button, ImageButton, a tap gesture or touch effect (the nearest one above TARGET),
 //                         CheckBox/Switch (toggles), RadioButton, Entry (focuses), a tab or toolbar item, a list item
 //   type TARGET = TEXT    focus an Entry/Editor and replace its text
 //   enter TARGET = TEXT   the same, then the keyboard's return key (Completed)
-//   pick TARGET = ITEM    choose an item of a list (its text or #N) or of a Picker; a TimePicker's HH:mm; a Slider's value
+//   pick TARGET = ITEM    choose an item of a list (its text or #N) or of a Picker; a TimePicker's HH:mm; a Slider's value;
+//                         a calendar's day (yyyy-MM-dd; the calendar shows its month, range and blackout days)
 //   pick ITEM             choose the list item that shows ITEM, in any list on the screen
 //   answer BUTTON         press a button of the open alert or action sheet
 //   back                  the Android back button
@@ -36,6 +37,7 @@ using System.Threading;
 using System.Windows.Input;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
+using Syncfusion.SfCalendar.XForms;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -610,6 +612,13 @@ namespace LorbeTra.Device
                 case TimePicker time:
                     text = time.Time.ToString(@"hh\:mm", CultureInfo.InvariantCulture);
                     break;
+                case SfCalendar calendar:
+                    text = calendar.DisplayDate.ToString("MMM yyyy", CultureInfo.InvariantCulture);
+                    var range = calendar.SelectedRange;
+                    extra = range == null || range.StartDate == default ? "" : " selected " + range.StartDate.ToString("dd MMM", CultureInfo.InvariantCulture) + " - " + range.EndDate.ToString("dd MMM", CultureInfo.InvariantCulture);
+                    var blackout = (calendar.BlackoutDates ?? new List<DateTime>()).Where(d => d.Year == calendar.DisplayDate.Year && d.Month == calendar.DisplayDate.Month).Select(d => d.Day).Distinct().OrderBy(d => d);
+                    extra += " blackout " + string.Join(" ", blackout);
+                    break;
                 case Slider slider:
                     text = slider.Value.ToString(CultureInfo.InvariantCulture);
                     break;
@@ -769,6 +778,7 @@ namespace LorbeTra.Device
                 lines.Where(l => l.Id == target).ToList(),
                 lines.Where(l => l.Words.Any(w => string.Equals(w?.Trim(), target, StringComparison.OrdinalIgnoreCase))).ToList(),
                 lines.Where(l => l.Words.Any(w => w != null && w.IndexOf(target, StringComparison.OrdinalIgnoreCase) >= 0)).ToList(),
+                lines.Where(l => l.Element?.GetType().Name == target).ToList(),
             };
             var found = tiers.FirstOrDefault(t => t.Count > 0);
             if (found == null || found.Count < nth)
@@ -932,7 +942,7 @@ namespace LorbeTra.Device
                 return;
             }
             string value = parts.Groups[2].Value.Trim();
-            var line = Find(parts.Groups[1].Value, l => l.Element is ItemsView || l.Element is Picker || l.Element is TimePicker
+            var line = Find(parts.Groups[1].Value, l => l.Element is ItemsView || l.Element is Picker || l.Element is TimePicker || l.Element is SfCalendar
                 || l.Element is Slider || StandInItems(l.Element) != null);
             if (!IsEnabled(line.Element))
             {
@@ -959,7 +969,13 @@ namespace LorbeTra.Device
                     picker.SelectedIndex = index;
                     return;
                 case TimePicker time:
+                    // The picker's dialog focuses it, and closing it with the time set unfocuses it.
+                    Focus(time);
                     time.Time = TimeSpan.ParseExact(value, @"h\:mm", CultureInfo.InvariantCulture);
+                    Unfocus();
+                    return;
+                case SfCalendar calendar:
+                    calendar.Select(DateTime.ParseExact(value, "yyyy-MM-dd", CultureInfo.InvariantCulture));
                     return;
                 case Slider slider:
                     slider.Value = double.Parse(value, CultureInfo.InvariantCulture);

@@ -1,0 +1,112 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using LorbeTra.Api;
+using LorbeTra.Device;
+using Xunit;
+
+namespace LorbeTra.Mobile.Tests
+{
+    /// <summary>A verified renter books an owner's car: dates, requirements, summary and payment, vouchers.</summary>
+    public class BookingTests : BackendTest
+    {
+        /// <summary>A registered user whose identity check was approved, with a valid licence.</summary>
+        static User Verified(ApiServer api, string phone)
+        {
+            var user = Backend.Registered(api, phone);
+            user.IsPersonalDetailsSubmitted = true;
+            user.IsVerified = true;
+            user.LicenseExpiryDate = DateTime.UtcNow.AddYears(2);
+            return user;
+        }
+
+        /// <summary>The owner's listed car with its photos, open from yesterday for 20 days, 08:00 to 20:00.</summary>
+        static Car Available(ApiServer api)
+        {
+            var car = Backend.Listed(api, Backend.Registered(api, "60198887777"), 9001, 3.1400, 101.6870);
+            api.State.Files["cover.jpg"] = new byte[] { 1, 2, 3 };
+            car.Photos.Add(new CarPhoto { Type = 12, Url = api.Address + "files/cover.jpg" });
+            car.DateFrom = DateTime.Today.AddDays(-1);
+            car.DateTo = DateTime.Today.AddDays(20);
+            car.TimeFrom = car.DateFrom.Value.AddHours(8);
+            car.TimeTo = car.DateTo.Value.AddHours(20);
+            return car;
+        }
+
+        /// <summary>The day that many days from today, as the calendar takes it.</summary>
+        static string Day(int days) => DateTime.Today.AddDays(days).ToString("yyyy-MM-dd");
+
+        /// <summary>Opens the car's details and its date page, and picks the days and the times.</summary>
+        static string ChooseDates(DeviceHost phone, int from, int to, string pickup, string dropOff)
+        {
+            return phone.Do("pick SfCalendar = " + Day(from), "pick SfCalendar = " + Day(to), "pick TimePicker = " + pickup, "pick TimePicker #2 = " + dropOff, "tap Proceed");
+        }
+
+        [Fact]
+        public async Task ChosenDatesComeBackToTheCarDetailsAfterTheOwnersSlotsAndHoursAreShown()
+        {
+            var car = Available(api);
+            Backend.Booked(api, car, Backend.Registered(api, "60111111111"), 9101, 1);
+            var me = Verified(api, "60123456789");
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            string details = phone.Do("tap Perodua Myvi 9001 2021");
+            Assert.Contains("== page CarDetailsPage", details);
+            Assert.Contains("Label \"Pickup date not set\"", details);
+            Assert.Contains("== page SelectBookingDatePage", phone.Do("tap Select dates"));
+
+            string booked = phone.Do("tap Booked time");
+            Assert.Contains("== page UnavailableTimeSlotPage", booked);
+            Assert.Contains("Label \"" + DateTime.Today.AddDays(1).ToString("dd MMM") + "\"", booked);
+            Assert.Contains("Label \"10:00 AM\"", booked);
+            Assert.Contains("Label \"03:00 PM\"", booked);
+            string hours = phone.Do("back", "tap Host allowed time");
+            Assert.Contains("Label \"08:00 AM\"", hours);
+            Assert.Contains("Label \"08:00 PM\"", hours);
+
+            phone.Do("back");
+            string back = ChooseDates(phone, 2, 3, "10:00", "18:00");
+            Assert.Contains("== page CarDetailsPage", back);
+            Assert.Contains("Label \"" + DateTime.Today.AddDays(2).ToString("dd MMM yyyy") + " 10:00\"", back);
+            Assert.Contains("Label \"Drop-off date set\"", back);
+            Assert.DoesNotContain("Pickup date not set", back);
+        }
+
+        [Fact]
+        public async Task DatesAndTimesThePickerRefusesShowTheirMessageAndAreNotTaken()
+        {
+            var car = Available(api);
+            car.Blocks.Add(new Block { Id = 1, StartDate = DateTime.Today.AddDays(5), EndDate = DateTime.Today.AddDays(5), StartTime = DateTime.Today.AddDays(5), EndTime = DateTime.Today.AddDays(6) });
+            Backend.Booked(api, car, Backend.Registered(api, "60111111111"), 9101, 1);
+            var me = Verified(api, "60123456789");
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+            phone.Do("tap Perodua Myvi 9001 2021", "tap Select dates");
+
+            // The owner's blocked day takes no touch.
+            string blocked = phone.Do("pick SfCalendar = " + Day(5));
+            Assert.DoesNotContain("Label \"" + DateTime.Today.AddDays(5).ToString("dd MMM") + "\"", blocked);
+            Assert.Contains("End time must greater than Start time", phone.Do("tap Proceed"));
+
+            // Overlaps the other renter's booking of tomorrow 10:00 to 15:00.
+            string clash = phone.Do("answer Ok", "pick SfCalendar = " + Day(1), "pick SfCalendar = " + Day(2), "pick TimePicker = 9:00", "pick TimePicker #2 = 18:00", "tap Proceed");
+            Assert.Contains("Selected time not available desc", clash);
+
+            // Outside the owner's hours (08:00 to 20:00).
+            phone.Do("tap Got it", "tap Clear");
+            string early = ChooseDates(phone, 2, 3, "7:00", "18:00");
+            Assert.Contains("== popup ResultPopupPage", early);
+            Assert.Contains("Not available time", early);
+
+            // A daily car takes no rental under 12 hours.
+            phone.Do("tap Got it", "tap Clear");
+            string shortRental = ChooseDates(phone, 2, 2, "10:00", "15:00");
+            Assert.Contains("Daily booking fail", shortRental);
+
+            string stays = phone.Do("tap OK");
+            Assert.Contains("== page SelectBookingDatePage", stays);
+            Assert.DoesNotContain(api.State.Rentals, r => r.RenterUsername == me.Username);
+        }
+    }
+}
