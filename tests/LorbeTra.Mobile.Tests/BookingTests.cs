@@ -36,10 +36,24 @@ namespace LorbeTra.Mobile.Tests
         /// <summary>The day that many days from today, as the calendar takes it.</summary>
         static string Day(int days) => DateTime.Today.AddDays(days).ToString("yyyy-MM-dd");
 
+        /// <summary>A caption and its amount on the payment page.</summary>
+        static string Row(string caption, string amount) => "Label \"" + caption + "\"\n- Label \"" + amount + "\"";
+
         /// <summary>Opens the car's details and its date page, and picks the days and the times.</summary>
         static string ChooseDates(DeviceHost phone, int from, int to, string pickup, string dropOff)
         {
             return phone.Do("pick SfCalendar = " + Day(from), "pick SfCalendar = " + Day(to), "pick TimePicker = " + pickup, "pick TimePicker #2 = " + dropOff, "tap Proceed");
+        }
+
+        /// <summary>A verified renter with a saved address, signed in, at the requirements of the car's booking tomorrow-but-one 10:00 to the day after 18:00.</summary>
+        static async Task<DeviceHost> AtRequirements(ApiServer api, User me)
+        {
+            api.State.Locations.Add(new Location { Id = 7001, Latitude = 3.15, Longitude = 101.70, Address = "1 Jalan Ampang", AddressOne = "1 Jalan Ampang", CityName = "Kuala Lumpur", PostalCode = 50450, StateId = 14, StateName = "Kuala Lumpur", Username = me.Username });
+            var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+            phone.Do("tap Perodua Myvi 9001 2021", "tap Select dates");
+            ChooseDates(phone, 2, 3, "10:00", "18:00");
+            return phone;
         }
 
         [Fact]
@@ -107,6 +121,94 @@ namespace LorbeTra.Mobile.Tests
             string stays = phone.Do("tap OK");
             Assert.Contains("== page SelectBookingDatePage", stays);
             Assert.DoesNotContain(api.State.Rentals, r => r.RenterUsername == me.Username);
+        }
+    
+        [Fact]
+        public async Task DeliveryBothWaysToTheRentersAddressAndAMileagePackageGoToTheSummaryAndTheTotals()
+        {
+            Available(api);
+            var me = Verified(api, "60123456789");
+            await using var phone = await AtRequirements(api, me);
+
+            string requirements = phone.Do("tap Continue");
+            Assert.Contains("== page BookingRequirementPage", requirements);
+            Assert.Contains("RadioButton \"Self pickup\" (o)", requirements);
+            Assert.Contains("Label \"RM 3.00\"", requirements);
+
+            string chosen = phone.Do("tap Car delivery", "tap Select a delivery address", "tap 1 Jalan Ampang", "tap Car delivery #2", "tap Select a delivery address", "tap 1 Jalan Ampang");
+            Assert.Contains("RadioButton \"Self pickup\" ( )", chosen);
+            Assert.Contains("RadioButton \"Self return\" ( )", chosen);
+            Assert.Equal(2, chosen.Split("Label \"1 Jalan Ampang\"").Length - 1);
+            string packages = phone.Do("tap + #1", "tap + #1", "tap - #1", "tap + #3");
+            Assert.Contains("- Label \"1\"\n- Button \"+\"\n- Label \"RM 12.00\"", packages);
+            Assert.Contains("- Label \"0\"\n- Button \"+\"\n- Label \"RM 20.00\"", packages);
+            Assert.EndsWith("- Label \"1\"\n- Button \"+\"\n- Button \"Continue\"\n", packages);
+
+            string summary = phone.Do("tap Continue");
+            Assert.Contains("== page BookingSummaryPage", summary);
+            Assert.Equal(2, summary.Split("Label \"Car Delivery\"").Length - 1);
+            Assert.Equal(2, summary.Split("Label \"1 Jalan Ampang\"").Length - 1);
+            Assert.Contains("Label \"" + DateTime.Today.AddDays(2).ToString("dd MMM yyyy") + " 10:00 AM\"", summary);
+
+            // 32 hours at RM12 (a day counts 12 hours): 240; packages 10 km + 100 km: 23; delivery RM10 each way;
+            // a first booking's deposit of 100, less no Pocket credit.
+            string payment = phone.Do("type ReturnRemarksEntry = At the lobby", "tap Confirm");
+            Assert.Contains("== page PaymentDetailsPage", payment);
+            Assert.Contains(Row("Sub Total", "240.00"), payment);
+            Assert.Contains(Row("Travel Package", "23.00"), payment);
+            Assert.Contains(Row("Delivery", "20.00"), payment);
+            Assert.Contains(Row("Deposit", "100.00"), payment);
+            Assert.Contains(Row("Grand Total", "383.00"), payment);
+        }
+    
+        [Fact]
+        public async Task EachBookingGateStopsTheBookingWithItsMessageAndLeadsWhereItSays()
+        {
+            var car = Available(api);
+            car.Specs.Add("Hybrid");
+            var unverified = Backend.Registered(api, "60111111111");
+            var owing = Verified(api, "60122222222");
+            api.State.Outstandings.Add(new Outstanding { Id = 1, Username = owing.Username, Amount = 35, Description = "Late return", CreatedAt = DateTime.UtcNow });
+            var expired = Verified(api, "60133333333");
+            expired.LicenseExpiryDate = DateTime.UtcNow.AddDays(-1);
+
+            await using (var guest = await DeviceHost.StartAsync(api.Address, Backend.NewPhone(), "iOS"))
+            {
+                guest.Do("location 3.1390 101.6869", "tap Continue without login", "grant", "wait 3000", "tap Hybrid", "tap Perodua Myvi 9001 2021");
+                string alert = guest.Do("tap Continue");
+                Assert.Contains("== alert \"Alert\"", alert);
+                Assert.Contains("Please login to continue", alert);
+                Assert.Contains("== page CarDetailsPage", guest.Do("answer Ok"));
+            }
+
+            await using (var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone()))
+            {
+                phone.SignIn(unverified);
+                string alert = phone.Do("tap Perodua Myvi 9001 2021", "tap Continue");
+                Assert.Contains("Please complete kyc to proceed", alert);
+                // The hub opened with its init data offers back instead of skip.
+                string hub = phone.Do("answer Ok");
+                Assert.Contains("== page VerifyInfoPage", hub);
+                Assert.Contains("Image image ic_black_back [tap]", hub);
+                Assert.DoesNotContain("Skip", hub);
+            }
+
+            await using (var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone()))
+            {
+                phone.SignIn(owing);
+                string popup = phone.Do("tap Perodua Myvi 9001 2021", "tap Continue");
+                Assert.Contains("Clear outstanding payment", popup);
+                Assert.Contains("== page PaymentMethodsPage", phone.Do("tap Ok"));
+            }
+
+            await using (var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone()))
+            {
+                phone.SignIn(expired);
+                string popup = phone.Do("tap Perodua Myvi 9001 2021", "tap Continue");
+                Assert.Contains("Upload again license", popup);
+                Assert.Contains("== page MainProfilePage", phone.Do("tap Ok"));
+            }
+            Assert.Empty(api.State.Rentals);
         }
     }
 }

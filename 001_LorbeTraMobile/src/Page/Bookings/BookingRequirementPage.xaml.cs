@@ -27,7 +27,10 @@ namespace LorbeTra.Mobile.Page.Bookings
             // These fields are assigned here rather than created locally, so they must stay
             // assigned before anything reads them after construction.
             pickupRB = CreateBoundRadioButton(AppResources.SelfPickup, nameof(BookingRequirementPageModel.IsSelfCollect));
-            deliveryRB = CreateBoundRadioButton(AppResources.CarDelivery, nameof(BookingRequirementPageModel.IsPickupDeliveryEnabled));
+            // Checking delivery unchecks self pickup in their group (IsSelfCollect turns false); delivery is offered while it is enabled.
+            pickupRB.GroupName = "collect";
+            deliveryRB = new RadioButton { Content = AppResources.CarDelivery, GroupName = "collect" };
+            deliveryRB.SetBinding(IsEnabledProperty, nameof(BookingRequirementPageModel.IsPickupDeliveryEnabled));
             // The pickup address is shown only while IsPickupDeliveryEnabled is true. Tapping it
             // runs SelectPickupAddressCommand.
             PickupAddressField = CreateAddressField(
@@ -36,7 +39,9 @@ namespace LorbeTra.Mobile.Page.Bookings
                 nameof(BookingRequirementPageModel.PickupAddress));
 
             selfReturn = CreateBoundRadioButton(AppResources.SelfReturn, nameof(BookingRequirementPageModel.IsSelfReturn));
-            returnDeliveryRB = CreateBoundRadioButton(AppResources.CarDelivery, nameof(BookingRequirementPageModel.IsReturnDeliveryEnabled));
+            selfReturn.GroupName = "return";
+            returnDeliveryRB = new RadioButton { Content = AppResources.CarDelivery, GroupName = "return" };
+            returnDeliveryRB.SetBinding(IsEnabledProperty, nameof(BookingRequirementPageModel.IsReturnDeliveryEnabled));
             ReturnAddressField = CreateAddressField(
                 nameof(BookingRequirementPageModel.IsReturnDeliveryEnabled),
                 nameof(BookingRequirementPageModel.SelectReturnAddressCommand),

@@ -760,7 +760,7 @@ namespace LorbeTra.Mobile.PageModel.Cars
             {
                 await Application.Current.MainPage.DisplayAlert(AppResources.Alert, AppResources.PleaseCompleteKYCToProceed, "Ok");
 
-                await CoreMethods.PushPageModel<VerifyInfoPageModel>(true);
+                await CoreMethods.PushPageModel<VerifyInfoPageModel>(true, false);
                 IsPressEnabled = true;
                 return;
             }
