@@ -210,5 +210,53 @@ namespace LorbeTra.Mobile.Tests
             }
             Assert.Empty(api.State.Rentals);
         }
+    
+        [Fact]
+        public async Task PayingFromPocketCreditBooksTheCarPendingForTheOwnerAndShowsTheCompletedPage()
+        {
+            var car = Available(api);
+            var me = Verified(api, "60123456789");
+            me.Credit = 500;
+            await using var phone = await AtRequirements(api, me);
+
+            string summary = phone.Do("tap Continue", "tap Continue");
+            Assert.Contains("Label \"Self Pick-up\"", summary);
+            // 32 hours at RM12: 240, and with Pocket the whole first-booking deposit of 100.
+            string payment = phone.Do("tap Confirm", "tap Credit");
+            Assert.Contains(Row("Deposit", "100.00"), payment);
+            Assert.Contains(Row("Grand Total", "340.00"), payment);
+
+            Assert.Contains("== popup ResultPopupPage", phone.Do("tap Pay Now"));
+            string completed = phone.Do("tap Ok", "tap CheckBox", "tap Pay Now");
+            Assert.Contains("== page BookingCompletedPage", completed);
+            Assert.Contains("Label \"Awaiting approval\"", completed);
+            Assert.Contains("Label \"Perodua Myvi 9001 2021\"", completed);
+
+            var rental = Assert.Single(api.State.Rentals);
+            Assert.Equal(car.Id, rental.CarId);
+            Assert.Equal(me.Username, rental.RenterUsername);
+            Assert.True(rental.IsPaid);
+            Assert.Equal(0, rental.RequestStatus);
+            Assert.Equal(340m, rental.GrandTotal);
+            Assert.Equal(DateTime.Today.AddDays(2).AddHours(10).ToUniversalTime(), rental.StartTime);
+            Assert.Equal(160m, me.Credit);
+            Assert.Contains(api.State.Notifications, n => n.Username == car.OwnerUsername && n.Title == "New booking request");
+        }
+
+        [Fact]
+        public async Task TooLittlePocketCreditLeadsToTheTopUpAndBooksNothing()
+        {
+            Available(api);
+            var me = Verified(api, "60123456789");
+            me.Credit = 50;
+            await using var phone = await AtRequirements(api, me);
+
+            string alert = phone.Do("tap Continue", "tap Continue", "tap Confirm", "tap Credit", "tap CheckBox", "tap Pay Now");
+            Assert.Contains("== alert \"Error\"", alert);
+            Assert.Contains("340", alert);
+            Assert.Contains("== page TopupPage", phone.Do("answer OK"));
+            Assert.Empty(api.State.Rentals);
+            Assert.Equal(50m, me.Credit);
+        }
     }
 }
