@@ -258,5 +258,55 @@ namespace LorbeTra.Mobile.Tests
             Assert.Empty(api.State.Rentals);
             Assert.Equal(50m, me.Credit);
         }
+
+        [Fact]
+        public async Task AVoucherRedeemedFromThePromotionsStandsAmongMyPromosAndIsNotRedeemedTwice()
+        {
+            var me = Verified(api, "60123456789");
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            string mine = phone.Do("tap ProfileLabel", "tap Promotions");
+            Assert.Contains("== page AllPromotionsPage", mine);
+            Assert.Contains("Empty claimed vouchers", mine);
+            string redeemable = phone.Do("tap Redeemable promos");
+            Assert.Contains("Label \"WELCOME10\"", redeemable);
+            Assert.Contains("Label \"WEEKEND15\"", redeemable);
+            Assert.DoesNotContain("FRIEND20", redeemable);
+
+            string redeemed = phone.Do("tap Redeem #1");
+            Assert.Contains("Voucher redeem success", redeemed);
+            mine = phone.Do("answer Ok", "tap My promos");
+            Assert.Contains("Label \"WELCOME10\"", mine);
+            Assert.DoesNotContain("WEEKEND15", mine);
+            Assert.Contains(api.State.RedeemedVouchers, v => v.Username == me.Username && v.VoucherId == 1);
+
+            // One redemption a user.
+            string again = phone.Do("tap Redeemable promos", "tap Redeem #1");
+            Assert.Contains("== alert \"Error\"", again);
+            Assert.Contains("You have already redeemed this voucher", again);
+            Assert.Single(api.State.RedeemedVouchers);
+        }
+
+        [Fact]
+        public async Task ADashboardPromotionIsRedeemedFromItsDetailsUpToItsLimitAUser()
+        {
+            var me = Verified(api, "60123456789");
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            string details = phone.Do("tap 15% off weekend trips");
+            Assert.Contains("== page VoucherDetailsPage", details);
+            Assert.Contains("Label \"Use promo code: WEEKEND15\"", details);
+            Assert.Contains("Voucher redeem success", phone.Do("tap Redeem"));
+            Assert.Contains("== page HomePage", phone.Do("answer Ok"));
+
+            // Two redemptions a user, then the backend refuses.
+            phone.Do("tap 15% off weekend trips", "tap Redeem", "answer Ok");
+            string third = phone.Do("tap 15% off weekend trips", "tap Redeem");
+            Assert.Contains("You have already redeemed this voucher", third);
+            Assert.Equal(2, api.State.RedeemedVouchers.Count(v => v.Username == me.Username && v.VoucherId == 2));
+            Assert.Equal(2, phone.Do("answer Ok", "back", "tap ProfileLabel", "tap Promotions").Split("Label \"WEEKEND15\"").Length - 1);
+        }
     }
 }

@@ -1955,6 +1955,7 @@ namespace LorbeTra.Mobile.PageModel.General
             vm.FullDesc = promo.FullDesc;
             vm.Tnc = promo.TNC;
             vm.ExpiredDate = promo.ExpiredAt;
+            vm.NewVoucher = true;
 
             await CoreMethods.PushPageModel<Voucher.VoucherDetailsPageModel>(vm, false, true);
             IsPressEnabled = true;

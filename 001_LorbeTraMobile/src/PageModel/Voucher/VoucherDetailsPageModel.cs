@@ -80,7 +80,7 @@ namespace LorbeTra.Mobile.PageModel.Voucher
             if (await _voucherService.RedeemVoucher(SelectedVoucher.Id))
             {
                 Utils.ShowAlert(AppResources.Success, AppResources.VoucherRedeemSuccess);
-                await CoreMethods.PopPageModel(true);
+                await CoreMethods.PopPageModel(true, false, true);
             }
 
             // Re-enables the button on failure; after a successful pop this also runs on the
