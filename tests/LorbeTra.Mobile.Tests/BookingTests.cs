@@ -308,5 +308,49 @@ namespace LorbeTra.Mobile.Tests
             Assert.Equal(2, api.State.RedeemedVouchers.Count(v => v.Username == me.Username && v.VoucherId == 2));
             Assert.Equal(2, phone.Do("answer Ok", "back", "tap ProfileLabel", "tap Promotions").Split("Label \"WEEKEND15\"").Length - 1);
         }
+    
+        [Fact]
+        public async Task AVoucherAppliedAtCheckoutTakesItsDiscountOffTheTotalPaidAndOneBelowItsMinimumSpendIsRefused()
+        {
+            var car = Available(api);
+            car.IsDaily = false;
+            var me = Verified(api, "60123456789");
+            me.Credit = 500;
+            api.State.RedeemedVouchers.Add(new RedeemedVoucher { Username = me.Username, VoucherId = 1 });
+            api.State.RedeemedVouchers.Add(new RedeemedVoucher { Username = me.Username, VoucherId = 3 });
+            api.State.Locations.Add(new Location { Id = 7001, Latitude = 3.15, Longitude = 101.70, Address = "1 Jalan Ampang", Username = me.Username });
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+            phone.Do("tap Perodua Myvi 9001 2021", "tap Select dates", "pick SfCalendar = " + Day(2), "pick SfCalendar = " + Day(2), "pick TimePicker = 10:00", "pick TimePicker #2 = 15:00", "tap Proceed");
+
+            // 5 hours at RM12: 60, and the Pocket deposit of 100.
+            string payment = phone.Do("tap Continue", "tap Continue", "tap Confirm", "tap Credit");
+            Assert.Contains(Row("Sub Total", "60.00"), payment);
+            Assert.Contains(Row("Grand Total", "160.00"), payment);
+
+            string vouchers = phone.Do("tap Apply Voucher");
+            Assert.Contains("== page ListVoucherPage", vouchers);
+            Assert.Contains("Label \"WELCOME10\"", vouchers);
+            // FRIEND20 needs a spend of 80.
+            string refused = phone.Do("tap FRIEND20");
+            Assert.Contains("Min spend of voucher 80.00", refused);
+            payment = phone.Do("tap Ok");
+            Assert.Contains(Row("Voucher Discount", "0.00"), payment);
+            Assert.Contains(Row("Grand Total", "160.00"), payment);
+
+            payment = phone.Do("tap Apply Voucher", "tap WELCOME10");
+            Assert.Contains("Label \"WELCOME10\"\n- Button \"Remove\"", payment);
+            Assert.Contains(Row("Voucher Discount", "10.00"), payment);
+            Assert.Contains(Row("Grand Total", "150.00"), payment);
+
+            Assert.Contains("== page BookingCompletedPage", phone.Do("tap CheckBox", "tap Pay Now"));
+            var rental = Assert.Single(api.State.Rentals);
+            Assert.Equal(150m, rental.GrandTotal);
+            Assert.Equal(10m, rental.Discount);
+            Assert.Equal(1, rental.VoucherId);
+            Assert.Equal(350m, me.Credit);
+            Assert.Equal(rental.Id, api.State.RedeemedVouchers.Single(v => v.VoucherId == 1).UsedByRentalId);
+            Assert.Null(api.State.RedeemedVouchers.Single(v => v.VoucherId == 3).UsedByRentalId);
+        }
     }
 }
