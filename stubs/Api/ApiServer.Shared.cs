@@ -117,7 +117,7 @@ namespace LorbeTra.Api
             return string.Join(" ", sb.ToString().Split(' ', StringSplitOptions.RemoveEmptyEntries));
         }
 
-        /// <summary>The gateway's checkout page: it checks the order and its hash and shows it unpaid; only ApiState.MarkPaid pays it.</summary>
+        /// <summary>The gateway's checkout page: it checks the order and its hash and answers unpaid; only ApiState.MarkPaid pays it.</summary>
         IResult Checkout(Req r)
         {
             string merchant = (string)r.Http.Request.RouteValues["merchant"], key = State.Setting("PaymentMerchantKey");
@@ -133,8 +133,10 @@ namespace LorbeTra.Api
                 message = "Unknown order.";
             else
             {
+                // The gateway sends the buyer back to the merchant's return address with the order's result.
                 payment.IsCheckoutOpened = true;
-                message = payment.IsPaid ? "Paid." : "Awaiting payment.";
+                string result = payment.IsPaid ? "status=1&message=Payment+successful" : "status=0&message=Payment+was+not+completed";
+                return Results.Redirect($"{State.Setting("PaymentReturnUrl")}?{result}&order_id={Uri.EscapeDataString(orderId)}");
             }
             string html = $"<html><body><h1>Payment</h1><p>{WebUtility.HtmlEncode(detail)}</p><p>Order {WebUtility.HtmlEncode(orderId)}: RM {WebUtility.HtmlEncode(amount)}</p><p>{message}</p></body></html>";
             return Results.Content(html, "text/html");

@@ -218,13 +218,50 @@ namespace LorbeTra.Device
                 ((IPageController)gone).SendDisappearing();
                 changed = true;
             }
-            foreach (var page in now.Where(p => !shown.Contains(p)))
+            var appeared = now.Where(p => !shown.Contains(p)).ToList();
+            foreach (var page in appeared)
             {
                 ((IPageController)page).SendAppearing();
                 changed = true;
             }
             shown = now;
+            foreach (var web in appeared.SelectMany(Descendants).OfType<WebView>().ToList())
+            {
+                Browse(web);
+            }
             return changed;
+        }
+
+        static readonly System.Net.Http.HttpClient Browser = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = false });
+
+        /// <summary>The phone's web view loads its page as it appears, following redirects and telling the app each address it
+        /// goes to; only this machine is reachable, so a page elsewhere fails to load (the app is still told where it went).</summary>
+        static void Browse(WebView web)
+        {
+            string url = (web.Source as UrlWebViewSource)?.Url;
+            for (int hop = 0; url != null && hop < 10; hop++)
+            {
+                var source = new UrlWebViewSource { Url = url };
+                var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, source, url);
+                web.SendNavigating(navigating);
+                if (navigating.Cancel)
+                {
+                    return;
+                }
+                string next = null;
+                var result = WebNavigationResult.Failure;
+                if (Uri.TryCreate(url, UriKind.Absolute, out var uri) && uri.IsLoopback)
+                {
+                    using var response = Browser.GetAsync(uri).GetAwaiter().GetResult();
+                    next = response.Headers.Location == null ? null : new Uri(uri, response.Headers.Location).ToString();
+                    result = response.IsSuccessStatusCode ? WebNavigationResult.Success : result;
+                }
+                if (next == null)
+                {
+                    web.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, url, result));
+                }
+                url = next;
+            }
         }
 
         static IEnumerable<Page> AllPages()

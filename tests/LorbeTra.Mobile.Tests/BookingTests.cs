@@ -260,6 +260,35 @@ namespace LorbeTra.Mobile.Tests
         }
 
         [Fact]
+        public async Task PayingByTheGatewayOpensItsCheckoutWhoseUnpaidAnswerShowsTheFailureUntilThePaymentIsMarkedPaid()
+        {
+            var car = Available(api);
+            var me = Verified(api, "60123456789");
+            await using var phone = await AtRequirements(api, me);
+
+            string payment = phone.Do("tap Continue", "tap Continue", "tap Confirm", "tap Online Payment", "tap CheckBox");
+            Assert.Contains(Row("Grand Total", "340.00"), payment);
+            string failed = phone.Do("tap Pay Now");
+            Assert.Contains("== alert \"Error\"", failed);
+            Assert.Contains("Payment was not completed", failed);
+            Assert.Contains("== page PaymentDetailsPage", phone.Do("answer OK"));
+
+            // The request waits unpaid: the owner is not asked.
+            var rental = Assert.Single(api.State.Rentals);
+            var checkout = Assert.Single(api.State.Payments);
+            Assert.Equal("BOOKING@" + rental.Id, checkout.OrderId);
+            Assert.True(checkout.IsCheckoutOpened);
+            Assert.Equal(340m, checkout.Amount);
+            Assert.False(rental.IsPaid);
+            Assert.DoesNotContain(api.State.Notifications, n => n.Username == car.OwnerUsername);
+
+            Assert.True(api.State.MarkPaid(checkout.OrderId));
+            Assert.True(rental.IsPaid);
+            Assert.Equal(0, rental.RequestStatus);
+            Assert.Contains(api.State.Notifications, n => n.Username == car.OwnerUsername && n.Title == "New booking request");
+        }
+
+        [Fact]
         public async Task AVoucherRedeemedFromThePromotionsStandsAmongMyPromosAndIsNotRedeemedTwice()
         {
             var me = Verified(api, "60123456789");
