@@ -212,6 +212,54 @@ namespace LorbeTra.Mobile.Tests
         }
     
         [Fact]
+        public async Task DeliveryNearTheHostsOpeningIsNotOfferedAndChosenDeliveryWantsAnAddress()
+        {
+            Available(api);
+            var me = Verified(api, "60123456789");
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+            // Pickup 08:30 is within the hour after the host opens at 08:00.
+            phone.Do("tap Perodua Myvi 9001 2021", "tap Select dates");
+            ChooseDates(phone, 2, 3, "8:30", "18:00");
+
+            string requirements = phone.Do("tap Continue");
+            // Only the collect side is off: the return at 18:00 is two hours before closing.
+            Assert.Contains("- RadioButton \"Car delivery\" ( ) (disabled)\n", requirements);
+            Assert.Contains("- RadioButton \"Car delivery\" ( )\n", requirements);
+            string stays = phone.Do("tap Car delivery #1");
+            Assert.Contains("* tap on \"Car delivery\": it is disabled", stays);
+            Assert.Contains("- RadioButton \"Self pickup\" (o)", stays);
+            string refused = phone.Do("tap Car delivery #2", "tap Continue");
+            Assert.Contains("Return address required", refused);
+            Assert.Contains("== page BookingRequirementPage", phone.Do("answer Ok"));
+
+            // No package goes below none.
+            Assert.Contains("- Label \"RM 3.00\"\n- Label \"0.30\"\n- Button \"-\"\n- Label \"0\"", phone.Do("tap - #1"));
+        }
+
+        [Fact]
+        public async Task AnHourlyCarWithoutRushBookingRefusesAPickupWithinTheRushHours()
+        {
+            var car = Available(api);
+            car.IsDaily = false;
+            car.TimeFrom = car.DateFrom.Value;
+            car.TimeTo = car.DateTo.Value.AddMinutes(23 * 60 + 59);
+            var me = Verified(api, "60123456789");
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+            phone.Do("tap Perodua Myvi 9001 2021", "tap Select dates");
+
+            // The rush setting is 3 hours: a pickup in about an hour is refused.
+            var start = DateTime.Now.AddMinutes(70);
+            var end = start.AddHours(2);
+            int startDay = (start.Date - DateTime.Today).Days, endDay = (end.Date - DateTime.Today).Days;
+            string rush = ChooseDates(phone, startDay, endDay, start.ToString("H:mm"), end.ToString("H:mm"));
+            Assert.Contains("== popup ResultPopupPage", rush);
+            Assert.Contains("Host is not prepared for RUSH booking", rush);
+            Assert.Contains("== page SelectBookingDatePage", phone.Do("tap OK"));
+        }
+
+        [Fact]
         public async Task PayingFromPocketCreditBooksTheCarPendingForTheOwnerAndShowsTheCompletedPage()
         {
             var car = Available(api);
