@@ -316,8 +316,8 @@ namespace LorbeTra.Mobile.Tests
 
             string payment = phone.Do("tap Continue", "tap Continue", "tap Confirm", "tap Online Payment", "tap CheckBox");
             Assert.Contains(Row("Grand Total", "340.00"), payment);
-            string checkout = phone.Do("tap Pay Now");
-            Assert.Contains("Awaiting payment.", checkout);
+            string gateway = phone.Do("tap Pay Now");
+            Assert.Contains("Awaiting payment.", gateway);
             string failed = phone.Do("tap Return to merchant");
             Assert.Contains("== alert \"Error\"", failed);
             Assert.Contains("Payment was not completed", failed);
