@@ -82,7 +82,8 @@ namespace LorbeTra.Api
                     Reviews = reviews.OrderByDescending(v => v.CreatedAt).Select(ReviewDto).ToList(),
                 };
             });
-            Get(app, C + "GetCarPlatformFees", true, r => (decimal?)PlatformFee(PartyRental(r, r.QueryInt("CarRentalRequestId"))));
+            // The app takes this as the platform's percentage of the owner's fees.
+            Get(app, C + "GetCarPlatformFees", true, r => PartyRental(r, r.QueryInt("CarRentalRequestId")) == null ? null : (decimal?)State.SettingDecimal("PlatformFeePercent"));
 
             const string O = "/api/v1/carowner/";
             Post(app, O + "GetOwnerCars", true, r => State.Cars.Where(c => c.OwnerUsername == r.User.Username && !c.IsRemoved).Select(OwnerCarDto).ToList());

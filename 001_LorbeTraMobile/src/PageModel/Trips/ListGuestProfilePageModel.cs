@@ -161,7 +161,7 @@ namespace LorbeTra.Mobile.PageModel.Trips
             base.Init(initData);
 
             // A load happens only for an int id greater than zero. For any other initData, Reviews
-            // stays null and the binding context below is set to null.
+            // stays null.
             if (initData is int rentalId)
             {
                 if (rentalId > 0)
@@ -176,11 +176,6 @@ namespace LorbeTra.Mobile.PageModel.Trips
                     LoadUserReviewListCommand.Execute(CarRentalRequestId);
                 }
             }
-
-            // The page binds to Reviews itself, not to this page model. Header fields are
-            // therefore read from Reviews, while FirstThreeReviews is a separate collection.
-            if (CurrentPage != null)
-                CurrentPage.BindingContext = Reviews;
         }
 
         private async Task LoadUserReviewListAsync()

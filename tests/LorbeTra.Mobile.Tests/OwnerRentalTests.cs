@@ -1,0 +1,147 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using LorbeTra.Api;
+using LorbeTra.Device;
+using Xunit;
+
+namespace LorbeTra.Mobile.Tests
+{
+    /// <summary>The owner's side of a rental: requests, accepting and rejecting, the handover, the live rental, taking the car back and complaints.</summary>
+    public class OwnerRentalTests : BackendTest
+    {
+        const string Guest = "User 60199999999";
+
+        /// <summary>The owner, a renter and the owner's car, open for rent every day around the clock.</summary>
+        static (User Owner, User Renter, Car Car) Parties(ApiServer api)
+        {
+            var owner = Backend.Registered(api, "60123456789");
+            var renter = Backend.Registered(api, "60199999999");
+            var car = Backend.Listed(api, owner, 9002, 3.1500, 101.6900);
+            car.TimeFrom = DateTime.Today;
+            car.TimeTo = DateTime.Today.AddDays(30).AddHours(23).AddMinutes(59);
+            return (owner, renter, car);
+        }
+
+        /// <summary>The renter's paid booking of the car; pickup and return 1 self, 2 delivered to the renter's address.</summary>
+        static Rental Booking(ApiServer api, Car car, User renter, int id, int requestStatus, int pickup, int ret)
+        {
+            var rental = Backend.Booked(api, car, renter, id, requestStatus);
+            rental.PickupMethod = pickup;
+            rental.ReturnMethod = ret;
+            rental.BookingMadeTime = DateTime.Now.AddDays(-1);
+            if (pickup == 2 || ret == 2)
+            {
+                api.State.Locations.Add(new Location { Id = 7001, Latitude = 3.2, Longitude = 101.7, Address = "1 Jalan Tamu", StateId = 14, StateName = "Kuala Lumpur", Username = renter.Username });
+                rental.ReceiveLocationId = rental.ReturnLocationId = 7001;
+            }
+            return rental;
+        }
+
+        [Fact]
+        public async Task TheOwnerReviewsARequestWithTheGuestsProfileAndSeesACompletedRentalsEarningsAfterThePlatformFee()
+        {
+            var (me, renter, car) = Parties(api);
+            Booking(api, car, renter, 9102, 0, 1, 1);
+            Booking(api, car, renter, 9104, 3, 1, 1);
+            var other = Backend.Registered(api, "60177777777");
+            Backend.Booked(api, Backend.Listed(api, other, 9003, 3.1500, 101.6900), renter, 9103, 3);
+            api.State.Reviews.Add(new Review { RentalId = 9103, CarId = 9003, Username = other.Username, AboutUsername = renter.Username, IsByHost = true, Rating = 4, Text = "Clean return", CreatedAt = DateTime.UtcNow });
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            string home = phone.Do("tap SwitchCircle");
+            Assert.Contains(Guest, Backend.Section(home, "RentalRequestCard", "ViewAllRentalsLabel"));
+
+            string list = phone.Do("tap ViewAllRequestLabel");
+            Assert.Contains("requestLV CollectionView (1 item)", list);
+            Assert.Contains(Guest, list);
+            Assert.Contains("Self-pick up", list);
+
+            string details = phone.Do("pick Perodua");
+            Assert.Contains("== page RentalRequestDetailsPage", details);
+            Assert.Contains("Label \"Pending\"", details);
+            Assert.Contains("Button \"Accept booking\"", details);
+
+            string profile = phone.Do("tap Guest profile");
+            Assert.Contains("== page ListGuestProfilePage", profile);
+            Assert.Contains("Label \"4.0 Rating Average\"", profile);
+            Assert.Contains("Label \"2 Trip(s) in Lorbetra\"", profile);
+            Assert.Contains("Label \"Clean return\"", profile);
+            Assert.Contains("Label \"Clean return\"", phone.Do("tap See all reviews"));
+
+            // The completed rental's fees are the owner's after the platform's 15%: RM60 less RM9.
+            string completed = phone.Do("back", "back", "back", "back", "tap RequestCard");
+            Assert.Contains("Label \"Completed\"", completed);
+            Assert.DoesNotContain("Accept booking", completed);
+            Assert.Contains("Label \"Total earnings\"\n- Label \"51.00\"", completed);
+        }
+
+        [Fact]
+        public async Task AcceptingASelfPickupStoresTheInstructionsAndTheRenterIsTold()
+        {
+            var (me, renter, car) = Parties(api);
+            var rental = Booking(api, car, renter, 9102, 0, 1, 1);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            phone.Do("tap SwitchCircle", "tap RentalRequestCard", "type HostCollectRemarksEditor = Key at the guardhouse");
+            string confirm = phone.Do("tap Accept booking");
+            Assert.Contains("Confirm accept booking", confirm);
+            Assert.Contains("Label \"Pending\"", phone.Do("tap No"));
+            Assert.Equal(0, rental.RequestStatus);
+
+            string accepted = phone.Do("tap Accept booking", "tap Yes");
+            Assert.Contains("== page OwnerAcceptBookingPage", accepted);
+            Assert.Equal(1, rental.RequestStatus);
+            Assert.Equal("Key at the guardhouse", rental.HostCollectRemarks);
+            Assert.NotNull(rental.QRCode);
+            Assert.Contains(api.State.Notifications, n => n.Username == renter.Username && n.Title == "Booking accepted");
+            Assert.Contains("== page GuestPickupDetailsPage", phone.Do("tap Go booking details"));
+        }
+
+        [Fact]
+        public async Task AcceptingADeliveryNeedsAMethodEachWayAndStoresTheOwnerAndTheRunnersShares()
+        {
+            var (me, renter, car) = Parties(api);
+            var rental = Booking(api, car, renter, 9102, 0, 2, 2);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            string methods = phone.Do("tap SwitchCircle", "tap RentalRequestCard", "tap Accept booking");
+            Assert.Contains("== page DeliverCollectMethodPage", methods);
+            Assert.Contains("dasherDeliverCB RadioButton ( )\n", methods);
+            Assert.Contains("Delivery method required", phone.Do("tap Confirm booking details"));
+            Assert.Contains("Collect method required", phone.Do("answer Ok", "tap selfDeliverCB", "tap Confirm booking details"));
+            Assert.Equal(0, rental.RequestStatus);
+
+            string accepted = phone.Do("answer Ok", "tap dasherCollectCB", "tap Confirm booking details", "tap Confirm");
+            Assert.Contains("== page OwnerAcceptBookingPage", accepted);
+            Assert.Equal(1, rental.RequestStatus);
+            Assert.Equal(1, rental.DeliveryOption);
+            Assert.Equal(2, rental.ReturnOption);
+            Assert.Contains("== page OwnerDeliveryDetailsPage", phone.Do("tap Go booking details"));
+        }
+
+        [Fact]
+        public async Task RejectingARequestNeedsThePenaltyNoticeAndRefundsTheRenter()
+        {
+            var (me, renter, car) = Parties(api);
+            var rental = Booking(api, car, renter, 9102, 0, 1, 1);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            string notice = phone.Do("tap SwitchCircle", "tap RentalRequestCard", "tap Reject booking");
+            Assert.Contains("== popup PenaltyPopupPage", notice);
+            Assert.Contains("== page RentalRequestDetailsPage", phone.Do("tap Back"));
+            Assert.Equal(0, rental.RequestStatus);
+
+            string rejected = phone.Do("tap Reject booking", "tap Proceed");
+            Assert.Contains("== page OwnerRejectBookingPage", rejected);
+            Assert.Contains("Rejected booking", rejected);
+            Assert.Equal(2, rental.RequestStatus);
+            Assert.Equal(60, renter.Credit);
+            Assert.Contains(api.State.Notifications, n => n.Username == renter.Username && n.Title == "Booking rejected");
+        }
+    }
+}
