@@ -38,6 +38,27 @@ namespace LorbeTra.Mobile.Tests
             return rental;
         }
 
+        /// <summary>An accepted booking starting in the given minutes, at the given step of its handover and return (RentalStatus).</summary>
+        static Rental Accepted(ApiServer api, Car car, User renter, int id, int pickup, int ret, int minutes, int status)
+        {
+            var rental = Booking(api, car, renter, id, 1, pickup, ret);
+            rental.StartTime = DateTime.Now.AddMinutes(minutes);
+            rental.EndTime = rental.StartTime.AddHours(5);
+            rental.RentalStatus = status;
+            rental.QRCode = "QR" + id;
+            return rental;
+        }
+
+        /// <summary>The text of the QR code on the screen, as the other party's camera reads it.</summary>
+        static string ShownQr(DeviceHost phone) => phone.Loop.Invoke(() => Qr(Xamarin.Forms.Application.Current.MainPage));
+
+        static string Qr(Xamarin.Forms.Element element) => element is ZXing.Net.Mobile.Forms.ZXingBarcodeImageView view ? view.BarcodeValue
+            : ((Xamarin.Forms.IElementController)element).LogicalChildren.Select(Qr).LastOrDefault(x => x != null);
+
+        /// <summary>Takes the ten handover photos (camera allowed at the first) and types the mileage.</summary>
+        static string TakePhotos(DeviceHost phone, string mileage) => phone.Do("tap Front", "grant", "grant", "tap Rear", "tap Left", "tap Right", "tap Dashboard", "tap Rear seat",
+            "tap Front seat", "tap Wind screen", "tap Meter", "tap Fuel", "type MileageEntry = " + mileage);
+
         [Fact]
         public async Task TheOwnerReviewsARequestWithTheGuestsProfileAndSeesACompletedRentalsEarningsAfterThePlatformFee()
         {
@@ -142,6 +163,88 @@ namespace LorbeTra.Mobile.Tests
             Assert.Equal(2, rental.RequestStatus);
             Assert.Equal(60, renter.Credit);
             Assert.Contains(api.State.Notifications, n => n.Username == renter.Username && n.Title == "Booking rejected");
+        }
+
+        [Fact]
+        public async Task AllRentalsListsOngoingUpcomingAndCompletedAndEachOpensThePageForItsStatus()
+        {
+            var (me, renter, car) = Parties(api);
+            Booking(api, car, renter, 9101, 0, 1, 1);
+            Accepted(api, car, renter, 9102, 1, 1, 30, 1);
+            Booking(api, car, renter, 9103, 3, 1, 1).RentalStatus = 15;
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            string ongoing = phone.Do("tap SwitchCircle", "tap ViewAllRentalsLabel");
+            Assert.Contains("onGoingLV CollectionView (1 item)", ongoing);
+            Assert.Contains("Please ready car", ongoing);
+            Assert.Contains("== page GuestPickupDetailsPage", phone.Do("pick Perodua"));
+
+            string upcoming = phone.Do("back", "tap Upcoming");
+            Assert.Contains("UpcomingLV CollectionView (1 item)", upcoming);
+            Assert.Contains("Label \"Pending\"", upcoming);
+            string pending = phone.Do("pick Perodua");
+            Assert.Contains("== page RentalRequestDetailsPage", pending);
+            Assert.Contains("Button \"Accept booking\"", pending);
+
+            string completed = phone.Do("back", "tap Completed");
+            Assert.Contains("CompletedLV CollectionView (1 item)", completed);
+            string details = phone.Do("pick Perodua");
+            Assert.Contains("Label \"Completed\"", details);
+            Assert.Contains("Label \"Total earnings\"\n- Label \"51.00\"", details);
+        }
+
+        [Fact]
+        public async Task ASelfPickupHandoverShowsTheQrForTheRenterThenThePhotosStartTheSession()
+        {
+            var (me, renter, car) = Parties(api);
+            var rental = Accepted(api, car, renter, 9102, 1, 1, 30, 1);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            string qr = phone.Do("tap SwitchCircle", "tap Please ready car", "tap Show QR Code");
+            Assert.Contains("== page DropOffQrCodePage", qr);
+            Assert.Equal(rental.QRCode, ShownQr(phone));
+            // Not before the renter has scanned it.
+            Assert.Contains("Not allow proceed", phone.Do("tap Next"));
+            phone.Do("tap Ok");
+            rental.RentalStatus = 5;
+
+            string photos = phone.Do("tap Next");
+            Assert.Contains("== page UploadCarPicturesPage", photos);
+            TakePhotos(phone, "12000");
+            Assert.Contains("Confirm submission", phone.Do("tap Next"));
+            string session = phone.Do("tap Confirm");
+            Assert.Contains("== page RentalSessionPage", session);
+            Assert.Contains("Your car being rented", session);
+            Assert.Equal(6, rental.RentalStatus);
+            var moment = Assert.Single(api.State.PhotoMoments, m => m.RentalId == rental.Id);
+            Assert.Equal(0, moment.Moment);
+            Assert.Equal(12000, moment.Mileage);
+            Assert.Equal(10, moment.Photos.Count);
+        }
+
+        [Fact]
+        public async Task TheQrIsOfferedOnlyWithinAnHourOfTheStartAndTheHandoverNeedsEveryPhotoAndTheMileage()
+        {
+            var (me, renter, car) = Parties(api);
+            Accepted(api, car, renter, 9101, 1, 1, 120, 1);
+            var soon = Accepted(api, car, renter, 9102, 1, 1, 45, 1);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            string early = phone.Do("tap SwitchCircle", "tap ViewAllRentalsLabel", "pick onGoingLV = #2", "tap Show QR Code");
+            Assert.Contains("Not able to start", early);
+            Assert.Contains("== page GuestPickupDetailsPage", phone.Do("tap Ok"));
+
+            phone.Do("back", "pick onGoingLV = #1", "tap Show QR Code");
+            soon.RentalStatus = 5;
+            Assert.Contains("== page UploadCarPicturesPage", phone.Do("tap Next"));
+            TakePhotos(phone, "0");
+            Assert.Contains("Fillin required field", phone.Do("tap Next"));
+            Assert.Contains("Please upload required photos", phone.Do("tap Ok", "tap clear_exterior_front", "type MileageEntry = 12000", "tap Next"));
+            Assert.Empty(api.State.PhotoMoments);
+            Assert.Equal(5, soon.RentalStatus);
         }
     }
 }
