@@ -7,7 +7,7 @@
 // their list as "item N" with their elements below. The notices that came up since the last step (toasts, what the
 // app opened, crashes) follow, each after "* ".
 //
-// Input, one action a line (TARGET is an element's name, else its text, else part of its text; a trailing " #N"
+// Input, one action a line (TARGET is an element's name or its image's file, else its text, else part of its text; a trailing " #N"
 // takes the Nth match):
 //   tap TARGET            Button, ImageButton, a tap gesture or touch effect (the nearest one above TARGET),
 //                         CheckBox/Switch (toggles), RadioButton, Entry (focuses), a tab or toolbar item, a list item
@@ -267,6 +267,7 @@ namespace LorbeTra.Device
             public Element Element;
             public int Depth;
             public string Id;
+            public string Image;
             public string Shown;
             public List<string> Words = new List<string>();
             public Action Tap;
@@ -652,7 +653,7 @@ namespace LorbeTra.Device
             {
                 return null;
             }
-            var line = new Line { Element = element, Depth = depth, Id = id };
+            var line = new Line { Element = element, Depth = depth, Id = id, Image = image };
             line.Shown = (id ?? "-") + " " + kind + (text == null ? "" : " \"" + text.Replace("\r", "").Replace("\n", "\\n") + "\"") + extra
                 + (tappable ? " [tap]" : "") + (IsEnabled(element) ? "" : " (disabled)");
             if (!string.IsNullOrEmpty(text))
@@ -766,7 +767,7 @@ namespace LorbeTra.Device
             var lines = CurrentLines().Where(l => (l.Element != null || l.Tap != null) && filter(l)).ToList();
             var tiers = new[]
             {
-                lines.Where(l => l.Id == target).ToList(),
+                lines.Where(l => l.Id == target || l.Image == "image " + target).ToList(),
                 lines.Where(l => l.Words.Any(w => string.Equals(w?.Trim(), target, StringComparison.OrdinalIgnoreCase))).ToList(),
                 lines.Where(l => l.Words.Any(w => w != null && w.IndexOf(target, StringComparison.OrdinalIgnoreCase) >= 0)).ToList(),
             };

@@ -39,13 +39,15 @@ namespace LorbeTra.Mobile.Tests
         }
 
         /// <summary>An accepted booking starting in the given minutes, at the given step of its handover and return (RentalStatus).</summary>
-        static Rental Accepted(ApiServer api, Car car, User renter, int id, int pickup, int ret, int minutes, int status)
+        static Rental Accepted(ApiServer api, Car car, User renter, int id, int pickup, int ret, int minutes, int status, int? delivery = null, int? collection = null)
         {
             var rental = Booking(api, car, renter, id, 1, pickup, ret);
             rental.StartTime = DateTime.Now.AddMinutes(minutes);
             rental.EndTime = rental.StartTime.AddHours(5);
             rental.RentalStatus = status;
             rental.QRCode = "QR" + id;
+            rental.DeliveryOption = delivery;
+            rental.ReturnOption = collection;
             return rental;
         }
 
@@ -55,9 +57,29 @@ namespace LorbeTra.Mobile.Tests
         static string Qr(Xamarin.Forms.Element element) => element is ZXing.Net.Mobile.Forms.ZXingBarcodeImageView view ? view.BarcodeValue
             : ((Xamarin.Forms.IElementController)element).LogicalChildren.Select(Qr).LastOrDefault(x => x != null);
 
+        /// <summary>Allows the permission prompts on the screen, one after another.</summary>
+        static string Granted(DeviceHost phone, string screen)
+        {
+            while (screen.StartsWith("== permission"))
+            {
+                screen = phone.Do("grant");
+            }
+            return screen;
+        }
+
+        /// <summary>Opens the owner's ongoing rental from all my rentals.</summary>
+        static string Ongoing(DeviceHost phone) => phone.Do("tap SwitchCircle", "tap ViewAllRentalsLabel", "pick Perodua");
+
+        /// <summary>Scans the given text as the QR code the camera sees.</summary>
+        static string Scan(DeviceHost phone, string text) => phone.Do("type ScanText = " + text, "tap ScanButton");
+
         /// <summary>Takes the ten handover photos (camera allowed at the first) and types the mileage.</summary>
-        static string TakePhotos(DeviceHost phone, string mileage) => phone.Do("tap Front", "grant", "grant", "tap Rear", "tap Left", "tap Right", "tap Dashboard", "tap Rear seat",
+        static string TakePhotos(DeviceHost phone, string mileage)
+        {
+            Granted(phone, phone.Do("tap Front"));
+            return phone.Do("tap Rear", "tap Left", "tap Right", "tap Dashboard", "tap Rear seat",
             "tap Front seat", "tap Wind screen", "tap Meter", "tap Fuel", "type MileageEntry = " + mileage);
+        }
 
         [Fact]
         public async Task TheOwnerReviewsARequestWithTheGuestsProfileAndSeesACompletedRentalsEarningsAfterThePlatformFee()
@@ -245,6 +267,166 @@ namespace LorbeTra.Mobile.Tests
             Assert.Contains("Please upload required photos", phone.Do("tap Ok", "tap clear_exterior_front", "type MileageEntry = 12000", "tap Next"));
             Assert.Empty(api.State.PhotoMoments);
             Assert.Equal(5, soon.RentalStatus);
+        }
+
+        [Fact]
+        public async Task DeliveringTheCarThemselvesTheOwnerDepartsArrivesAndShowsTheQrForTheRenter()
+        {
+            var (me, renter, car) = Parties(api);
+            var rental = Accepted(api, car, renter, 9102, 2, 1, 30, 1, 1);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            string details = Ongoing(phone);
+            Assert.Contains("== page OwnerDeliveryDetailsPage", details);
+            Assert.Contains("1 Jalan Tamu, Kuala Lumpur", details);
+            Assert.Contains("Confirmation of departure", phone.Do("tap I have departed"));
+            string departed = phone.Do("tap Confirm");
+            Assert.Contains("btnScanQR Button \"I have arrived\"", departed);
+            Assert.Equal(4, rental.RentalStatus);
+
+            Assert.Contains("== page DropOffQrCodePage", phone.Do("tap I have arrived"));
+            Assert.Equal(rental.QRCode, ShownQr(phone));
+            rental.RentalStatus = 5;
+            Assert.Contains("== page UploadCarPicturesPage", phone.Do("tap Next"));
+        }
+
+        [Fact]
+        public async Task TheRunnersDeliveryShowsItsStatusAsItMovesOnAndTheQrForTheRunner()
+        {
+            var (me, renter, car) = Parties(api);
+            var rental = Accepted(api, car, renter, 9102, 2, 2, 30, 1, 2, 2);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            string finding = Ongoing(phone);
+            Assert.Contains("== page DasherStatusPage", finding);
+            Assert.Contains("Finding runner", finding);
+
+            // The back office's runner takes the job, then sets off to the owner.
+            rental.RentalStatus = 2;
+            string found = phone.Do("back", "tap Refresh", "pick Perodua");
+            Assert.Contains("Runner found", found);
+            rental.RentalStatus = 3;
+            string coming = phone.Do("back", "tap Refresh", "pick Perodua");
+            Assert.Contains("Runner is coming", coming);
+            Assert.Contains("== page DropOffQrCodePage", phone.Do("tap Show qr code"));
+            Assert.Equal(rental.QRCode, ShownQr(phone));
+        }
+
+        [Fact]
+        public async Task TheOwnerWatchesTheLiveRentalAndReceivesTheCarByScanningTheRentersQr()
+        {
+            var (me, renter, car) = Parties(api);
+            var rental = Accepted(api, car, renter, 9102, 1, 1, -60, 10);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            string live = Ongoing(phone);
+            Assert.Contains("== page RentalSessionPage", live);
+            Assert.Contains("Your car being rented", live);
+            Assert.Contains(Guest, live);
+            Assert.DoesNotContain("Button \"Proceed\"", live);
+
+            // The renter ends the rental and brings the car back.
+            rental.RentalStatus = 11;
+            string returning = phone.Do("back", "tap Refresh", "pick Perodua");
+            Assert.Contains("Guest returning car", returning);
+            Granted(phone, phone.Do("tap Proceed"));
+            string wrong = Scan(phone, "QR0000");
+            Assert.Contains("Invalid QR code", wrong);
+            Assert.Equal(11, rental.RentalStatus);
+
+            phone.Do("answer Ok", "tap Proceed");
+            string damages = Scan(phone, rental.QRCode);
+            Assert.Contains("== page UploadCarDamagesPage", damages);
+            Assert.Equal(13, rental.RentalStatus);
+        }
+
+        [Fact]
+        public async Task CollectingTheCarTheOwnerConfirmsThenScansTheRentersQr()
+        {
+            var (me, renter, car) = Parties(api);
+            var rental = Accepted(api, car, renter, 9102, 1, 2, -300, 11, null, 1);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            string pickup = Ongoing(phone);
+            Assert.Contains("== page OwnerPickupDetailsPage", pickup);
+            Assert.Contains("1 Jalan Tamu, Kuala Lumpur", pickup);
+            Assert.Contains("Confirm retrieve car", phone.Do("tap Scan qr code"));
+            Assert.Contains("== page OwnerPickupDetailsPage", phone.Do("tap No"));
+
+            Granted(phone, phone.Do("tap Scan qr code", "tap Confirm #2"));
+            string damages = Scan(phone, rental.QRCode);
+            Assert.Contains("== page UploadCarDamagesPage", damages);
+            Assert.Equal(13, rental.RentalStatus);
+        }
+
+        [Fact]
+        public async Task TheReturnInspectionStoresTheDamagePhotosAndEndsTheSession()
+        {
+            var (me, renter, car) = Parties(api);
+            var rental = Accepted(api, car, renter, 9102, 1, 1, -300, 14);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            string inspection = Ongoing(phone);
+            Assert.Contains("== page UploadCarDamagesPage", inspection);
+            Assert.Contains("Button \"End session\" [tap] (disabled)", inspection);
+            string photo = Granted(phone, phone.Do("tap ic_camera"));
+            Assert.Contains("Button \"End session\" [tap]\n", photo);
+            Assert.Contains("Sure to submit", phone.Do("tap End session"));
+            string ended = phone.Do("tap Confirm");
+            Assert.Contains("== page EndSessionPage", ended);
+            Assert.Contains("Session ended", ended);
+            Assert.Equal(15, rental.RentalStatus);
+            Assert.Equal(3, rental.RequestStatus);
+            var moment = Assert.Single(api.State.PhotoMoments, m => m.RentalId == rental.Id);
+            Assert.True(moment.IsDamaged);
+            Assert.Single(moment.Photos);
+        }
+
+        [Fact]
+        public async Task SkippingTheInspectionEndsTheSessionOnlyOnceTheRenterHasLeftTheCar()
+        {
+            var (me, renter, car) = Parties(api);
+            var rental = Accepted(api, car, renter, 9102, 1, 1, -300, 13);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            Assert.Contains("== page UploadCarDamagesPage", Ongoing(phone));
+            Assert.Contains("Sure to skip", phone.Do("tap Skip"));
+            Assert.Contains("== page UploadCarDamagesPage", phone.Do("tap Cancel"));
+            string ended = phone.Do("tap Skip", "tap Confirm");
+            Assert.Contains("== page EndSessionPage", ended);
+            // The renter's drop-off photos are not in yet, so the rental stays open.
+            Assert.Equal(13, rental.RentalStatus);
+            Assert.Equal(1, rental.RequestStatus);
+        }
+
+        [Fact]
+        public async Task AReportNeedsADescriptionAndIsStoredWithItsPhoto()
+        {
+            var (me, renter, car) = Parties(api);
+            var rental = Accepted(api, car, renter, 9102, 1, 1, -300, 14);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+            phone.Do("tap SwitchCircle", "tap ViewAllRentalsLabel", "pick Perodua", "tap Skip", "tap Confirm");
+
+            string report = phone.Do("tap Make a report");
+            Assert.Contains("== page HostComplaintPage", report);
+            Assert.Contains("Please enter desc", phone.Do("tap Submit report"));
+            Assert.Empty(api.State.Complaints);
+
+            Granted(phone, phone.Do("answer Ok", "type Enter desc = Returned with a dented bumper", "tap ic_camera"));
+            string submitted = phone.Do("tap Submit report");
+            Assert.Contains("Complaint is submitted", submitted);
+            var complaint = Assert.Single(api.State.Complaints);
+            Assert.Equal(rental.Id, complaint.RentalId);
+            Assert.Equal("Returned with a dented bumper", complaint.Problems);
+            Assert.Single(complaint.PhotoUrls);
+            Assert.True(rental.IsOwnerReported);
         }
     }
 }
