@@ -278,8 +278,8 @@ namespace LorbeTra.Device
             public Element Element;
             public int Depth;
             public string Id;
-            public string Shown;
             public string Image;
+            public string Shown;
             public List<string> Words = new List<string>();
             public Action Tap;
             public Element List;
