@@ -7,8 +7,8 @@
 // their list as "item N" with their elements below. The notices that came up since the last step (toasts, what the
 // app opened, crashes) follow, each after "* ".
 //
-// Input, one action a line (TARGET is an element's name, else its text, else part of its text; a trailing " #N"
-// takes the Nth match):
+// Input, one action a line (TARGET is an element's name, else its text (an image's is "image FILE"), else part of its
+// text; a trailing " #N" takes the Nth match):
 //   tap TARGET            Button, ImageButton, a tap gesture or touch effect (the nearest one above TARGET),
 //                         CheckBox/Switch (toggles), RadioButton, Entry (focuses), a tab or toolbar item, a list item
 //   type TARGET = TEXT    focus an Entry/Editor and replace its text
@@ -646,6 +646,7 @@ namespace LorbeTra.Device
             if (image != null)
             {
                 extra += " " + image;
+                words.Add(image);
             }
             bool tappable = element is View view && IsTappable(view);
             if (!control && id == null && string.IsNullOrEmpty(text) && image == null && !tappable && StandInItems(element) == null)
