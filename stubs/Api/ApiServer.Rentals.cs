@@ -372,6 +372,7 @@ namespace LorbeTra.Api
                 RentalId = rental.Id, CarId = car.Id, Username = r.User.Username, AboutUsername = byHost ? rental.RenterUsername : car.OwnerUsername,
                 IsByHost = byHost, Rating = rating, Text = r.Str("Review"), CreatedAt = DateTime.UtcNow,
             });
+            rental.IsRenterReviewed |= !byHost;
             return true;
         }
 

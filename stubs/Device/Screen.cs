@@ -14,6 +14,7 @@
 //   type TARGET = TEXT    focus an Entry/Editor and replace its text
 //   enter TARGET = TEXT   the same, then the keyboard's return key (Completed)
 //   pick TARGET = ITEM    choose an item of a list (its text or #N) or of a Picker; a TimePicker's HH:mm; a Slider's value
+//                         or a rating bar's stars
 //   pick ITEM             choose the list item that shows ITEM, in any list on the screen
 //   answer BUTTON         press a button of the open alert or action sheet
 //   back                  the Android back button
@@ -639,7 +640,7 @@ namespace LorbeTra.Device
                     break;
                 default:
                     control = false;
-                    text = PropertyOf(element, "Text")?.GetValue(element) as string;
+                    text = (PropertyOf(element, "Text") ?? PropertyOf(element, "BarcodeValue"))?.GetValue(element) as string;
                     break;
             }
             var image = ImageOf(element);
@@ -934,7 +935,7 @@ namespace LorbeTra.Device
             }
             string value = parts.Groups[2].Value.Trim();
             var line = Find(parts.Groups[1].Value, l => l.Element is ItemsView || l.Element is Picker || l.Element is TimePicker
-                || l.Element is Slider || StandInItems(l.Element) != null);
+                || l.Element is Slider || StandInItems(l.Element) != null || PropertyOf(l.Element, "Rating") != null);
             if (!IsEnabled(line.Element))
             {
                 notices.Add("pick in " + Name(line) + ": it is disabled, nothing happens");
@@ -965,6 +966,12 @@ namespace LorbeTra.Device
                 case Slider slider:
                     slider.Value = double.Parse(value, CultureInfo.InvariantCulture);
                     return;
+            }
+            var rating = PropertyOf(line.Element, "Rating");
+            if (rating != null)
+            {
+                rating.SetValue(line.Element, Convert.ChangeType(double.Parse(value, CultureInfo.InvariantCulture), rating.PropertyType));
+                return;
             }
             var item = FindItem(line.Element, value) ?? throw new ScreenException(Name(line) + " has no item \"" + value + "\"");
             Select(item);

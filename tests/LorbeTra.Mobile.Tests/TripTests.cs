@@ -51,6 +51,9 @@ namespace LorbeTra.Mobile.Tests
             rental.EndTime = DateTime.UtcNow.AddSeconds(seconds);
         }
 
+        /// <summary>The drop-off page's ten photo slots.</summary>
+        static readonly string[] DropOffSlots = { "exterior_front", "exterior_left", "exterior_rear", "exterior_right", "interior_dashboard", "interior_rearseat", "interior_frontseat", "interior_windscreen", "interior_meter", "fuel" };
+
         /// <summary>Starts the phone and signs the renter in; the dashboard's location prompt comes a moment later, at times twice.</summary>
         static async Task<DeviceHost> SignedIn(ApiServer api)
         {
@@ -210,6 +213,121 @@ namespace LorbeTra.Mobile.Tests
             Assert.Contains("Label \"Fillin required field\"", noMileage);
             Assert.Contains("== page RenterAddCarInfoPage", phone.Do("tap Ok"));
             Assert.Empty(api.State.PhotoMoments);
+        }
+
+        [Fact]
+        public async Task DuringTheRentalTheRemainingTimeIsShownAndEndingTheSessionAsksFirst()
+        {
+            var rental = Accepted(api, 1, 10);
+            EndingIn(rental, 30);
+            await using var phone = await SignedIn(api);
+
+            phone.Do("tap TripsLayout", "pick WXY 9001");
+            string control = phone.Do("wait");
+            Assert.Contains("== page RenterControlCarPage", control);
+            Assert.Matches("Label \"00:00:[0-2][0-9]\"", control);
+
+            string ask = phone.Do("tap End session");
+            Assert.Contains("Label \"Sureto end\"", ask);
+            Assert.Contains("== page RenterControlCarPage", phone.Do("tap Cancel"));
+            Assert.Equal(10, rental.RentalStatus);
+        }
+
+        [Fact]
+        public async Task TheSelfReturnReachesTheDropOffWithTheTripAndAMissingPhotoOrMileageSendsNothing()
+        {
+            var rental = Accepted(api, 1, 10);
+            EndingIn(rental, -1000);
+            await using var phone = await SignedIn(api);
+
+            phone.Do("tap TripsLayout", "pick WXY 9001");
+            string dropOff = phone.Do("tap Return car", "tap I have arrived destination");
+            Assert.Contains("== page RenterDropOffUploadImagePage", dropOff);
+
+            string noPhotos = phone.Do("tap Confirm drop off");
+            Assert.Contains("Label \"Please upload required photos\"", noPhotos);
+            phone.Do("tap Ok", "tap exterior_front", "grant");
+            phone.Do(DropOffSlots.Skip(1).Select(slot => "tap " + slot).ToArray());
+            Assert.Contains("Label \"Mileage reading is required\"", phone.Do("tap Confirm drop off"));
+            phone.Do("tap Ok");
+            Assert.Empty(api.State.PhotoMoments);
+
+            string review = phone.Do("type MileageEntry = 12500", "tap Confirm drop off", "tap Confirm");
+            Assert.Contains("== page RenterWriteReviewPage", review);
+            var returned = api.State.PhotoMoments.Single(m => m.RentalId == rental.Id);
+            Assert.Equal(2, returned.Moment);
+            Assert.Equal(10, returned.Photos.Count);
+        }
+
+        [Fact]
+        public async Task TheReturnQrIsShownForTheOwnerAndOnceScannedTheMileageAndPhotosAreSent()
+        {
+            var rental = Accepted(api, 1, 10);
+            EndingIn(rental, -1000);
+            var pickup = new PhotoMoment { Id = 500, RentalId = rental.Id, Moment = 3, Mileage = 12345, Username = Me };
+            pickup.Photos.Add(new CarPhoto { Type = 18, Url = "meter.jpg" });
+            api.State.PhotoMoments.Add(pickup);
+            await using var phone = await SignedIn(api);
+
+            phone.Do("tap TripsLayout", "pick WXY 9001", "tap End session");
+            string endSession = phone.Do("tap Confirm #2");
+            Assert.Contains("== page RenterEndSessionPage", endSession);
+            Assert.Equal(11, rental.RentalStatus);
+
+            string qr = phone.Do("tap I have arrived");
+            Assert.Contains("qrImage ZXingBarcodeImageView \"QR9101\"", qr);
+            Assert.Contains("Label \"Not allow proceed\"", phone.Do("tap Next"));
+
+            // The owner scans the renter's QR on their phone.
+            Moved(rental, 13);
+            phone.Do("tap Ok", "tap Next", "tap exterior_front", "grant");
+            phone.Do(DropOffSlots.Skip(1).Select(slot => "tap " + slot).ToArray());
+            string review = phone.Do("type MileageEntry = 12500", "tap Confirm drop off", "tap Confirm");
+            Assert.Contains("== page RenterWriteReviewPage", review);
+            Assert.Contains("Label \"155 KM\"", review);
+
+            var returned = api.State.PhotoMoments.Single(m => m.RentalId == rental.Id && m.Moment == 2);
+            Assert.Equal(12500, returned.Mileage);
+            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 8, 9, 10, 19 }, returned.Photos.Select(p => p.Type).OrderBy(t => t));
+            Assert.Equal(14, rental.RentalStatus);
+        }
+
+        [Fact]
+        public async Task TheReviewIsStoredAndCompletesTheTripOnceTheOwnerHasCheckedTheCar()
+        {
+            var rental = Accepted(api, 1, 14);
+            // The owner has taken the return's damage photos.
+            api.State.PhotoMoments.Add(new PhotoMoment { Id = 501, RentalId = rental.Id, Moment = 1, IsDamaged = true, Username = "60199999999" });
+            await using var phone = await SignedIn(api);
+
+            string page = phone.Do("tap TripsLayout", "pick WXY 9001");
+            Assert.Contains("== page RenterWriteReviewPage", page);
+            string thanks = phone.Do("pick RatingBar = 4", "type ReviewEditor = Clean car, easy pickup", "tap Submit");
+            Assert.Contains("Thank you see you again", thanks);
+            Assert.Contains("== page TripDetailPage", phone.Do("answer OK"));
+
+            var review = api.State.Reviews.Single();
+            Assert.Equal((4.0, "Clean car, easy pickup", rental.CarId, false), (review.Rating, review.Text, review.CarId, review.IsByHost));
+            Assert.True(rental.IsRenterReviewed);
+            Assert.Equal(3, rental.RequestStatus);
+            Assert.Contains("Label \"Completed\"", Backend.Section(phone.Do("back", "tap History"), "CompletedLV", null));
+        }
+
+        [Fact]
+        public async Task SkippingTheReviewAsksFirstAndThenMarksTheTripReviewed()
+        {
+            var rental = Accepted(api, 1, 14);
+            await using var phone = await SignedIn(api);
+
+            phone.Do("tap TripsLayout", "pick WXY 9001");
+            string ask = phone.Do("tap Skip");
+            Assert.Contains("Label \"Sure to skip review\"", ask);
+            Assert.Contains("== page RenterWriteReviewPage", phone.Do("tap Cancel"));
+            Assert.False(rental.IsRenterReviewed);
+
+            phone.Do("tap Skip", "tap Confirm");
+            Assert.True(rental.IsRenterReviewed);
+            Assert.Empty(api.State.Reviews);
         }
     }
 }

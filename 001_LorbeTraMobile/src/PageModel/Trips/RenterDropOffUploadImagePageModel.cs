@@ -566,7 +566,7 @@ namespace LorbeTra.Mobile.PageModel.Trips
             {
                 RentalStatus = RentalStatus.GuestUploadedDropOffPhoto,
                 QRCode = _tripVM.QRCode,
-                RentalRole = RentalRole.Host,
+                RentalRole = RentalRole.Guest,
                 CarRentalRequestId = _tripVM.CarRentalRequestId
             };
             // On a false result, the local status keeps its old value, but DropOffAsync still goes

@@ -181,7 +181,7 @@ namespace LorbeTra.Mobile.PageModel.Trips
             }
 
             IsPressEnabled = false;
-            await CoreMethods.PushPageModel<RenterDropOffUploadImagePageModel>(true);
+            await CoreMethods.PushPageModel<RenterDropOffUploadImagePageModel>(_vm);
             IsPressEnabled = true;
         }
         #endregion

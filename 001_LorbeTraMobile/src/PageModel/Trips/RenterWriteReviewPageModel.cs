@@ -409,7 +409,7 @@ namespace LorbeTra.Mobile.PageModel.Trips
             UpdateRentalDTO updateRentalDTO = new UpdateRentalDTO();
             updateRentalDTO.RentalStatus = RentalStatus.Completed;
             updateRentalDTO.QRCode = TripViewModel.QRCode;
-            updateRentalDTO.RentalRole = RentalRole.Host;
+            updateRentalDTO.RentalRole = RentalRole.Guest;
             updateRentalDTO.CarRentalRequestId = TripViewModel.CarRentalRequestId;
 
             var updateResult = await _pickupReturnService.UpdateCarRentalStatus(updateRentalDTO);
