@@ -175,7 +175,11 @@ namespace LorbeTra.Device
 
         bool WaitingOnUser()
         {
-            return TopAlert() != null || Essentials.Platform.Prompts.Count > 0;
+            // An open popup (a question, a list; not the app's loading popup) or the scanner awaits the user too, once no
+            // request is in flight under it.
+            var top = (Page)PopupNavigation.Instance.PopupStack.LastOrDefault() ?? ModalStack.LastOrDefault();
+            return TopAlert() != null || Essentials.Platform.Prompts.Count > 0
+                || loop.RequestsInFlight == 0 && top != null && top.GetType().Name != "LoadingPopupPage" && (top is PopupPage || top.Title == "Scan");
         }
 
         // ---- what is on top ----

@@ -194,6 +194,9 @@ namespace LorbeTra.Device
             public Func<bool> Callback;
         }
 
+        /// <summary>The app's HTTP requests in flight.</summary>
+        public int RequestsInFlight => Volatile.Read(ref requests);
+
         /// <summary>
         /// Waits until the app has settled: nothing queued on the UI thread and then either no async work of the
         /// app's (async void methods, HTTP requests) left for a short quiet time, or nothing at all happening for a

@@ -329,5 +329,59 @@ namespace LorbeTra.Mobile.Tests
             Assert.True(rental.IsRenterReviewed);
             Assert.Empty(api.State.Reviews);
         }
+
+        [Fact]
+        public async Task TheRentalIsExtendedFromPocketCreditWithAnOptionFromTheBackendAndTheNewEndIsShownAndStored()
+        {
+            var rental = Accepted(api, 1, 10);
+            EndingIn(rental, 180);
+            var end = rental.EndTime;
+            api.State.Users[Me].Credit = 500;
+            await using var phone = await SignedIn(api);
+
+            phone.Do("tap TripsLayout", "pick WXY 9001");
+            string options = phone.Do("tap Extend rental period");
+            Assert.Contains("== page ExtendRentalPeriodPage", options);
+            Assert.Contains("CollectionView (4 items)", options);
+            Assert.Contains("Label \"3 hours\"", options);
+            // Pocket credit less the deposit held for each accepted booking.
+            Assert.Contains("Label \"400.00\"", options);
+            Assert.Contains("Label \"Please select a extension package\"", phone.Do("tap Confirm"));
+            Assert.Contains("Label \"Please select a payment method\"", phone.Do("tap Ok", "pick 1 hour", "tap Confirm"));
+
+            string confirm = phone.Do("tap OK", "tap Pocket", "tap Confirm");
+            Assert.Contains("== popup ExtendRentalPopupPage", confirm);
+            string control = phone.Do("tap Confirm", "wait");
+            Assert.Contains("== page RenterControlCarPage", control);
+            Assert.Contains($"{end.AddHours(1).ToLocalTime():dd MMM, hh:mmtt}", control);
+            Assert.Matches("Label \"01:0[0-3]:[0-5][0-9]\"", control);
+
+            Assert.Equal(end.AddHours(1), rental.EndTime);
+            Assert.Equal(12, rental.ExtensionFee);
+            Assert.Equal(488, api.State.Users[Me].Credit);
+        }
+
+        [Fact]
+        public async Task APastTripShowsItsJourneyAndCanStillBeRated()
+        {
+            var rental = Accepted(api, 1, 15);
+            rental.RequestStatus = 3;
+            rental.ExtensionFee = 12;
+            var start = new PhotoMoment { Id = 500, RentalId = rental.Id, Moment = 3, Mileage = 12345, Username = Me };
+            var end = new PhotoMoment { Id = 501, RentalId = rental.Id, Moment = 2, Mileage = 12500, Username = Me };
+            api.State.PhotoMoments.AddRange(new[] { start, end });
+            await using var phone = await SignedIn(api);
+
+            string journey = phone.Do("tap TripsLayout", "tap History", "pick Completed");
+            Assert.Contains("== page JourneyDetailsPage", journey);
+            Assert.Contains("Label \"Perodua Myvi 9001 2021\"", journey);
+            Assert.Contains("Label \"Car park 9001, Kuala Lumpur\"", journey);
+            Assert.Contains("Label \"155\"", journey);
+            Assert.Contains("Label \"72\"", journey);
+
+            string rate = phone.Do("tap Rate your experience");
+            Assert.Contains("== page RenterWriteReviewPage", rate);
+            Assert.DoesNotContain("Skip", rate);
+        }
     }
 }
