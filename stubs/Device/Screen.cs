@@ -7,15 +7,16 @@
 // their list as "item N" with their elements below. The notices that came up since the last step (toasts, what the
 // app opened, crashes) follow, each after "* ".
 //
-// Input, one action a line (TARGET is an element's name, else its text, else part of its text, else its image's
-// file, else its kind; a trailing " #N" takes the Nth match):
+// Input, one action a line (TARGET is an element's name, else its text (an image's is "image FILE"), else part of its
+// text, else its image's file, else its kind; a trailing " #N" takes the Nth match):
 //   tap TARGET            Button, ImageButton, a tap gesture or touch effect (the nearest one above TARGET),
 //                         CheckBox/Switch (toggles), RadioButton, Entry (focuses), a tab or toolbar item, a list item,
 //                         a link of the page in a web view (its text and links show under the view)
 //   type TARGET = TEXT    focus an Entry/Editor and replace its text
 //   enter TARGET = TEXT   the same, then the keyboard's return key (Completed)
-//   pick TARGET = ITEM    choose an item of a list (its text or #N) or of a Picker; a TimePicker's HH:mm; a Slider's value;
-//                         a calendar's day (yyyy-MM-dd; the calendar shows its month, range and blackout days)
+//   pick TARGET = ITEM    choose an item of a list (its text or #N) or of a Picker; a TimePicker's HH:mm; a Slider's value
+//                         or a rating bar's stars; a calendar's day (yyyy-MM-dd; the calendar shows its month, range and
+//                         blackout days)
 //   pick ITEM             choose the list item that shows ITEM, in any list on the screen
 //   pick MAP = LAT LNG    drag a map's camera to that position (a map's pins are shown under it, tapped by their text)
 //   answer BUTTON         press a button of the open alert or action sheet
@@ -178,7 +179,11 @@ namespace LorbeTra.Device
 
         bool WaitingOnUser()
         {
-            return TopAlert() != null || Essentials.Platform.Prompts.Count > 0;
+            // An open popup (a question, a list; not the app's loading popup) or the scanner awaits the user too, once no
+            // request is in flight under it.
+            var top = (Page)PopupNavigation.Instance.PopupStack.LastOrDefault() ?? ModalStack.LastOrDefault();
+            return TopAlert() != null || Essentials.Platform.Prompts.Count > 0
+                || loop.RequestsInFlight == 0 && top != null && top.GetType().Name != "LoadingPopupPage" && (top is PopupPage || top.Title == "Scan");
         }
 
         // ---- what is on top ----
@@ -672,13 +677,14 @@ namespace LorbeTra.Device
                     break;
                 default:
                     control = false;
-                    text = PropertyOf(element, "Text")?.GetValue(element) as string;
+                    text = (PropertyOf(element, "Text") ?? PropertyOf(element, "BarcodeValue"))?.GetValue(element) as string;
                     break;
             }
             var image = ImageOf(element);
             if (image != null)
             {
                 extra += " " + image;
+                words.Add(image);
             }
             bool tappable = element is View view && IsTappable(view);
             if (!control && id == null && string.IsNullOrEmpty(text) && image == null && !tappable && StandInItems(element) == null)
@@ -968,7 +974,7 @@ namespace LorbeTra.Device
             }
             string value = parts.Groups[2].Value.Trim();
             var line = Find(parts.Groups[1].Value, l => l.Element is ItemsView || l.Element is Picker || l.Element is TimePicker || l.Element is SfCalendar
-                || l.Element is Slider || l.Element is Xamarin.Forms.GoogleMaps.Map || StandInItems(l.Element) != null);
+                || l.Element is Slider || l.Element is Xamarin.Forms.GoogleMaps.Map || StandInItems(l.Element) != null || PropertyOf(l.Element, "Rating") != null);
             if (!IsEnabled(line.Element))
             {
                 notices.Add("pick in " + Name(line) + ": it is disabled, nothing happens");
@@ -1009,6 +1015,12 @@ namespace LorbeTra.Device
                     var at = value.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(x => double.Parse(x, CultureInfo.InvariantCulture)).ToArray();
                     map.MoveToRegion(new Xamarin.Forms.GoogleMaps.MapSpan(new Xamarin.Forms.GoogleMaps.Position(at[0], at[1]), 0.01, 0.01));
                     return;
+            }
+            var rating = PropertyOf(line.Element, "Rating");
+            if (rating != null)
+            {
+                rating.SetValue(line.Element, Convert.ChangeType(double.Parse(value, CultureInfo.InvariantCulture), rating.PropertyType));
+                return;
             }
             var item = FindItem(line.Element, value) ?? throw new ScreenException(Name(line) + " has no item \"" + value + "\"");
             Select(item);
