@@ -43,6 +43,15 @@ namespace OneSignalSDK.Xamarin
             return Task.CompletedTask;
         }
 
+        /// <summary>
+        /// What OneSignal's service does when a push for this device arrives while the app is open: the app's handler
+        /// sees it first and answers what is shown.
+        /// </summary>
+        public Notification Receive(Notification notification)
+        {
+            return NotificationWillShow == null ? notification : NotificationWillShow(notification);
+        }
+
         public Task<bool> SendTag(string key, string value)
         {
             lock (_tags)
