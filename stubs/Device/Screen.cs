@@ -7,8 +7,8 @@
 // their list as "item N" with their elements below. The notices that came up since the last step (toasts, what the
 // app opened, crashes) follow, each after "* ".
 //
-// Input, one action a line (TARGET is an element's name, else its text, else part of its text; a trailing " #N"
-// takes the Nth match):
+// Input, one action a line (TARGET is an element's name, else its text, else part of its text, else its kind; a
+// trailing " #N" takes the Nth match):
 //   tap TARGET            Button, ImageButton, a tap gesture or touch effect (the nearest one above TARGET),
 //                         CheckBox/Switch (toggles), RadioButton, Entry (focuses), a tab or toolbar item, a list item
 //   type TARGET = TEXT    focus an Entry/Editor and replace its text
@@ -769,6 +769,7 @@ namespace LorbeTra.Device
                 lines.Where(l => l.Id == target).ToList(),
                 lines.Where(l => l.Words.Any(w => string.Equals(w?.Trim(), target, StringComparison.OrdinalIgnoreCase))).ToList(),
                 lines.Where(l => l.Words.Any(w => w != null && w.IndexOf(target, StringComparison.OrdinalIgnoreCase) >= 0)).ToList(),
+                lines.Where(l => l.Shown != null && l.Shown.Split(' ')[1] == target).ToList(),
             };
             var found = tiers.FirstOrDefault(t => t.Count > 0);
             if (found == null || found.Count < nth)

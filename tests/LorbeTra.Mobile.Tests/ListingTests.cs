@@ -21,6 +21,8 @@ namespace LorbeTra.Mobile.Tests
             user.IsPersonalDetailsSubmitted = true;
             user.IsVerified = true;
             user.LicenseExpiryDate = DateTime.UtcNow.AddYears(2);
+            api.State.Files["selfie.jpg"] = new byte[] { 1, 2, 3 };
+            user.Documents[7] = api.Address + "files/selfie.jpg";
             return user;
         }
 
@@ -70,6 +72,68 @@ namespace LorbeTra.Mobile.Tests
             card = Backend.Section(pushed, "RentalRequestCard", "ViewAllRentalsLabel");
             Assert.Contains("User 60188888888", card);
             Assert.Contains(sooner.StartTime.ToString("dd MMM, hh:mmtt"), card);
+        }
+
+        [Fact]
+        public async Task ANewCarIsListedStepByStepAndEndsOnThePendingApprovalPage()
+        {
+            var me = Verified(api, "60123456789");
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+            phone.Do("tap SwitchCircle");
+
+            Assert.Contains("== page OwnerCarDetails1Page", phone.Do("tap Add car"));
+            phone.Do("tap Frame #1", "tap Proton", "tap Frame #2", "tap X50", "tap Frame #3", "tap SUV",
+                "type Entry #1 = 2021", "type CarPlateNo = VBC1234", "type Entry #3 = 15000", "tap tosCB");
+            Assert.Contains("== page OwnerCarDetails2Page", phone.Do("tap Next"));
+            phone.Do("tap 5", "tap Auto", "tap RON95", "tap 4WD", "tap Bluetooth", "tap Dashcam", "type DescEditor = Family SUV, non-smoking");
+            Assert.Contains("== page OwnerCarDetails3Page", phone.Do("tap Next"));
+            phone.Do("type RoadTaxExpiryDateField = 31/12/2027", "tap InsuranceProviderButton", "tap Allianz Malaysia",
+                "type CarInsuranceExpiryDateField = 30/06/2027", "type SumInsuredValueField = 85000");
+            Assert.Contains("== page OwnerUploadDocument1Page", phone.Do("tap Next"));
+
+            var car = api.State.Cars.Single(c => c.OwnerUsername == me.Username);
+            Assert.Equal("Proton X50 2021", car.DisplayName);
+            Assert.Equal("VBC1234", car.PlateNumber);
+            Assert.Equal(15000, car.CurrentMileage);
+            Assert.Equal("Family SUV, non-smoking", car.Description);
+            Assert.Equal((1, 2, 2, 1, 2), (car.BodyType, car.SeaterType, car.Transmission, car.PetroType, car.WheelDriveType));
+            Assert.Equal(new[] { "Bluetooth", "Dashcam" }, car.Specs.OrderBy(x => x));
+            Assert.Equal(new DateTime(2027, 12, 31), car.RoadTaxExpiredAt.Date);
+            Assert.Equal(new DateTime(2027, 6, 30), car.InsuranceExpiredAt.Date);
+            Assert.Equal(85000m, car.SumInsured);
+            Assert.Equal(4, car.InsuranceProvider);
+            Assert.Equal(0, car.ReviewStatus);
+
+            // The documents: the grant by camera, the others from the gallery.
+            phone.Do("tap UploadCarGrantButton", "grant", "tap Camera", "grant", "tap UploadRoadTaxButton", "tap Select photo", "tap UploadInsuranceNoteButton", "tap Select photo");
+            Assert.Contains("== page OwnerUploadDocument2Page", phone.Do("tap Next"));
+            Assert.Equal(new[] { 1, 2, 3 }, car.Documents.Select(d => d.Type).OrderBy(t => t));
+
+            // A photo of each angle that the page asks for.
+            var angles = new[] { "coverPhoto", "exterior_front", "exterior_left", "exterior_rear", "exterior_right", "interior_dashboard", "interior_rearseat", "interior_driverseat", "instrument_panel", "boot" };
+            phone.Do(angles.SelectMany(a => new[] { "tap " + a, "tap Proceed", "tap " + (a == "coverPhoto" ? "Camera" : "Select photo") }).ToArray());
+            string otp = phone.Do("tap Next");
+            Assert.Contains("== page OwnerOTPPage", otp);
+            Assert.Equal(10, car.Photos.Count);
+            Assert.Contains(12, car.Photos.Select(p => p.Type));
+
+            string code = api.State.LastOtp(me.Username, "Car:" + car.Id);
+            string wrong = code == "1111" ? "2222" : "1111";
+            string refused = phone.Do(wrong.Select((d, i) => "type entry" + (i == 0 ? "" : i.ToString()) + " = " + d).Append("tap Next").ToArray());
+            Assert.Contains("Invalid OTP", refused);
+            Assert.False(car.IsOTPVerified);
+            phone.Do("answer Ok");
+            string pending = phone.Do(code.Select((d, i) => "type entry" + (i == 0 ? "" : i.ToString()) + " = " + d).Append("tap Next").ToArray());
+            Assert.Contains("== page OwnerPendingApprovalPage", pending);
+            Assert.Contains("Label \"Pending approval\"", pending);
+            Assert.True(car.IsOTPVerified);
+            // The back office's stand-in approves a complete submission.
+            Assert.Equal(1, car.ReviewStatus);
+
+            string home = phone.Do("tap Back homepage");
+            Assert.Contains("== page HomePage", home);
+            Assert.Contains("Proton X50 2021", Backend.Section(home, "OwnerCarsSL", "RentalRequestCard"));
         }
     }
 }
