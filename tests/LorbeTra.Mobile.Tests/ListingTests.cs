@@ -38,6 +38,23 @@ namespace LorbeTra.Mobile.Tests
             return car;
         }
 
+        /// <summary>Types the four digits of a code into the OTP page's boxes and submits it.</summary>
+        static string[] EnterOtp(string code) => code.Select((d, i) => "type entry" + (i == 0 ? "" : i.ToString()) + " = " + d).Append("tap Next").ToArray();
+
+        /// <summary>The lines of the list item that shows the text, up to the next item.</summary>
+        static string Item(string screen, string text)
+        {
+            int start = screen.IndexOf(text);
+            Assert.True(start >= 0, text + " is not on the screen:\n" + screen);
+            int end = screen.IndexOf(" item ", start);
+            return end < 0 ? screen.Substring(start) : screen.Substring(start, end - start);
+        }
+
+        static readonly string[] Angles = { "coverPhoto", "exterior_front", "exterior_left", "exterior_rear", "exterior_right", "interior_dashboard", "interior_rearseat", "interior_driverseat", "instrument_panel", "boot" };
+
+        /// <summary>A photo from the gallery for each angle that the photos page asks for.</summary>
+        static string[] TakeAngles() => Angles.SelectMany(a => new[] { "tap " + a, "tap Proceed", "tap Select photo" }).ToArray();
+
         [Fact]
         public async Task HostDashboardShowsTheCarsAndRentalsAndAPushedRequestRefreshesTheRequestCard()
         {
@@ -111,8 +128,8 @@ namespace LorbeTra.Mobile.Tests
             Assert.Equal(new[] { 1, 2, 3 }, car.Documents.Select(d => d.Type).OrderBy(t => t));
 
             // A photo of each angle that the page asks for.
-            var angles = new[] { "coverPhoto", "exterior_front", "exterior_left", "exterior_rear", "exterior_right", "interior_dashboard", "interior_rearseat", "interior_driverseat", "instrument_panel", "boot" };
-            phone.Do(angles.SelectMany(a => new[] { "tap " + a, "tap Proceed", "tap " + (a == "coverPhoto" ? "Camera" : "Select photo") }).ToArray());
+            phone.Do("tap coverPhoto", "tap Proceed", "tap Camera");
+            phone.Do(TakeAngles().Skip(3).ToArray());
             string otp = phone.Do("tap Next");
             Assert.Contains("== page OwnerOTPPage", otp);
             Assert.Equal(10, car.Photos.Count);
@@ -120,11 +137,11 @@ namespace LorbeTra.Mobile.Tests
 
             string code = api.State.LastOtp(me.Username, "Car:" + car.Id);
             string wrong = code == "1111" ? "2222" : "1111";
-            string refused = phone.Do(wrong.Select((d, i) => "type entry" + (i == 0 ? "" : i.ToString()) + " = " + d).Append("tap Next").ToArray());
+            string refused = phone.Do(EnterOtp(wrong));
             Assert.Contains("Invalid OTP", refused);
             Assert.False(car.IsOTPVerified);
             phone.Do("answer Ok");
-            string pending = phone.Do(code.Select((d, i) => "type entry" + (i == 0 ? "" : i.ToString()) + " = " + d).Append("tap Next").ToArray());
+            string pending = phone.Do(EnterOtp(code));
             Assert.Contains("== page OwnerPendingApprovalPage", pending);
             Assert.Contains("Label \"Pending approval\"", pending);
             Assert.True(car.IsOTPVerified);
@@ -134,6 +151,104 @@ namespace LorbeTra.Mobile.Tests
             string home = phone.Do("tap Back homepage");
             Assert.Contains("== page HomePage", home);
             Assert.Contains("Proton X50 2021", Backend.Section(home, "OwnerCarsSL", "RentalRequestCard"));
+        }
+
+        [Fact]
+        public async Task MyCarsShowsEachStatusAndAnUnfinishedListingResumesAtItsPhotos()
+        {
+            var me = Verified(api, "60123456789");
+            Complete(api, me, 9001, 1);
+            var rejected = Complete(api, me, 9002, 2);
+            var unfinished = Complete(api, me, 9003, 0);
+            unfinished.Photos.Clear();
+            unfinished.IsOTPVerified = false;
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+            phone.Do("tap SwitchCircle");
+
+            string list = phone.Do("tap ViewAllCarsLabel");
+            Assert.Contains("== page OwnerCarListPage", list);
+            Assert.Contains("(3 items)", list);
+            Assert.Contains("Label \"Approved\"", Item(list, "Perodua Myvi 9001 2021"));
+            Assert.Contains("Label \"Rejected\"", Item(list, "Perodua Myvi 9002 2021"));
+            Assert.Contains("Label \"Pending\"", Item(list, "Perodua Myvi 9003 2021"));
+
+            // Its documents are in: it resumes at the photos, then the OTP.
+            Assert.Contains("== page OwnerUploadDocument2Page", phone.Do("pick Perodua Myvi 9003 2021", "grant Photos"));
+            Assert.Contains("== page OwnerOTPPage", phone.Do(TakeAngles().Append("tap Next").ToArray()));
+            Assert.Equal(10, unfinished.Photos.Count);
+            Assert.Contains("== page OwnerPendingApprovalPage", phone.Do(EnterOtp(api.State.LastOtp(me.Username, "Car:9003"))));
+            Assert.True(unfinished.IsOTPVerified);
+            Assert.Equal(1, unfinished.ReviewStatus);
+
+            // Back where the flow started.
+            list = phone.Do("tap Back homepage");
+            Assert.Contains("== page OwnerCarListPage", list);
+            Assert.Contains("Label \"Approved\"", Item(list, "Perodua Myvi 9003 2021"));
+            Assert.Equal(2, rejected.ReviewStatus);
+        }
+
+        [Fact]
+        public async Task AddingACarNeedsAVerifiedIdentityTheTermsACarUnderTenYearsAPlainPlateAndEveryDocument()
+        {
+            var unverified = Backend.Registered(api, "60111111111");
+            await using (var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone()))
+            {
+                phone.SignIn(unverified);
+                string gate = phone.Do("tap SwitchCircle", "tap Add car");
+                Assert.Contains("Please complete kyc to proceed", gate);
+                Assert.Contains("== page VerifyInfoPage", phone.Do("answer Ok"));
+            }
+
+            var me = Verified(api, "60123456789");
+            await using var owner = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            owner.SignIn(me);
+            owner.Do("tap SwitchCircle", "tap Add car", "tap Frame #1", "tap Perodua", "tap Frame #2", "tap Axia", "tap Frame #3", "tap Hatchback",
+                "type Entry #1 = " + (DateTime.Now.Year - 11), "type CarPlateNo = WXA 1234", "type Entry #3 = 8000");
+            string terms = owner.Do("tap Next");
+            Assert.Contains("Agree to tos", terms);
+            owner.Do("tap Ok", "tap tosCB");
+            Assert.Contains("Year of manufacture earlier than is not allowed " + (DateTime.Now.Year - 10), owner.Do("tap Next"));
+            Assert.Contains("Special character or symbol is not allowed", owner.Do("type Entry #1 = " + (DateTime.Now.Year - 10), "tap Next"));
+            Assert.Contains("== page OwnerCarDetails2Page", owner.Do("type CarPlateNo = WXA1234", "tap Next"));
+            owner.Do("tap 5", "tap Manual", "tap RON95", "tap 2WD", "tap Next", "type RoadTaxExpiryDateField = 31/12/2027", "tap InsuranceProviderButton", "tap Etiqa Malaysia",
+                "type CarInsuranceExpiryDateField = 30/06/2027", "type SumInsuredValueField = 30000");
+            Assert.Contains("== page OwnerUploadDocument1Page", owner.Do("tap Next"));
+            var car = api.State.Cars.Single();
+            Assert.Equal("Perodua Axia " + (DateTime.Now.Year - 10), car.DisplayName);
+
+            string missing = owner.Do("tap UploadCarGrantButton", "grant", "tap Select photo", "tap UploadRoadTaxButton", "tap Select photo", "tap Next");
+            Assert.Contains("Please upload required photos", missing);
+            Assert.Empty(car.Documents);
+            Assert.Equal(0, car.ReviewStatus);
+        }
+
+        [Fact]
+        public async Task EachListingOpensItsFirstMissingStepFromMyCarsAndFromTheDashboard()
+        {
+            var me = Verified(api, "60123456789");
+            var noDocuments = Complete(api, me, 9002, 0);
+            noDocuments.Documents.Clear();
+            noDocuments.Photos.Clear();
+            Complete(api, me, 9004, 0).IsOTPVerified = false;
+            Complete(api, me, 9005, 2).Documents.Clear();
+            Complete(api, me, 9006, 0);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+            phone.Do("tap SwitchCircle");
+
+            // A car waiting for review goes to my cars from the dashboard; a car without documents to its documents.
+            Assert.Contains("== page OwnerCarListPage", phone.Do("tap Perodua Myvi 9006 2021"));
+            phone.Do("back");
+            Assert.Contains("== page OwnerUploadDocument1Page", phone.Do("tap Perodua Myvi 9002 2021"));
+
+            Assert.Contains("(4 items)", phone.Do("back", "tap ViewAllCarsLabel"));
+            Assert.Contains("== page OwnerUploadDocument1Page", phone.Do("pick Perodua Myvi 9002 2021"));
+            Assert.Contains("== page OwnerOTPPage", phone.Do("back", "pick Perodua Myvi 9004 2021"));
+            // A rejected car opens its checklist, whatever it lacks.
+            Assert.Contains("== page CarDetailsCheckListPage", phone.Do("back", "pick Perodua Myvi 9005 2021"));
+            // One waiting for review has no step left.
+            Assert.Contains("== page OwnerCarListPage", phone.Do("back", "pick Perodua Myvi 9006 2021"));
         }
     }
 }
