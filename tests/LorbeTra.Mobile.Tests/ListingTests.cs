@@ -38,6 +38,18 @@ namespace LorbeTra.Mobile.Tests
             return car;
         }
 
+        /// <summary>The owner's rejected Perodua Axia (model 2), complete but for its grant.</summary>
+        static Car Rejected(ApiServer api, User owner)
+        {
+            var car = Complete(api, owner, 9005, 2);
+            (car.ModelId, car.ModelName, car.PlateNumber, car.BodyType, car.CurrentMileage, car.RejectReason) = (2, "Axia", "WXA9005", 3, 5000, "Blurry grant");
+            (car.SeaterType, car.Transmission, car.PetroType, car.WheelDriveType, car.InsuranceProvider, car.SumInsured) = (2, 2, 1, 1, 4, 30000);
+            car.RoadTaxExpiredAt = new DateTime(DateTime.Today.Year + 1, 3, 31);
+            car.Documents.RemoveAll(d => d.Type == 1);
+            car.Photos.AddRange(new[] { 1, 2, 3, 4, 5, 6, 8, 9, 11 }.Select(t => new CarPhoto { Type = t, Url = car.Photos[0].Url }));
+            return car;
+        }
+
         /// <summary>Types the four digits of a code into the OTP page's boxes and submits it.</summary>
         static string[] EnterOtp(string code) => code.Select((d, i) => "type entry" + (i == 0 ? "" : i.ToString()) + " = " + d).Append("tap Next").ToArray();
 
@@ -249,6 +261,44 @@ namespace LorbeTra.Mobile.Tests
             Assert.Contains("== page CarDetailsCheckListPage", phone.Do("back", "pick Perodua Myvi 9005 2021"));
             // One waiting for review has no step left.
             Assert.Contains("== page OwnerCarListPage", phone.Do("back", "pick Perodua Myvi 9006 2021"));
+        }
+
+        [Fact]
+        public async Task ARejectedListingIsFixedFromItsChecklistAndGoesBackForReview()
+        {
+            var me = Verified(api, "60123456789");
+            var car = Rejected(api, me);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+            phone.Do("tap SwitchCircle", "tap ViewAllCarsLabel");
+
+            string checklist = phone.Do("pick Perodua Axia 2021");
+            Assert.Contains("== page CarDetailsCheckListPage", checklist);
+            Assert.Contains("Label \"Blurry grant\"", checklist);
+
+            // Each entry opens its step with the car's own details.
+            string details = phone.Do("tap CarDetailsButton");
+            Assert.Contains("== page OwnerCarDetails1Page", details);
+            Assert.Contains("Label \"Axia\"", details);
+            Assert.Contains("CarPlateNo Entry \"WXA9005\"", details);
+            Assert.Contains("Entry \"5000\"", details);
+            string roadTax = phone.Do("back", "tap RoadTaxButton");
+            Assert.Contains("== page OwnerCarDetails3Page", roadTax);
+            Assert.Contains("RoadTaxExpiryDateField Entry \"31/03/" + (DateTime.Today.Year + 1) + "\"", roadTax);
+            Assert.Contains("InsuranceProviderButton Button \"Allianz Malaysia\"", roadTax);
+            Assert.DoesNotContain("crash", roadTax);
+
+            string documents = phone.Do("back", "tap DocumentsButton");
+            Assert.Contains("== page OwnerUploadDocument1Page", documents);
+            phone.Do("tap UploadCarGrantButton", "grant", "tap Camera", "grant");
+            Assert.Contains("== page OwnerUploadDocument2Page", phone.Do("tap Next"));
+            Assert.Contains(1, car.Documents.Select(d => d.Type));
+
+            // The photos stand: the car goes back for review, and the back office's stand-in approves the complete car.
+            string list = phone.Do("tap Next");
+            Assert.Contains("== page OwnerCarListPage", list);
+            Assert.Equal(1, car.ReviewStatus);
+            Assert.Contains("Label \"Approved\"", Item(list, "Perodua Axia 2021"));
         }
     }
 }

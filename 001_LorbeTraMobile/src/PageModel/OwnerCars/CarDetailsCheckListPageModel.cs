@@ -151,7 +151,7 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
             if (!IsPressEnabled) return;
             IsPressEnabled = false;
 
-            await CoreMethods.PushPageModel<OwnerCarDetails1PageModel>();
+            await CoreMethods.PushPageModel<OwnerCarDetails1PageModel>(CarVm);
 
             IsPressEnabled = true;
         }
@@ -181,7 +181,15 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
             if (!IsPressEnabled) return;
             IsPressEnabled = false;
 
-            await CoreMethods.PushPageModel<OwnerCarDetails3PageModel>();
+            // The road tax step saves the whole car, so it takes the car's details as the details steps hand them on.
+            await CoreMethods.PushPageModel<OwnerCarDetails3PageModel>(new DTO.CarOwner.AddCarDTO
+            {
+                ModelId = CarVm.CarBrandId, Year = CarVm.Year, PlateNumber = CarVm.CarNumberPlate, CurrentMileage = CarVm.CurrentMileage ?? 0,
+                CarBodyTypeEnum = CarVm.BodyType, Transmission = CarVm.CarTransmissionType, SeaterType = CarVm.CarSeaterType,
+                PetroType = CarVm.CarFuelType, WheelDriveType = CarVm.CarDriveTrainType, CarSpecNames = CarVm.Specs, Description = CarVm.Desc,
+                InsuranceExpiredAt = CarVm.InsuranceExpiredAt, InsuranceProvider = CarVm.InsuranceProvider, RoadTaxExpiredAt = CarVm.RoadTaxExpiredAt,
+                SumInsuredValue = CarVm.SumInsured, IsHourly = CarVm.IsHourly, IsDaily = CarVm.IsDaily, IsRushHourBooking = CarVm.IsRushHourBooking, IsUpdate = true,
+            });
 
             IsPressEnabled = true;
         }

@@ -421,7 +421,7 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
                 if (CarVm != null)
                 {
                     //Map value from CarVM to other properties
-                    var brandDTo = Brands.FirstOrDefault(x => x.BrandId == CarVm.CarBrandId);
+                    var brandDTo = Brands.FirstOrDefault(x => x.Models.Any(m => m.Id == CarVm.CarBrandId));
                     CarBrand = brandDTo.BrandName;
                     CarModel = CarVm.ModelName;
                     YearManufacture = CarVm.Year.ToString();
