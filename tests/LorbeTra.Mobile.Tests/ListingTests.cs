@@ -300,5 +300,59 @@ namespace LorbeTra.Mobile.Tests
             Assert.Equal(1, car.ReviewStatus);
             Assert.Contains("Label \"Approved\"", Item(list, "Perodua Axia 2021"));
         }
+
+        [Fact]
+        public async Task AnApprovedListingIsUnlistedRelistedPricedSetForDailyAndRushHourViewedAndRemoved()
+        {
+            var me = Verified(api, "60123456789");
+            var car = Complete(api, me, 9001, 1);
+            (car.ModelId, car.ModelName, car.PlateNumber, car.IsDaily) = (1, "Myvi", "WXY9001", false);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+            phone.Do("tap SwitchCircle", "tap ViewAllCarsLabel");
+
+            string listing = phone.Do("pick Perodua Myvi 2021");
+            Assert.Contains("== page OwnerEditListingPage", listing);
+            Assert.Contains("ListButton Button \"Unlist car\"", listing);
+            Assert.Contains("Label \"RM 12.00\"", listing);
+
+            Assert.Contains("Sure unlist", phone.Do("tap ListButton"));
+            Assert.Contains("ListButton Button \"List car\"", phone.Do("tap Confirm"));
+            Assert.Equal(0, car.RentStatus);
+            Assert.Contains("ListButton Button \"Unlist car\"", phone.Do("tap ListButton", "tap Confirm"));
+            Assert.Equal(1, car.RentStatus);
+
+            // The price moves within the backend's range (RM5 to RM80).
+            string pricing = phone.Do("tap PricingButton");
+            Assert.Contains("== page CarRentalPricePage", pricing);
+            Assert.Contains("Label \"RM 12\"", pricing);
+            Assert.Contains("Label \"RM 240\"", phone.Do("pick PriceSlider = 20"));
+            Assert.Contains("Car rental price updated", phone.Do("tap Next"));
+            Assert.Contains("Label \"RM 20.00\"", phone.Do("tap Ok"));
+            Assert.Equal(20m, car.RentalPrice);
+
+            string switched = phone.Do("tap SwitchCircleDailyBooking", "tap SwitchCircleRushHour");
+            Assert.Contains("SwitchLogoDailyBooking Label \"ON\"", switched);
+            Assert.Contains("SwitchLogoRushHour Label \"ON\"", switched);
+            Assert.True(car.IsDaily);
+            Assert.True(car.IsRushHourBooking);
+
+            string details = phone.Do("tap CarDetailsButton");
+            Assert.Contains("== page OwnerCarDetails1Page", details);
+            Assert.Contains("CarPlateNo Entry \"WXY9001\"", details);
+            Assert.Contains("Label \"Myvi\"", details);
+
+            // Opened again from my cars, it shows what was stored.
+            string again = phone.Do("back", "back", "pick Perodua Myvi 2021");
+            Assert.Contains("Label \"RM 20.00\"", again);
+            Assert.Contains("SwitchLogoDailyBooking Label \"ON\"", again);
+            Assert.Contains("SwitchLogoRushHour Label \"ON\"", again);
+
+            Assert.Contains("Remove car", phone.Do("tap RemoveCarButton"));
+            string list = phone.Do("tap Confirm");
+            Assert.Contains("== page OwnerCarListPage", list);
+            Assert.DoesNotContain("Perodua Myvi 2021", list);
+            Assert.True(car.IsRemoved);
+        }
     }
 }

@@ -312,6 +312,9 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
                 car.Specs = ownCar.Specs;
                 car.IsOTPVerified = ownCar.IsOTPVerified;
                 car.RejectReason = ownCar.RejectReason;
+                car.IsDaily = ownCar.IsDaily;
+                car.IsHourly = ownCar.IsHourly;
+                car.IsRushHourBooking = ownCar.IsRushHourBooking;
 
                 // Photos and Documents are iterated without a null check, so the service must
                 // return empty collections rather than null.

@@ -618,7 +618,7 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
                 return;
 
             IsPressEnabled = false;
-            await CoreMethods.PushPageModel<OwnerCarDetails1PageModel>();
+            await CoreMethods.PushPageModel<OwnerCarDetails1PageModel>(CarVm);
             IsPressEnabled = true;
         }
 
