@@ -354,5 +354,45 @@ namespace LorbeTra.Mobile.Tests
             Assert.DoesNotContain("Perodua Myvi 2021", list);
             Assert.True(car.IsRemoved);
         }
+
+        [Fact]
+        public async Task BackKeepsAListingListedAndACarWithABookingInProgressIsNotRemoved()
+        {
+            var me = Verified(api, "60123456789");
+            var car = Complete(api, me, 9001, 1);
+            Backend.Booked(api, car, Backend.Registered(api, "60199999999"), 9101, 1);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+            phone.Do("tap SwitchCircle", "tap ViewAllCarsLabel", "pick Perodua Myvi 9001 2021");
+
+            string kept = phone.Do("tap ListButton", "tap Back");
+            Assert.Contains("ListButton Button \"Unlist car\"", kept);
+            Assert.Equal(1, car.RentStatus);
+            Assert.DoesNotContain("UpdateCarRentStatus", Calls);
+
+            string refused = phone.Do("tap RemoveCarButton", "tap Confirm");
+            Assert.Contains("This car has bookings in progress", refused);
+            Assert.False(car.IsRemoved);
+        }
+
+        [Fact]
+        public async Task TheChecklistsRoadTaxStepRefusesAnExpiredDateAndSavesANewOneOnTheSameCar()
+        {
+            var me = Verified(api, "60123456789");
+            var car = Rejected(api, me);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+            phone.Do("tap SwitchCircle", "tap ViewAllCarsLabel", "pick Perodua Axia 2021", "tap RoadTaxButton");
+
+            string refused = phone.Do("type RoadTaxExpiryDateField = " + DateTime.Today.AddDays(-1).ToString("dd/MM/yyyy"), "tap Next");
+            Assert.Contains("== page OwnerCarDetails3Page", refused);
+            Assert.Contains("Expired road tax", refused);
+            Assert.Equal(DateTime.Today.Year + 1, car.RoadTaxExpiredAt.Year);
+
+            Assert.Contains("== page OwnerUploadDocument1Page", phone.Do("type RoadTaxExpiryDateField = 15/08/" + (DateTime.Today.Year + 2), "tap Next"));
+            Assert.Equal(new DateTime(DateTime.Today.Year + 2, 8, 15), car.RoadTaxExpiredAt.Date);
+            Assert.Single(api.State.Cars);
+            Assert.Equal(("Perodua Axia 2021", "WXA9005", 30000m, 2, 4), (car.DisplayName, car.PlateNumber, car.SumInsured, car.SeaterType, car.InsuranceProvider));
+        }
     }
 }
