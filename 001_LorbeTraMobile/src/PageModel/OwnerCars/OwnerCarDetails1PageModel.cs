@@ -417,7 +417,7 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
                 await PopupUtils.ShowLoadingPopupAsync("Loading...");
                 await LoadAllBrand();
                 // Fields are mapped only after the brands have loaded, because the brand name is
-                // looked up by CarVm's brand id.
+                // looked up by the model that CarVm holds (its CarBrandId is the model's id).
                 if (CarVm != null)
                 {
                     //Map value from CarVM to other properties
