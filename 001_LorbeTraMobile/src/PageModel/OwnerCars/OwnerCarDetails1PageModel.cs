@@ -417,11 +417,11 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
                 await PopupUtils.ShowLoadingPopupAsync("Loading...");
                 await LoadAllBrand();
                 // Fields are mapped only after the brands have loaded, because the brand name is
-                // looked up by CarVm's brand id.
+                // looked up by the model that CarVm holds (its CarBrandId is the model's id).
                 if (CarVm != null)
                 {
                     //Map value from CarVM to other properties
-                    var brandDTo = Brands.FirstOrDefault(x => x.BrandId == CarVm.CarBrandId);
+                    var brandDTo = Brands.FirstOrDefault(x => x.Models.Any(m => m.Id == CarVm.CarBrandId));
                     CarBrand = brandDTo.BrandName;
                     CarModel = CarVm.ModelName;
                     YearManufacture = CarVm.Year.ToString();
