@@ -13,7 +13,8 @@
 //                         CheckBox/Switch (toggles), RadioButton, Entry (focuses), a tab or toolbar item, a list item
 //   type TARGET = TEXT    focus an Entry/Editor and replace its text
 //   enter TARGET = TEXT   the same, then the keyboard's return key (Completed)
-//   pick TARGET = ITEM    choose an item of a list (its text or #N) or of a Picker; a TimePicker's HH:mm; a Slider's value
+//   pick TARGET = ITEM    choose an item of a list (its text or #N) or of a Picker; a TimePicker's HH:mm (a time picker
+//                         that the app opens shows "(open)" until then); a Slider's value; a calendar's day yyyy-MM-dd
 //   pick ITEM             choose the list item that shows ITEM, in any list on the screen
 //   answer BUTTON         press a button of the open alert or action sheet
 //   back                  the Android back button
@@ -60,6 +61,7 @@ namespace LorbeTra.Device
         readonly object subscriber = new object();
         readonly List<object> alerts = new List<object>();
         readonly ConditionalWeakTable<Element, List<Realized>> realized = new ConditionalWeakTable<Element, List<Realized>>();
+        readonly ConditionalWeakTable<TimePicker, object> timeDialogs = new ConditionalWeakTable<TimePicker, object>();
         List<Page> shown = new List<Page>();
         VisualElement focused;
 
@@ -384,7 +386,20 @@ namespace LorbeTra.Device
 
         void Walk(Element element, int depth, List<Line> lines, (Element List, HashSet<object> Items)? list)
         {
-            if (element is VisualElement visual && !visual.IsVisible)
+            if (element is TimePicker picker && !timeDialogs.TryGetValue(picker, out _))
+            {
+                // The app's Focus() on a time picker, shown or hidden, opens the phone's time dialog.
+                timeDialogs.Add(picker, null);
+                picker.FocusChangeRequested += (sender, request) =>
+                {
+                    request.Result = true;
+                    if (request.Focus)
+                        Focus(picker);
+                    else if (focused == picker)
+                        Unfocus();
+                };
+            }
+            if (element is VisualElement visual && !visual.IsVisible && !(element is TimePicker && visual.IsFocused))
             {
                 return;
             }
@@ -609,6 +624,14 @@ namespace LorbeTra.Device
                     break;
                 case TimePicker time:
                     text = time.Time.ToString(@"hh\:mm", CultureInfo.InvariantCulture);
+                    extra = time.IsFocused ? " (open)" : "";
+                    break;
+                case Syncfusion.SfCalendar.XForms.SfCalendar calendar:
+                    // The month on show and its days that can't be touched (blacked out).
+                    text = calendar.DisplayDate.ToString("MMMM yyyy", CultureInfo.InvariantCulture);
+                    var blackout = (calendar.BlackoutDates ?? new List<DateTime>()).Where(d => d.Year == calendar.DisplayDate.Year && d.Month == calendar.DisplayDate.Month);
+                    extra = " blackout [" + string.Join(" ", blackout.Select(d => d.Day).Distinct().OrderBy(d => d)) + "]";
+                    words.Add(kind);
                     break;
                 case Slider slider:
                     text = slider.Value.ToString(CultureInfo.InvariantCulture);
@@ -718,7 +741,6 @@ namespace LorbeTra.Device
                     Type(rest, verb == "enter");
                     break;
                 case "pick":
-                    Unfocus();
                     Pick(rest);
                     break;
                 case "answer":
@@ -928,12 +950,17 @@ namespace LorbeTra.Device
             if (!parts.Success)
             {
                 var any = FindItem(null, rest) ?? throw new ScreenException("no list item on the screen shows \"" + rest + "\"");
+                Unfocus();
                 Select(any);
                 return;
             }
             string value = parts.Groups[2].Value.Trim();
             var line = Find(parts.Groups[1].Value, l => l.Element is ItemsView || l.Element is Picker || l.Element is TimePicker
-                || l.Element is Slider || StandInItems(l.Element) != null);
+                || l.Element is Slider || l.Element is Syncfusion.SfCalendar.XForms.SfCalendar || StandInItems(l.Element) != null);
+            if (line.Element != focused)
+            {
+                Unfocus();
+            }
             if (!IsEnabled(line.Element))
             {
                 notices.Add("pick in " + Name(line) + ": it is disabled, nothing happens");
@@ -959,7 +986,13 @@ namespace LorbeTra.Device
                     picker.SelectedIndex = index;
                     return;
                 case TimePicker time:
+                    // The time dialog opens, takes the time and closes.
+                    Focus(time);
                     time.Time = TimeSpan.ParseExact(value, @"h\:mm", CultureInfo.InvariantCulture);
+                    Unfocus();
+                    return;
+                case Syncfusion.SfCalendar.XForms.SfCalendar calendar:
+                    calendar.Select(DateTime.ParseExact(value, "yyyy-MM-dd", CultureInfo.InvariantCulture));
                     return;
                 case Slider slider:
                     slider.Value = double.Parse(value, CultureInfo.InvariantCulture);

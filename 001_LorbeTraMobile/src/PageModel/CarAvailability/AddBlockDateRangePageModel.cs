@@ -848,7 +848,7 @@ namespace LorbeTra.Mobile.PageModel.CarAvailability
 
             IsPressEnabled = false;
 
-            await CoreMethods.PushPageModel<AddressListPageModel>(true);
+            await CoreMethods.PushPageModel<AddressListPageModel>(true, false);
 
             IsPressEnabled = true;
         }

@@ -769,7 +769,7 @@ namespace LorbeTra.Mobile.PageModel.CarAvailability
             }
             IsPressEnabled = false;
 
-            await CoreMethods.PushPageModel<AddressListPageModel>(true);
+            await CoreMethods.PushPageModel<AddressListPageModel>(true, false);
 
             IsPressEnabled = true;
         }
@@ -1117,7 +1117,7 @@ namespace LorbeTra.Mobile.PageModel.CarAvailability
             // again below.
             if (result)
             {
-                await CoreMethods.PopPageModel(true);
+                await CoreMethods.PopPageModel(true, false, true);
             }
 
             await PopupUtils.HideLoadingPopupAsync();

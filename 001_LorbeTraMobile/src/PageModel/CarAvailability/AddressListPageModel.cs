@@ -214,7 +214,7 @@ namespace LorbeTra.Mobile.PageModel.CarAvailability
                     Latitude = address.Latitude,
                     Longitude = address.Longitude,
                     PostCode = address.PostalCode,
-                    CityId = address.CityId ?? address.CityId.Value,
+                    CityId = address.CityId ?? 0,
                     CityName = address.CityName,
                     StateId= address.StateId,
                     StateName = address.StateName

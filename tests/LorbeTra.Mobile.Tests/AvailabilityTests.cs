@@ -1,0 +1,75 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Threading.Tasks;
+using LorbeTra.Api;
+using LorbeTra.Device;
+using Xunit;
+
+namespace LorbeTra.Mobile.Tests
+{
+    /// <summary>An owner's availability jobs for an approved car, from its managed listing: available times, blocked dates, pickup addresses.</summary>
+    public class AvailabilityTests : BackendTest
+    {
+        /// <summary>The owner's approved car with its documents and photos, as the listing wizard and the back office left it.</summary>
+        static Car OwnCar(ApiServer api, User owner, int id)
+        {
+            var car = Backend.Listed(api, owner, id, 3.1500, 101.6900);
+            car.Documents.Add(new CarPhoto { Type = 1, Url = api.Address + "files/doc.jpg" });
+            car.Photos.Add(new CarPhoto { Type = 12, Url = api.Address + "files/cover.jpg" });
+            return car;
+        }
+
+        /// <summary>The owner's managed listing of the car, reached from the host dashboard.</summary>
+        static string OpenListing(DeviceHost phone, User owner, Car car)
+        {
+            phone.SignIn(owner);
+            return phone.Do("tap SwitchCircle", "tap " + car.BrandName + " " + car.ModelName + " " + car.Year);
+        }
+
+        static string Day(DateTime date) => date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+
+        [Fact]
+        public async Task AvailableDatesAndTimesAreStoredListedAndAreAllARenterCanChoose()
+        {
+            var me = Backend.Registered(api, "60123456789");
+            var car = OwnCar(api, me, 9002);
+            var from = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(1).AddDays(4);
+            await using (var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone()))
+            {
+                OpenListing(phone, me, car);
+                Assert.Contains("Empty data", phone.Do("tap AvailabilityButton"));
+                phone.Do("tap Add availability", "tap By date range", "pick SfCalendar = " + Day(from), "pick SfCalendar = " + Day(from.AddDays(7)));
+                phone.Do("tap RecurrenceCB", "tap Start time", "pick PickupTimePicker = 9:00", "tap End time", "pick DropOffTimePicker = 18:30");
+                Assert.Contains("== page AddressListPage", phone.Do("tap AddressButton"));
+                Assert.Contains("AddressButton Button \"Car park 9002\"", phone.Do("pick Car park 9002"));
+                string list = phone.Do("tap Proceed");
+                Assert.Contains("== page TimeListPage", list);
+                Assert.Contains(from.ToString("dd MMM yyyy") + " 09:00 AM", list);
+                Assert.Contains(from.AddDays(7).ToString("dd MMM yyyy") + " 06:30 PM", list);
+                Assert.Contains("Car park 9002, Kuala Lumpur", list);
+            }
+            Assert.False(car.IsActiveByDay);
+            Assert.Equal(from, car.DateFrom.Value.ToLocalTime().Date);
+            Assert.Equal(from.AddDays(7), car.DateTo.Value.ToLocalTime().Date);
+            Assert.Equal(new TimeSpan(9, 0, 0), car.TimeFrom.Value.ToLocalTime().TimeOfDay);
+            Assert.Equal(new TimeSpan(18, 30, 0), car.TimeTo.Value.ToLocalTime().TimeOfDay);
+            Assert.Equal(9002, car.LocationId);
+
+            var renter = Backend.Registered(api, "60111111111");
+            await using var second = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            second.SignIn(renter);
+            Assert.Contains("== page CarDetailsPage", second.Do("tap Perodua Myvi 9002 2021"));
+            string dates = second.Do("tap Select dates");
+            Assert.Contains("== page SelectBookingDatePage", dates);
+            Assert.Contains(" 09:00:00\"", dates);
+            Assert.Contains(" 18:30:00\"", dates);
+            // Only the days of the range can be touched.
+            var outside = Enumerable.Range(1, DateTime.DaysInMonth(from.Year, from.Month)).Where(d => d < 5 || d > 12);
+            string month = second.Do("tap >");
+            Assert.Contains("SfCalendar \"" + from.ToString("MMMM yyyy", CultureInfo.InvariantCulture) + "\" blackout [" + string.Join(" ", outside) + "]", month);
+            Assert.Equal(month, second.Do("pick SfCalendar = " + Day(from.AddDays(-1))));
+            Assert.Contains("Label \"" + from.ToString("dd MMM") + "\"", second.Do("pick SfCalendar = " + Day(from)));
+        }
+    }
+}
