@@ -669,6 +669,7 @@ namespace LorbeTra.Device
             if (image != null)
             {
                 extra += " " + image;
+                words.Add(image);
             }
             bool tappable = element is View view && IsTappable(view);
             if (!control && id == null && string.IsNullOrEmpty(text) && image == null && !tappable && StandInItems(element) == null)

@@ -27,6 +27,9 @@ namespace LorbeTra.Mobile.Tests
             return phone.Do("tap SwitchCircle", "tap " + car.BrandName + " " + car.ModelName + " " + car.Year);
         }
 
+        /// <summary>A blocked period's lines in the block list.</summary>
+        static string Listed(DateTime start, DateTime end) => "- Label \" " + start.ToString("dd MMM") + "\"\n    - Label \"-\"\n    - Label \"" + end.ToString("dd MMM") + "\"";
+
         static string Day(DateTime date) => date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 
         [Fact]
@@ -70,6 +73,41 @@ namespace LorbeTra.Mobile.Tests
             Assert.Contains("SfCalendar \"" + from.ToString("MMMM yyyy", CultureInfo.InvariantCulture) + "\" blackout [" + string.Join(" ", outside) + "]", month);
             Assert.Equal(month, second.Do("pick SfCalendar = " + Day(from.AddDays(-1))));
             Assert.Contains("Label \"" + from.ToString("dd MMM") + "\"", second.Do("pick SfCalendar = " + Day(from)));
+        }
+
+        [Fact]
+        public async Task BlockedDatesAreListedCanBeRemovedAndARenterCannotChooseThem()
+        {
+            var me = Backend.Registered(api, "60123456789");
+            var car = OwnCar(api, me, 9002);
+            car.DateFrom = car.TimeFrom = DateTime.Today.AddHours(8);
+            car.DateTo = car.TimeTo = DateTime.Today.AddDays(90).AddHours(20);
+            var month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(1);
+            await using (var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone()))
+            {
+                OpenListing(phone, me, car);
+                Assert.Contains("Empty data", phone.Do("tap BlockButton"));
+                phone.Do("tap Update block days", "pick SfCalendar = " + Day(month.AddDays(9)), "pick SfCalendar = " + Day(month.AddDays(11)));
+                Assert.Contains("== page BlockTimeListPage", phone.Do("tap Proceed"));
+                phone.Do("tap Update block days", "pick SfCalendar = " + Day(month.AddDays(19)), "pick SfCalendar = " + Day(month.AddDays(20)));
+                string list = phone.Do("tap Proceed");
+                Assert.Contains(Listed(month.AddDays(9), month.AddDays(11)), list);
+                Assert.Contains(Listed(month.AddDays(19), month.AddDays(20)), list);
+                Assert.Equal(2, car.Blocks.Count);
+                Assert.Contains("Sure delete block date", phone.Do("tap ic_cross #2"));
+                string after = phone.Do("tap Confirm");
+                Assert.DoesNotContain("item 2", after);
+                Assert.Contains(Listed(month.AddDays(9), month.AddDays(11)), after);
+            }
+            var block = Assert.Single(car.Blocks);
+            Assert.Equal(month.AddDays(9), block.StartDate.ToLocalTime());
+
+            var renter = Backend.Registered(api, "60111111111");
+            await using var second = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            second.SignIn(renter);
+            string dates = second.Do("tap Perodua Myvi 9002 2021", "tap Select dates", "tap >");
+            Assert.Contains("SfCalendar \"" + month.ToString("MMMM yyyy", CultureInfo.InvariantCulture) + "\" blackout [10 11 12]", dates);
+            Assert.Equal(dates, second.Do("pick SfCalendar = " + Day(month.AddDays(10))));
         }
     }
 }
