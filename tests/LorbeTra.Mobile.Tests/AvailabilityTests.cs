@@ -109,5 +109,36 @@ namespace LorbeTra.Mobile.Tests
             Assert.Contains("SfCalendar \"" + month.ToString("MMMM yyyy", CultureInfo.InvariantCulture) + "\" blackout [10 11 12]", dates);
             Assert.Equal(dates, second.Do("pick SfCalendar = " + Day(month.AddDays(10))));
         }
+
+        [Fact]
+        public async Task AnAddressIsAddedWithTheGeocodersCoordinatesEditedAndChosenForARange()
+        {
+            var me = Backend.Registered(api, "60123456789");
+            var car = OwnCar(api, me, 9002);
+            var from = DateTime.Today.AddDays(2);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            OpenListing(phone, me, car);
+            phone.Do("tap AvailabilityButton", "tap Add availability", "tap By date range", "pick SfCalendar = " + Day(from), "pick SfCalendar = " + Day(from.AddDays(3)), "tap ActiveCB", "tap AddressButton");
+            phone.Do("tap Add new address", "type Address1Field = 1 Jalan Ampang", "type Address2Field = Tingkat 3", "type CityField = Kuala Lumpur", "type PostCodeField = 50450", "tap StateButton", "tap Kuala Lumpur", "tap DefaultCB");
+            string list = phone.Do("tap Save");
+            Assert.Contains("== page AddressListPage", list);
+            Assert.Contains("- Label \"Default address\"\n      - Label \"1 Jalan Ampang Tingkat 3\"", list);
+            var added = api.State.Locations.Single(l => l.AddressOne == "1 Jalan Ampang");
+            // The geocoder placed it in the state named.
+            Assert.Equal((3.1390, 101.6869), (added.Latitude.Value, added.Longitude.Value));
+            Assert.Equal(me.Username, added.Username);
+
+            string edit = phone.Do("tap Edit", "tap 1 Jalan Ampang");
+            Assert.Contains("Label \"Edit address\"", edit);
+            Assert.Contains("StateButton Button \"Kuala Lumpur\"", edit);
+            Assert.Contains("1 Jalan Ampang Tingkat 5", phone.Do("type Address2Field = Tingkat 5", "tap StateButton", "tap Selangor", "tap Save"));
+            var edited = api.State.Locations.Single(l => l.Id == added.Id);
+            Assert.Equal(("Tingkat 5", 12), (edited.AddressTwo, edited.StateId.Value));
+            Assert.Equal((3.0738, 101.5183), (edited.Latitude.Value, edited.Longitude.Value));
+
+            Assert.Contains("AddressButton Button \"1 Jalan Ampang Tingkat 5\"", phone.Do("tap Exit edit mode", "pick 1 Jalan Ampang"));
+            Assert.Contains("1 Jalan Ampang Tingkat 5, 50450, Kuala Lumpur, Selangor", phone.Do("tap Proceed"));
+            Assert.Equal(added.Id, car.LocationId);
+        }
     }
 }
