@@ -140,5 +140,61 @@ namespace LorbeTra.Mobile.Tests
             Assert.Contains("1 Jalan Ampang Tingkat 5, 50450, Kuala Lumpur, Selangor", phone.Do("tap Proceed"));
             Assert.Equal(added.Id, car.LocationId);
         }
+
+        [Fact]
+        public async Task ByDaysOfTheWeekOnlyThoseDaysAreOfferedAndNoDatesCanBeBlocked()
+        {
+            var me = Backend.Registered(api, "60123456789");
+            var car = OwnCar(api, me, 9002);
+            await using (var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone()))
+            {
+                OpenListing(phone, me, car);
+                phone.Do("tap AvailabilityButton", "tap Add availability", "tap By days of week", "tap Monday", "tap Wednesday", "tap RecurrenceCB");
+                phone.Do("tap Start time", "pick StartTimePicker = 8:00", "tap End time", "pick EndTimePicker = 20:00", "tap Delivery address", "pick Car park 9002");
+                string list = phone.Do("tap Save");
+                Assert.Contains("== page TimeListPage", list);
+                Assert.Contains("- Label \"Mon,Wed\"\n  - Label \"08:00 AM\"\n  - Label \"-\"\n  - Label \"08:00 PM\"", list);
+                Assert.Contains("need to set the availability by date range", phone.Do("tap Back", "tap BlockButton"));
+            }
+            Assert.True(car.IsActiveByDay);
+            Assert.Equal(new[] { 1, 3 }, car.DayOfWeeks);
+            Assert.Equal(new TimeSpan(8, 0, 0), car.RecurringTimeFrom.Value.ToLocalTime().TimeOfDay);
+            Assert.Equal(new TimeSpan(20, 0, 0), car.RecurringTimeTo.Value.ToLocalTime().TimeOfDay);
+            Assert.Empty(car.Blocks);
+
+            var renter = Backend.Registered(api, "60111111111");
+            await using var second = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            second.SignIn(renter);
+            string dates = second.Do("tap Perodua Myvi 9002 2021", "tap Select dates");
+            Assert.Contains(" 08:00:00\"", dates);
+            Assert.Contains(" 20:00:00\"", dates);
+            var today = DateTime.Today;
+            var closed = Enumerable.Range(1, DateTime.DaysInMonth(today.Year, today.Month)).Where(d => new DateTime(today.Year, today.Month, d).DayOfWeek is not (DayOfWeek.Monday or DayOfWeek.Wednesday));
+            Assert.Contains("blackout [" + string.Join(" ", closed) + "]", dates);
+        }
+
+        [Fact]
+        public async Task ARangeEndingBeforeItStartsIsRefusedAndACarWithBlockedDatesTakesNoWeekdays()
+        {
+            var me = Backend.Registered(api, "60123456789");
+            var car = OwnCar(api, me, 9002);
+            car.DateFrom = car.TimeFrom = DateTime.Today.AddHours(8);
+            car.DateTo = car.TimeTo = DateTime.Today.AddDays(30).AddHours(20);
+            var blocked = DateTime.Today.AddDays(5);
+            car.Blocks.Add(new Block { Id = 501, StartDate = blocked, EndDate = blocked, StartTime = blocked, EndTime = blocked.AddHours(23.99) });
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            OpenListing(phone, me, car);
+            Assert.Contains("The Block Date is set, Week Day setup is not allowed.", phone.Do("tap AvailabilityButton", "tap Add availability", "tap By days of week"));
+
+            var day = DateTime.Today.AddDays(2);
+            phone.Do("answer Ok", "tap Add availability", "tap By date range", "pick SfCalendar = " + Day(day), "pick SfCalendar = " + Day(day), "tap RecurrenceCB");
+            string times = phone.Do("tap Start time", "pick PickupTimePicker = 23:30", "tap End time", "pick DropOffTimePicker = 22:00", "tap AddressButton", "pick Car park 9002");
+            Assert.Contains("- Label \"11:30 PM\"", times);
+            Assert.Contains("- Label \"10:00 PM\"", times);
+            string refused = phone.Do("tap Proceed");
+            Assert.Contains("End time must greater than Start Time", refused);
+            Assert.Equal(DateTime.Today.AddDays(30).AddHours(20), car.TimeTo);
+            Assert.DoesNotContain("UpdateCarRentalAvailability", Calls);
+        }
     }
 }
