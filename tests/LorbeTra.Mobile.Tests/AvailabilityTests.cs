@@ -196,5 +196,36 @@ namespace LorbeTra.Mobile.Tests
             Assert.Equal(DateTime.Today.AddDays(30).AddHours(20), car.TimeTo);
             Assert.DoesNotContain("UpdateCarRentalAvailability", Calls);
         }
+
+        [Fact]
+        public async Task TheRentersBookingRequirementsAddAndChooseDeliveryAddressesTheSameWay()
+        {
+            var owner = Backend.Registered(api, "60123456789");
+            var car = OwnCar(api, owner, 9002);
+            car.DateFrom = car.TimeFrom = DateTime.Today.AddHours(8);
+            car.DateTo = car.TimeTo = DateTime.Today.AddDays(30).AddHours(20);
+            var renter = Backend.Registered(api, "60111111111");
+            renter.IsPersonalDetailsSubmitted = true;
+            renter.IsVerified = true;
+            renter.LicenseExpiryDate = DateTime.UtcNow.AddYears(2);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(renter);
+            var day = DateTime.Today.AddDays(3);
+            phone.Do("tap Perodua Myvi 9002 2021", "tap Select dates", "pick SfCalendar = " + Day(day), "pick SfCalendar = " + Day(day.AddDays(1)));
+            phone.Do("tap Pickup time", "pick 00:00 = 10:00", "tap Drop off time", "pick 00:00 = 18:00", "tap Proceed");
+            Assert.Contains("== page BookingRequirementPage", phone.Do("tap Continue"));
+
+            Assert.Contains("AddressLV CollectionView (0 items)", phone.Do("tap Select a delivery address"));
+            phone.Do("tap Add new address", "type Address1Field = 8 Jalan Bukit", "type Address2Field = Blok B", "type CityField = Kuala Lumpur", "type PostCodeField = 50200", "tap StateButton", "tap Kuala Lumpur");
+            Assert.Contains("- Label \"8 Jalan Bukit Blok B\"", phone.Do("tap Save"));
+            var added = api.State.Locations.Single(l => l.Username == renter.Username);
+            Assert.Equal((3.1390, 101.6869), (added.Latitude.Value, added.Longitude.Value));
+
+            string pickup = phone.Do("pick 8 Jalan Bukit");
+            Assert.Contains("== page BookingRequirementPage", pickup);
+            Assert.Contains("Label \"8 Jalan Bukit Blok B\"", pickup.Substring(0, pickup.IndexOf("Car return method")));
+            string both = phone.Do("tap Select a delivery address", "pick 8 Jalan Bukit");
+            Assert.Contains("Label \"8 Jalan Bukit Blok B\"", both.Substring(both.IndexOf("Car return method")));
+        }
     }
 }
