@@ -227,5 +227,40 @@ namespace LorbeTra.Mobile.Tests
             string both = phone.Do("tap Select a delivery address", "pick 8 Jalan Bukit");
             Assert.Contains("Label \"8 Jalan Bukit Blok B\"", both.Substring(both.IndexOf("Car return method")));
         }
+
+        [Fact]
+        public async Task ABlockRunningIntoABlockedDayEndsTheDayBefore()
+        {
+            var me = Backend.Registered(api, "60123456789");
+            var car = OwnCar(api, me, 9002);
+            var blocked = DateTime.Today.AddDays(6);
+            car.Blocks.Add(new Block { Id = 501, StartDate = blocked, EndDate = blocked, StartTime = blocked, EndTime = blocked.AddHours(23.99) });
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            OpenListing(phone, me, car);
+            Assert.Contains(Listed(blocked, blocked), phone.Do("tap BlockButton"));
+            string picked = phone.Do("tap Update block days", "pick SfCalendar = " + Day(blocked.AddDays(-2)), "pick SfCalendar = " + Day(blocked.AddDays(2)));
+            Assert.Contains("StartDateLabel Label \"" + blocked.AddDays(-2).ToString("dd MMM") + "\"", picked);
+            Assert.Contains("EndDateLabel Label \"" + blocked.AddDays(-1).ToString("dd MMM") + "\"", picked);
+            Assert.Contains(Listed(blocked.AddDays(-2), blocked.AddDays(-1)), phone.Do("tap Proceed"));
+            Assert.Equal(blocked.AddDays(-1).AddHours(23).AddMinutes(59), car.Blocks.Single(b => b.Id != 501).EndTime.ToLocalTime());
+        }
+
+        [Fact]
+        public async Task AnAddressNeedsEveryFieldAndAState()
+        {
+            var me = Backend.Registered(api, "60123456789");
+            var car = OwnCar(api, me, 9002);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            OpenListing(phone, me, car);
+            phone.Do("tap AvailabilityButton", "tap Add availability", "tap By date range", "tap AddressButton", "tap Add new address");
+            string missing = phone.Do("type Address1Field = 1 Jalan Ampang", "type CityField = Kuala Lumpur", "type PostCodeField = 50450", "tap StateButton", "tap Kuala Lumpur", "tap Save");
+            Assert.Contains("== page AddAddressPage", missing);
+            Assert.Contains("Label \"Fillin required field\"", missing);
+            Assert.DoesNotContain("Fillin required field", phone.Do("type Address2Field = Tingkat 3"));
+            string noState = phone.Do("back", "tap Add new address", "type Address1Field = 1 Jalan Ampang", "type Address2Field = Tingkat 3", "type CityField = Kuala Lumpur", "type PostCodeField = 50450", "tap Save");
+            Assert.Contains("Label \"Fillin required field\"", noState);
+            Assert.Single(api.State.Locations);
+            Assert.DoesNotContain("geocode", Calls);
+        }
     }
 }
