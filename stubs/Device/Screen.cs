@@ -394,9 +394,13 @@ namespace LorbeTra.Device
                 {
                     request.Result = true;
                     if (request.Focus)
+                    {
                         Focus(picker);
+                    }
                     else if (focused == picker)
+                    {
                         Unfocus();
+                    }
                 };
             }
             if (element is VisualElement visual && !visual.IsVisible && !(element is TimePicker && visual.IsFocused))

@@ -10,7 +10,7 @@ namespace LorbeTra.Mobile.Services
 {
     public class GoogleMapsApiService : IGoogleMapsApiService
     {
-        static readonly string ApiBaseAddress = Environment.GetEnvironmentVariable("LORBETRA_MAPS_URL") ?? "https://maps.googleapis.com/maps/";
+        static string ApiBaseAddress => Environment.GetEnvironmentVariable("LORBETRA_MAPS_URL") ?? "https://maps.googleapis.com/maps/";
 
         /// <summary>
         /// Each call builds and disposes its own client with a JSON Accept header.
