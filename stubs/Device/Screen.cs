@@ -14,9 +14,9 @@
 //                         a link of the page in a web view (its text and links show under the view)
 //   type TARGET = TEXT    focus an Entry/Editor and replace its text
 //   enter TARGET = TEXT   the same, then the keyboard's return key (Completed)
-//   pick TARGET = ITEM    choose an item of a list (its text or #N) or of a Picker; a TimePicker's HH:mm; a Slider's value
-//                         or a rating bar's stars; a calendar's day (yyyy-MM-dd; the calendar shows its month, range and
-//                         blackout days)
+//   pick TARGET = ITEM    choose an item of a list (its text or #N) or of a Picker; a TimePicker's HH:mm (a time picker
+//                         that the app opens shows "(open)" until then); a Slider's value or a rating bar's stars; a
+//                         calendar's day yyyy-MM-dd (the calendar shows its month and blackout days)
 //   pick ITEM             choose the list item that shows ITEM, in any list on the screen
 //   pick MAP = LAT LNG    drag a map's camera to that position (a map's pins are shown under it, tapped by their text)
 //   answer BUTTON         press a button of the open alert or action sheet
@@ -65,6 +65,7 @@ namespace LorbeTra.Device
         readonly object subscriber = new object();
         readonly List<object> alerts = new List<object>();
         readonly ConditionalWeakTable<Element, List<Realized>> realized = new ConditionalWeakTable<Element, List<Realized>>();
+        readonly ConditionalWeakTable<TimePicker, object> timeDialogs = new ConditionalWeakTable<TimePicker, object>();
         List<Page> shown = new List<Page>();
         VisualElement focused;
 
@@ -401,7 +402,24 @@ namespace LorbeTra.Device
 
         void Walk(Element element, int depth, List<Line> lines, (Element List, HashSet<object> Items)? list)
         {
-            if (element is VisualElement visual && !visual.IsVisible)
+            if (element is TimePicker picker && !timeDialogs.TryGetValue(picker, out _))
+            {
+                // The app's Focus() on a time picker, shown or hidden, opens the phone's time dialog.
+                timeDialogs.Add(picker, null);
+                picker.FocusChangeRequested += (sender, request) =>
+                {
+                    request.Result = true;
+                    if (request.Focus)
+                    {
+                        Focus(picker);
+                    }
+                    else if (focused == picker)
+                    {
+                        Unfocus();
+                    }
+                };
+            }
+            if (element is VisualElement visual && !visual.IsVisible && !(element is TimePicker && visual.IsFocused))
             {
                 return;
             }
@@ -640,13 +658,14 @@ namespace LorbeTra.Device
                     break;
                 case TimePicker time:
                     text = time.Time.ToString(@"hh\:mm", CultureInfo.InvariantCulture);
+                    extra = time.IsFocused ? " (open)" : "";
                     break;
                 case SfCalendar calendar:
-                    text = calendar.DisplayDate.ToString("MMM yyyy", CultureInfo.InvariantCulture);
-                    var range = calendar.SelectedRange;
-                    extra = range == null || range.StartDate == default ? "" : " selected " + range.StartDate.ToString("dd MMM", CultureInfo.InvariantCulture) + " - " + range.EndDate.ToString("dd MMM", CultureInfo.InvariantCulture);
-                    var blackout = (calendar.BlackoutDates ?? new List<DateTime>()).Where(d => d.Year == calendar.DisplayDate.Year && d.Month == calendar.DisplayDate.Month).Select(d => d.Day).Distinct().OrderBy(d => d);
-                    extra += " blackout " + string.Join(" ", blackout);
+                    // The month on show and its days that can't be touched (blacked out).
+                    text = calendar.DisplayDate.ToString("MMMM yyyy", CultureInfo.InvariantCulture);
+                    var blackout = (calendar.BlackoutDates ?? new List<DateTime>()).Where(d => d.Year == calendar.DisplayDate.Year && d.Month == calendar.DisplayDate.Month);
+                    extra = " blackout [" + string.Join(" ", blackout.Select(d => d.Day).Distinct().OrderBy(d => d)) + "]";
+                    words.Add(kind);
                     break;
                 case Slider slider:
                     text = slider.Value.ToString(CultureInfo.InvariantCulture);
@@ -757,7 +776,6 @@ namespace LorbeTra.Device
                     Type(rest, verb == "enter");
                     break;
                 case "pick":
-                    Unfocus();
                     Pick(rest);
                     break;
                 case "answer":
@@ -969,12 +987,17 @@ namespace LorbeTra.Device
             if (!parts.Success)
             {
                 var any = FindItem(null, rest) ?? throw new ScreenException("no list item on the screen shows \"" + rest + "\"");
+                Unfocus();
                 Select(any);
                 return;
             }
             string value = parts.Groups[2].Value.Trim();
             var line = Find(parts.Groups[1].Value, l => l.Element is ItemsView || l.Element is Picker || l.Element is TimePicker || l.Element is SfCalendar
                 || l.Element is Slider || l.Element is Xamarin.Forms.GoogleMaps.Map || StandInItems(l.Element) != null || PropertyOf(l.Element, "Rating") != null);
+            if (line.Element != focused)
+            {
+                Unfocus();
+            }
             if (!IsEnabled(line.Element))
             {
                 notices.Add("pick in " + Name(line) + ": it is disabled, nothing happens");
@@ -1000,7 +1023,7 @@ namespace LorbeTra.Device
                     picker.SelectedIndex = index;
                     return;
                 case TimePicker time:
-                    // The picker's dialog focuses it, and closing it with the time set unfocuses it.
+                    // The time dialog opens, takes the time and closes.
                     Focus(time);
                     time.Time = TimeSpan.ParseExact(value, @"h\:mm", CultureInfo.InvariantCulture);
                     Unfocus();
