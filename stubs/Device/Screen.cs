@@ -7,8 +7,8 @@
 // their list as "item N" with their elements below. The notices that came up since the last step (toasts, what the
 // app opened, crashes) follow, each after "* ".
 //
-// Input, one action a line (TARGET is an element's name, else its text (an image's is "image FILE"), else part of its
-// text, else its image's file, else its kind; a trailing " #N" takes the Nth match):
+// Input, one action a line (TARGET is an element's name, else its text (an image's is "image FILE"), else its image's
+// file, else part of its text, else its kind; a trailing " #N" takes the Nth match):
 //   tap TARGET            Button, ImageButton, a tap gesture or touch effect (the nearest one above TARGET),
 //                         CheckBox/Switch (toggles), RadioButton, Entry (focuses), a tab or toolbar item, a list item,
 //                         a link of the page in a web view (its text and links show under the view)
@@ -825,8 +825,8 @@ namespace LorbeTra.Device
             {
                 lines.Where(l => l.Id == target).ToList(),
                 lines.Where(l => l.Words.Any(w => string.Equals(w?.Trim(), target, StringComparison.OrdinalIgnoreCase))).ToList(),
-                lines.Where(l => l.Words.Any(w => w != null && w.IndexOf(target, StringComparison.OrdinalIgnoreCase) >= 0)).ToList(),
                 lines.Where(l => l.Image == "image " + target).ToList(),
+                lines.Where(l => l.Words.Any(w => w != null && w.IndexOf(target, StringComparison.OrdinalIgnoreCase) >= 0)).ToList(),
                 lines.Where(l => l.Element?.GetType().Name == target).ToList(),
             };
             var found = tiers.FirstOrDefault(t => t.Count > 0);

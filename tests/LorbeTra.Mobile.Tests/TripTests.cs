@@ -157,10 +157,11 @@ namespace LorbeTra.Mobile.Tests
             await using var phone = await SignedIn(api);
 
             phone.Do("tap TripsLayout", "pick WXY 9001");
-            string apps = phone.Do("tap Car park 9001, Kuala Lumpur");
+            // The address under the map's pin (#1 is the pin).
+            string apps = phone.Do("tap Car park 9001, Kuala Lumpur #2");
             Assert.Contains("== popup ListPopupPage", apps);
             Assert.Contains("* opened: browser https://waze.com/ul?q=Car park 9001, Kuala Lumpur&navigate=yes", phone.Do("tap Waze"));
-            Assert.Contains("* opened: browser https://maps.google.com/?daddr=Car park 9001, Kuala Lumpur", phone.Do("tap Car park 9001, Kuala Lumpur", "tap Google Map"));
+            Assert.Contains("* opened: browser https://maps.google.com/?daddr=Car park 9001, Kuala Lumpur", phone.Do("tap Car park 9001, Kuala Lumpur #2", "tap Google Map"));
 
             // Closing the scanner sends nothing.
             string cancelled = phone.Do("tap Scan qr code", "grant", "tap ScanCancel");
@@ -311,6 +312,12 @@ namespace LorbeTra.Mobile.Tests
             Assert.True(rental.IsRenterReviewed);
             Assert.Equal(3, rental.RequestStatus);
             Assert.Contains("Label \"Completed\"", Backend.Section(phone.Do("back", "tap History"), "CompletedLV", null));
+
+            // The review stands among the car's reviews (an approved listing has its cover photo).
+            api.State.Cars.Single().Photos.Add(new CarPhoto { Type = 12, Url = api.Address + "files/cover.jpg" });
+            string car = phone.Do("back", "tap Perodua Myvi 9001 2021");
+            Assert.Contains("== page CarDetailsPage", car);
+            Assert.Contains("Label \"Ratings reviews\"\n- Label \"User 60123456789\"\n- Label \"4.0\"\n- Label \"Clean car, easy pickup\"\n", car);
         }
 
         [Fact]
