@@ -56,7 +56,13 @@ namespace LorbeTra.Mobile.Tests
         /// <summary>Signs the user in through the Login page of a phone at the onboarding page and returns the dashboard.</summary>
         public static string SignIn(this DeviceHost phone, User user)
         {
-            return phone.Do("location 3.1390 101.6869", "tap Login", "type PhoneNumberField = " + user.Username.Substring(2), "type PasswordField = " + Password, "tap Next", "grant");
+            string screen = phone.Do("location 3.1390 101.6869", "tap Login", "type PhoneNumberField = " + user.Username.Substring(2), "type PasswordField = " + Password, "tap Next");
+            // The dashboard asks for the location a moment after it shows.
+            for (int i = 0; i < 10 && !screen.StartsWith("== permission"); i++)
+            {
+                screen = phone.Do("wait 300");
+            }
+            return phone.Do("grant");
         }
 
         public static User Registered(ApiServer api, string phone)

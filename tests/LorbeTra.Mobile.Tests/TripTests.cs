@@ -369,6 +369,29 @@ namespace LorbeTra.Mobile.Tests
         }
 
         [Fact]
+        public async Task TooLittleFreeCreditLeadsToTheTopUpAndAnEndedRentalCannotBeExtended()
+        {
+            var rental = Accepted(api, 1, 10);
+            EndingIn(rental, 180);
+            var end = rental.EndTime;
+            // 100 of credit, all of it held for the accepted booking.
+            api.State.Users[Me].Credit = 100;
+            await using var phone = await SignedIn(api);
+
+            phone.Do("tap TripsLayout", "pick WXY 9001", "tap Extend rental period");
+            Assert.Contains("Label \"Not enough pocket money\"", phone.Do("pick 30 mins", "tap Pocket"));
+            Assert.Contains("Insufficient lorbetra credit", phone.Do("tap Confirm"));
+            Assert.Contains("== page TopupPage", phone.Do("tap OK"));
+            Assert.Empty(api.State.Extensions);
+            Assert.Equal(end, rental.EndTime);
+            Assert.Equal(100, api.State.Users[Me].Credit);
+
+            rental.EndTime = DateTime.UtcNow.AddMinutes(-5);
+            // Back on the extension page, it checks the rental again.
+            Assert.Contains("This booking cannot be extended", phone.Do("back"));
+        }
+
+        [Fact]
         public async Task APastTripShowsItsJourneyAndCanStillBeRated()
         {
             var rental = Accepted(api, 1, 15);
