@@ -284,7 +284,6 @@ namespace LorbeTra.Device
             public Element Element;
             public int Depth;
             public string Id;
-            public string Image;
             public string Shown;
             public List<string> Words = new List<string>();
             public Action Tap;
@@ -710,7 +709,7 @@ namespace LorbeTra.Device
             {
                 return null;
             }
-            var line = new Line { Element = element, Depth = depth, Id = id, Image = image };
+            var line = new Line { Element = element, Depth = depth, Id = id };
             line.Shown = (id ?? "-") + " " + kind + (text == null ? "" : " \"" + text.Replace("\r", "").Replace("\n", "\\n") + "\"") + extra
                 + (tappable ? " [tap]" : "") + (IsEnabled(element) ? "" : " (disabled)");
             if (!string.IsNullOrEmpty(text))
@@ -825,7 +824,7 @@ namespace LorbeTra.Device
             {
                 lines.Where(l => l.Id == target).ToList(),
                 lines.Where(l => l.Words.Any(w => string.Equals(w?.Trim(), target, StringComparison.OrdinalIgnoreCase))).ToList(),
-                lines.Where(l => l.Image == "image " + target).ToList(),
+                lines.Where(l => l.Words.Contains("image " + target)).ToList(),
                 lines.Where(l => l.Words.Any(w => w != null && w.IndexOf(target, StringComparison.OrdinalIgnoreCase) >= 0)).ToList(),
                 lines.Where(l => l.Element?.GetType().Name == target).ToList(),
             };

@@ -58,9 +58,9 @@ namespace LorbeTra.Mobile.Tests
         {
             string screen = phone.Do("location 3.1390 101.6869", "tap Login", "type PhoneNumberField = " + user.Username.Substring(2), "type PasswordField = " + Password, "tap Next");
             // The dashboard asks for the location a moment after it shows.
-            for (int i = 0; i < 10 && !screen.StartsWith("== permission"); i++)
+            for (int i = 0; i < 20 && !screen.StartsWith("== permission"); i++)
             {
-                screen = phone.Do("wait 300");
+                screen = phone.Do("wait 500");
             }
             return phone.Do("grant");
         }

@@ -59,8 +59,7 @@ namespace LorbeTra.Mobile.Tests
         static async Task<DeviceHost> SignedInAsync(ApiServer api, User user)
         {
             var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
-            Assert.Contains("== page HomePage", phone.Do("location 3.1390 101.6869", "tap Login", "type PhoneNumberField = " + user.Username.Substring(2),
-                "type PasswordField = " + Backend.Password, "tap Next", "wait", "grant"));
+            Assert.Contains("== page HomePage", phone.SignIn(user));
             return phone;
         }
 

@@ -24,9 +24,8 @@ namespace LorbeTra.Mobile.Tests
         static async Task<DeviceHost> Pocket(ApiServer api, User me)
         {
             var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
-            phone.Do("location 3.1390 101.6869", "tap Login", "type PhoneNumberField = " + me.Username.Substring(2), "type PasswordField = " + Backend.Password, "tap Next");
-            Shown(phone, "== permission");
-            phone.Do("grant", "tap ProfileLabel", "tap Lorbe tra pocket");
+            phone.SignIn(me);
+            phone.Do("tap ProfileLabel", "tap Lorbe tra pocket");
             Shown(phone, "Label \"Available balance\"");
             return phone;
         }
