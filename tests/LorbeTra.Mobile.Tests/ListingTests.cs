@@ -104,6 +104,7 @@ namespace LorbeTra.Mobile.Tests
         public async Task ANewCarIsListedStepByStepAndEndsOnThePendingApprovalPage()
         {
             var me = Verified(api, "60123456789");
+            me.Documents.Remove(7); // approved without the optional selfie: no profile picture
             await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
             phone.SignIn(me);
             phone.Do("tap SwitchCircle");

@@ -291,7 +291,11 @@ namespace LorbeTra.Mobile.Tests
             Assert.Contains("== page MoreReviewPage", all);
             Assert.Contains("VoucherLV CollectionView (3 items)", all);
             Assert.Contains("Label \"Great car\"", all);
-            Assert.Contains("== page MoreFeaturesPage", phone.Do("back", "tap View all features"));
+            string features = phone.Do("back", "tap View all features");
+            Assert.Contains("== page MoreFeaturesPage", features);
+            Assert.Contains("VoucherLV CollectionView (2 items)", features);
+            Assert.Contains("Label \"Bluetooth\"", features);
+            Assert.Contains("Label \"Child Seat\"", features);
         }
 
         [Fact]

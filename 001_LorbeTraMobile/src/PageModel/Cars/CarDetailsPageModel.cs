@@ -687,7 +687,7 @@ namespace LorbeTra.Mobile.PageModel.Cars
             }
             IsPressEnabled = false;
 
-            await CoreMethods.PushPageModel<MoreFeaturesPageModel>();
+            await CoreMethods.PushPageModel<MoreFeaturesPageModel>(CarFeatures);
 
             IsPressEnabled = true;
         }

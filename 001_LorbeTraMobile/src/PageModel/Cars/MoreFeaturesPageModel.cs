@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms.Internals;
@@ -10,7 +12,7 @@ using Xamarin.Forms;
 namespace LorbeTra.Mobile.PageModel.Cars
 {
     /// <summary>
-    /// Shows a fixed list of car features; nothing is fetched.
+    /// Shows the car's features handed over in Init; nothing is fetched.
     /// </summary>
     public class MoreFeaturesPageModel : BasePageModel
     {
@@ -55,10 +57,19 @@ namespace LorbeTra.Mobile.PageModel.Cars
 		}
 
 		private ObservableCollection<FeaturesViewModel> reviews = new ObservableCollection<FeaturesViewModel>();
+		private IEnumerable<FeaturesViewModel> carFeatures = new List<FeaturesViewModel>();
 
 		public MoreFeaturesPageModel()
         {
 			LoadFeaturesListCommand = new Command(async () => await LoadFeaturesListAsync());
+		}
+
+		public override void Init(object initData)
+		{
+			base.Init(initData);
+
+			if (initData is IEnumerable<FeaturesViewModel> list)
+				carFeatures = list.ToList();
 		}
 
 		protected override void ViewIsAppearing(object sender, EventArgs e)
@@ -80,23 +91,8 @@ namespace LorbeTra.Mobile.PageModel.Cars
 			IsRefreshing = true;
 			Features.Clear();
 
-			Features.Add(new FeaturesViewModel
-			{
-				Name = "Bluetooth",
-				ImageUrl = "ic_bluetooth"
-			});
-
-			Features.Add(new FeaturesViewModel
-			{
-				Name = "GPS",
-				ImageUrl = "ic_gps"
-			});
-
-			Features.Add(new FeaturesViewModel
-			{
-				Name = "USB Charger",
-				ImageUrl = "ic_usb"
-			});
+			foreach (var feature in carFeatures)
+				Features.Add(feature);
 
 			IsRefreshing = false;
 		}

@@ -1764,15 +1764,15 @@ namespace LorbeTra.Mobile.PageModel.General
         }
 
         /// <summary>
-        /// IsProfileVerified is updated only when the profile has a photo URL. Without one, the
-        /// flag keeps its previous value, which is false initially, and that blocks adding a car.
+        /// IsProfileVerified follows the profile's IsVerified, with or without a photo URL; the
+        /// picture is updated only when the profile has one.
         /// </summary>
         public async Task UpdateProfilePictureAsync()
         {
             var result = await _authService.GetUserProfile();
+            IsProfileVerified = result?.IsVerified ?? false;
             if (!string.IsNullOrEmpty(result?.PhotoUrl))
             {
-                IsProfileVerified = result.IsVerified;
                 ProfilePictureUrl = result.PhotoUrl;
             }
         }
