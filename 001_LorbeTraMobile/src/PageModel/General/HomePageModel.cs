@@ -1764,13 +1764,14 @@ namespace LorbeTra.Mobile.PageModel.General
         }
 
         /// <summary>
-        /// IsProfileVerified follows the profile's IsVerified, with or without a photo URL; the
-        /// picture is updated only when the profile has one.
+        /// IsProfileVerified follows the profile's IsVerified, with or without a photo URL (a failed
+        /// fetch keeps the flag); the picture is updated only when the profile has one.
         /// </summary>
         public async Task UpdateProfilePictureAsync()
         {
             var result = await _authService.GetUserProfile();
-            IsProfileVerified = result?.IsVerified ?? false;
+            if (result != null)
+                IsProfileVerified = result.IsVerified;
             if (!string.IsNullOrEmpty(result?.PhotoUrl))
             {
                 ProfilePictureUrl = result.PhotoUrl;
