@@ -232,7 +232,7 @@ namespace LorbeTra.Mobile.Page.Auth
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))
                 return value;
-            return Application.Current.Resources[key];
+            return Xamarin.Forms.Application.Current.Resources[key];
         }
 
         private static string Translate(string key)
