@@ -79,8 +79,10 @@ namespace LorbeTra.Mobile.Tests
             Assert.Contains("Label \"08:00 AM\"", hours);
             Assert.Contains("Label \"08:00 PM\"", hours);
 
-            phone.Do("back");
-            string back = ChooseDates(phone, 2, 3, "10:00", "18:00");
+            // The pickup time stands beside the pickup date, not the drop-off date.
+            string chosen = phone.Do("back", "pick SfCalendar = " + Day(2), "pick SfCalendar = " + Day(3));
+            Assert.Contains("  - Label \"Pickup time\"\n  - Label \"" + DateTime.Today.AddDays(2).ToString("dd MMM") + "\"", chosen);
+            string back = phone.Do("pick TimePicker = 10:00", "pick TimePicker #2 = 18:00", "tap Proceed");
             Assert.Contains("== page CarDetailsPage", back);
             Assert.Contains("Label \"" + DateTime.Today.AddDays(2).ToString("dd MMM yyyy") + " 10:00\"", back);
             Assert.Contains("Label \"Drop-off date set\"", back);

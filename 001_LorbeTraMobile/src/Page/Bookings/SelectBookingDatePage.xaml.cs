@@ -89,9 +89,9 @@ namespace LorbeTra.Mobile.Page.Bookings
             var startTimeFrame = new Frame();
             startTimeFrame.SetBinding(OpacityProperty, nameof(SelectBookingDatePageModel.StartTimeOpacity));
             var startTimeDateLabel = new Label();
-            // This label is bound to DisplayEndDate, so the pickup-time frame shows the end-date
+            // This label is bound to DisplayStartDate, so the pickup-time frame shows the start-date
             // text next to the start time.
-            startTimeDateLabel.SetBinding(Label.TextProperty, nameof(SelectBookingDatePageModel.DisplayEndDate));
+            startTimeDateLabel.SetBinding(Label.TextProperty, nameof(SelectBookingDatePageModel.DisplayStartDate));
             // The tap recognizer sits on the frame, so a tap anywhere in the pickup-time area
             // fires PopPickupTimePicker.
             var pickupTimeTap = new TapGestureRecognizer();
