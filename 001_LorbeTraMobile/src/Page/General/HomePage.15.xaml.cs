@@ -53,7 +53,7 @@ namespace LorbeTra.Mobile.Page.General
             if (tripResponse != null && tripResponse.Data.Count > 0)
             {
                 // Every trip starts with its title shown; the loop below clears it where needed.
-                // The last trip is never visited, so it always keeps its title.
+                // The first trip is never cleared, so it always keeps its title.
                 tripResponse.Data.ForEach(c => { c.ShowTitle = true; });
                 // The list is assigned before the flags are adjusted; the loop changes the same
                 // trip objects afterwards.
@@ -65,9 +65,9 @@ namespace LorbeTra.Mobile.Page.General
                     var previous = tripResponse.Data[i];
                     var next = tripResponse.Data[i + 1];
 
-                    if (!string.Equals(previous.CarOwnerId, next.CarOwnerId))
+                    if (string.Equals(previous.CarOwnerId, next.CarOwnerId))
                     {
-                        tripResponse.Data[i].ShowTitle = false;
+                        tripResponse.Data[i + 1].ShowTitle = false;
                     }
                     else
                     {
