@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using LorbeTra.Mobile.Enum;
 using LorbeTra.Mobile.ViewModel.Announcement;
@@ -155,7 +156,7 @@ namespace LorbeTra.Mobile.PageModel.Announcement
         /// <summary>
         /// Expects "lat,lng". Spaces are stripped first, so " 3.1 , 101.6" becomes "3.1,101.6". Any
         /// other shape, such as three parts or an empty side, opens nothing. double.Parse uses the
-        /// device's current culture.
+        /// invariant culture.
         /// </summary>
         async Task NavigationAsync(string latlng)
         {
@@ -173,8 +174,8 @@ namespace LorbeTra.Mobile.PageModel.Announcement
 
                         if (!string.IsNullOrEmpty(lat) && !string.IsNullOrEmpty(lng))
                         {
-                            var latD = double.Parse(lat);
-                            var lngD = double.Parse(lng);
+                            var latD = double.Parse(lat, CultureInfo.InvariantCulture);
+                            var lngD = double.Parse(lng, CultureInfo.InvariantCulture);
                             var location = new Xamarin.Essentials.Location(latD, lngD);
                             var options = new MapLaunchOptions { NavigationMode = NavigationMode.Default, Name = "" };
 
