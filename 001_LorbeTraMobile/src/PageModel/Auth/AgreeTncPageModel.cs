@@ -217,9 +217,9 @@ namespace LorbeTra.Mobile.PageModel.Auth
                     tabNavigation.RemovePage(rootStackPage.FirstOrDefault(x => x is FirstDocumentPage));
                 }
 
-                if (rootStackPage.Any(x => x is SecondDetailsPage))
+                if (rootStackPage.Any(x => x is SecondDocumentPage))
                 {
-                    tabNavigation.RemovePage(rootStackPage.FirstOrDefault(x => x is SecondDetailsPage));
+                    tabNavigation.RemovePage(rootStackPage.FirstOrDefault(x => x is SecondDocumentPage));
                 }
 
                 if (rootStackPage.Any(x => x is ThirdDocumentPage))
