@@ -301,7 +301,7 @@ namespace LorbeTra.Mobile.PageModel.Auth
                 // State comes from GetUserProfile above, so the profile must load before the
                 // states for the id lookup to find a match; FirstOrDefault yields null when no
                 // state has that exact name.
-                if (!string.IsNullOrEmpty(State)) SelectedStateId = States.FirstOrDefault(x => x.Name == State).Id;
+                if (!string.IsNullOrEmpty(State)) SelectedStateId = States.FirstOrDefault(x => x.Name == State)?.Id ?? 0;
             }
         }
 
