@@ -711,6 +711,12 @@ namespace LorbeTra.Mobile.PageModel.Auth
                 return false;
             }
 
+            if (!int.TryParse(Postcode, out int postcode))
+            {
+                AddressError = AppResources.NumericField;
+                return false;
+            }
+
             return true;
         }
 
