@@ -241,6 +241,7 @@ namespace LorbeTra.Mobile.PageModel.Auth
         /// three minutes.
         /// </summary>
         int iCountdown = 180;//3mins
+        bool isResending;
         public OTPPageModel(IAuthService authService, IPushNotificationService pushNotificationService)
         {
             _authService = authService;
@@ -361,14 +362,23 @@ namespace LorbeTra.Mobile.PageModel.Auth
         /// </summary>
         private async Task ResendOTPAsync()
         {
-            if (iCountdown > 0)
+            if (iCountdown > 0 || isResending)
             {
                 return;
             }
+            isResending = true;
             // The flag is cleared before the await, so no old timer can keep running while the
             // request is in flight.
             ContCountdown = false;                      
-            bool isResendOTPSuccessfully = await _authService.ResendOTP(PhoneNumber);
+            bool isResendOTPSuccessfully;
+            try
+            {
+                isResendOTPSuccessfully = await _authService.ResendOTP(PhoneNumber);
+            }
+            finally
+            {
+                isResending = false;
+            }
             if (isResendOTPSuccessfully)
             {
                 // The counter is reset before the new timer starts, so its first tick shows "02 :
