@@ -170,7 +170,8 @@ namespace LorbeTra.Mobile.Tests
             string code = api.State.LastOtp("60123456789", "ResetPassword");
             Assert.NotNull(code);
 
-            string form = phone.Do("type CodeField = " + code, "tap Verify now");
+            // Next verifies the code as Verify now does.
+            string form = phone.Do("type CodeField = " + code, "tap Next");
             Assert.Contains("PasswordField Entry", form);
             string done = phone.Do("type PasswordField = " + NewPassword, "type ConfirmPasswordField = " + NewPassword, "tap Next");
             Assert.Contains("Password reset successfully", done);

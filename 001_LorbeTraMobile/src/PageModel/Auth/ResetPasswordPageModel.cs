@@ -405,8 +405,8 @@ namespace LorbeTra.Mobile.PageModel.Auth
             if (!ValidToChangePassword())
                 return;
 
-            // When called from NextAsync, the guard is already false, so this returns without
-            // verifying. The code is verified only through VerifyCodeCommand.
+            // When called from NextAsync, the guard is released just before the call, so this
+            // takes it again and verifies the code.
             if (!IsPressEnabled) return;
             IsPressEnabled = false;
 
@@ -453,6 +453,7 @@ namespace LorbeTra.Mobile.PageModel.Auth
 
             if (!IsOTPVerified)
             {
+                IsPressEnabled = true;
                 await VerifyCodeAsync();
             }
             else if (ValidPassword())
