@@ -296,6 +296,10 @@ namespace LorbeTra.Mobile.PageModel.Auth
                     if (updateResult)
                         await CoreMethods.PopPageModel();
                 }
+                else
+                {
+                    await PopupUtils.HideLoadingPopupAsync();
+                }
             }
 
             IsPressEnabled = true;
