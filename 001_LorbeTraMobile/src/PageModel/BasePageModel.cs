@@ -152,9 +152,8 @@ namespace LorbeTra.Mobile.PageModel
         public BasePageModel()
         {
             BackCommand = new Command(async () => await NavigateBackToParentAsync());
-            // Every instance subscribes to the static ConnectivityChanged event and nothing shown
-            // unsubscribes, so each page model created stays referenced by that event and keeps
-            // receiving network changes.
+            // Every instance subscribes to the static ConnectivityChanged event; the subscription is
+            // dropped while the page is off screen and renewed when it appears again.
             Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
         }
 
@@ -166,6 +165,10 @@ namespace LorbeTra.Mobile.PageModel
         protected override async void ViewIsAppearing(object sender, EventArgs e)
         {
             base.ViewIsAppearing(sender, e);
+            Connectivity.ConnectivityChanged -= Connectivity_ConnectivityChanged;
+            Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
+            // A change missed while the page was off screen is picked up here.
+            HasInternetAccess = Connectivity.NetworkAccess == NetworkAccess.Internet;
             if (IsBaseFirstLoad)
             {
                 // PageState is only set here, so a page starts in NoInternet when it first appears
@@ -219,9 +222,8 @@ namespace LorbeTra.Mobile.PageModel
             NetworkAccess access = e.NetworkAccess;
 
             HasInternetAccess = access == NetworkAccess.Internet;
-            // CurrentPage is the page bound to this instance, and every live page model receives
-            // the event, so each listed page model may refresh once per change, whether or not its
-            // page is on screen.
+            // CurrentPage is the page bound to this instance, and every page model whose page is on
+            // screen receives the event, so each listed page model may refresh once per change.
             var page = CurrentPage.BindingContext;
 
             // Only these three page model types refresh on a change; every other page just gets
@@ -261,6 +263,7 @@ namespace LorbeTra.Mobile.PageModel
         protected override void ViewIsDisappearing(object sender, EventArgs e)
         {
             base.ViewIsDisappearing(sender, e);
+            Connectivity.ConnectivityChanged -= Connectivity_ConnectivityChanged;
             // Leaves the notification channel whenever the page goes off screen, so a hidden page
             // does not handle "CheckNotification" messages.
             MessagingCenter.Unsubscribe<PushNotificationService, string>(this, "CheckNotification");
