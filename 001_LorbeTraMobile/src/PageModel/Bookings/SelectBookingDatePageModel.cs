@@ -937,9 +937,9 @@ namespace LorbeTra.Mobile.PageModel.Bookings
                 return;
             }
 
-            // PickupDate is marked Local, so comparing it with UtcNow relies on DateTime
-            // comparison, which ignores Kind and compares raw ticks.
-            if (DateTime.UtcNow >= viewModel.PickupDate)
+            // PickupDate is marked Local, so it is converted to UTC before comparing it with
+            // UtcNow, since DateTime comparison ignores Kind and compares raw ticks.
+            if (DateTime.UtcNow >= viewModel.PickupDate.ToUniversalTime())
             {
                 Utils.ShowAlert("Alert", "Invalid start time, cannot select a past time");
                 IsPressEnabled = true;
