@@ -137,9 +137,8 @@ namespace LorbeTra.Mobile.PageModel.CarAvailability
                 {
                     // Runs only on the first appearance, after States is loaded, so an edited
                     // address gets its state id from its StateName. If that name is missing from
-                    // the list, FirstOrDefault returns null and .Id throws inside an async void
-                    // method.
-                    SelectedStateId = States.FirstOrDefault(x => x.Name == State).Id;
+                    // the list, the id stays 0 and IsValidate asks for the state.
+                    SelectedStateId = States.FirstOrDefault(x => x.Name == State)?.Id ?? 0;
                 }
             }
         }
@@ -206,11 +205,11 @@ namespace LorbeTra.Mobile.PageModel.CarAvailability
                     if (response == default(int))
                         return;
                     
-                    // On update the stored default follows the checkbox in both directions, so
-                    // unticking it removes any saved default.
+                    // On update the stored default follows the checkbox, and unticking it removes
+                    // the saved default only when this address was the default one.
                     if (IsDefault)
                         await _securityTokenDataStore.SaveCarOwnerDefaultAddress(response);
-                    else
+                    else if (Address.IsDefaultAddress)
                         await _securityTokenDataStore.DeleteDefaultAddressAsync();
                 }
                 else
@@ -241,8 +240,10 @@ namespace LorbeTra.Mobile.PageModel.CarAvailability
 
                     var response = await _carOwnerService.AddCarOwnerLocation(loc);
                     // On add the default is only saved when the service returns a positive id; an
-                    // existing stored default is never cleared here, and the page closes even when
+                    // existing stored default is never cleared here, and the page stays open when
                     // the add returned 0.
+                    if (response == default(int))
+                        return;
                     if (IsDefault && response > 0)
                         await _securityTokenDataStore.SaveCarOwnerDefaultAddress(response);
                 }
