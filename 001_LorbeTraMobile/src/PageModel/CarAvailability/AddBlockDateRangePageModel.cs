@@ -801,10 +801,10 @@ namespace LorbeTra.Mobile.PageModel.CarAvailability
 
             await PopupUtils.ShowLoadingPopupAsync("Loading...");
 
-            // Execute does not wait for the async command bodies, so the loading popup can hide
-            // before the blocked days and default address have arrived.
-            GetNotAvailableDateCommand.Execute(null);
-            GetDefaultAddressCommand.Execute(null);
+            // Both loads are awaited, so the loading popup stays up until the blocked days and
+            // default address have arrived.
+            await GetNotAvailableDateAsync();
+            await GetDefaultAddressAsync();
 
             await PopupUtils.HideLoadingPopupAsync();
 
