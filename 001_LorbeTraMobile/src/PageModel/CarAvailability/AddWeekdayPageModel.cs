@@ -189,7 +189,8 @@ namespace LorbeTra.Mobile.PageModel.CarAvailability
         }
 
         /// <summary>
-        /// Changed only by CheckCanProceed, which runs when a weekday or an address changes.
+        /// Changed only by CheckCanProceed, which runs when a weekday, an address, whole day or
+        /// recurrence changes.
         /// </summary>
         private bool isProceedEnabled = false;
 
@@ -381,6 +382,8 @@ namespace LorbeTra.Mobile.PageModel.CarAvailability
             // FirstOrDefault gives null if the stored default is no longer among the owner's
             // locations.
             var address = (await _carOwnerService.GetCarOwnerLocation()).Where(x => x.Id == defaultAddress).FirstOrDefault();
+            if (address == null)
+                return;
             SelectedAddress = address.Address;
             AddressId = address.Id;
         }
@@ -410,6 +413,7 @@ namespace LorbeTra.Mobile.PageModel.CarAvailability
             {
                 ActiveWholeDay = false;
             }
+            CheckCanProceed();
         }
 
         private void CheckActive()
@@ -419,6 +423,7 @@ namespace LorbeTra.Mobile.PageModel.CarAvailability
             {
                 IsRecurrence = false;
             }
+            CheckCanProceed();
         }
 
         /// <summary>
