@@ -193,6 +193,8 @@ namespace LorbeTra.Mobile.Tests
             string auto = phone.Do("tap Filters", "tap RushOnlySwitch", "tap Manual", "tap Auto");
             Assert.Contains("CheckBox [x] (disabled)\n- Button \"Auto\"\n- CheckBox [ ] (disabled)\n- Button \"Manual\"", auto);
             Assert.Equal("Perodua Myvi 2021", Cars(phone.Do("tap Show cars")));
+            // Reopened, the filter keeps an instant-only choice too.
+            Assert.Contains("InstantOnlySwitch Switch on", phone.Do("tap Filters", "tap InstantOnlySwitch", "tap Show cars", "tap Filters"));
         }
 
         [Fact]

@@ -382,8 +382,9 @@ namespace LorbeTra.Mobile.PageModel.Cars
                     this.IsAuto = viewModel.FilterCarViewModel.IsAuto;
                     this.NewOnly = viewModel.FilterCarViewModel.NewOnly;
                     this.RushOnly = viewModel.FilterCarViewModel.RushOnly;
-                    // InstantOnly, LorbetraPlusOnly and LongTermBookingOnly are not restored here,
-                    // so they reopen as false even when the previous filter had them set.
+                    this.InstantOnly = viewModel.FilterCarViewModel.InstantOnly;
+                    this.LorbetraPlusOnly = viewModel.FilterCarViewModel.LorbetraPlusOnly;
+                    this.LongTermBookingOnly = viewModel.FilterCarViewModel.LongTermBookingOnly;
                     this.PerHourOnly = viewModel.FilterCarViewModel.PerHourOnly;
                     this.PerDayOnly = viewModel.FilterCarViewModel.PerDayOnly;
                     // This assigns the caller's collection itself, not a copy, so toggling or
@@ -553,9 +554,9 @@ namespace LorbeTra.Mobile.PageModel.Cars
             LongTermBookingOnly = false;
 
             MinPrice = 0;
-            // The price ceiling after a reset is 100, while a fresh page without a previous filter
-            // starts at 500, so a reset and a first open give different ranges.
-            MaxPrice = 100;
+            // The price ceiling after a reset is 500, the same as a fresh page without a previous
+            // filter.
+            MaxPrice = 500;
             SelectedBrand = null;
             IsPressEnabled = true;
         }
