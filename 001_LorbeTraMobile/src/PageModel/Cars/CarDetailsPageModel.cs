@@ -507,7 +507,7 @@ namespace LorbeTra.Mobile.PageModel.Cars
                 CarImageViewModel coverPhoto = new CarImageViewModel
                 {
                     ImageUrl = carDetailDTO.Photos.FirstOrDefault(x => x.CarPhotoType == CarPhotoType.CoverPhoto)?.Url,
-                    Type = carDetailDTO.Photos.FirstOrDefault(x => x.CarPhotoType == CarPhotoType.CoverPhoto).CarPhotoType
+                    Type = CarPhotoType.CoverPhoto
                 };
 
                 var photoUrlList = new List<CarImageViewModel>();
@@ -562,7 +562,7 @@ namespace LorbeTra.Mobile.PageModel.Cars
                 if (Car.ImageUrlList != null)
                 {
                     Car.ImageCount = Car.ImageUrlList.Count();
-                    Car.FirstImageUrl = Car.ImageUrlList.FirstOrDefault(x => x.Type == CarPhotoType.CoverPhoto).ImageUrl;
+                    Car.FirstImageUrl = Car.ImageUrlList.FirstOrDefault(x => x.Type == CarPhotoType.CoverPhoto)?.ImageUrl;
                     if (photoUrlList.Count > 0)
                     {
                         CarImagesUrlList = new ObservableCollection<CarImageViewModel>(photoUrlList);
