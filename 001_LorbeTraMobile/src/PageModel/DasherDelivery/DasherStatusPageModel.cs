@@ -513,8 +513,8 @@ namespace LorbeTra.Mobile.PageModel.DasherDelivery
             dto.CarRentalRequestId = Rental.CarRentalRequestId;
             var rentalStatus = await _pickupReturnService.GetCurrentRentalStatus(dto);
 
-            // Only this branch tests the value just returned by the service. The branches below
-            // test Rental.RentalStatus.
+            // Every branch tests the value just returned by the service, not the status stored on
+            // Rental.
             if (rentalStatus == RentalStatus.New)
             {
                 DasherStatusTitle = AppResources.FindingRunner;
@@ -523,14 +523,14 @@ namespace LorbeTra.Mobile.PageModel.DasherDelivery
                 // IsAnimationShow is set only here and is never cleared by the later branches.
                 IsAnimationShow = true;
             }
-            else if (Rental.RentalStatus == RentalStatus.DasherFound)
+            else if (rentalStatus == RentalStatus.DasherFound)
             {
                 DasherStatusTitle = AppResources.RunnerFound;
                 DasherStatusImage = "ic_runner_found";
                 IsDasherFound = true;
             }
 
-            else if (Rental.RentalStatus == RentalStatus.DasherDepartedToHost)
+            else if (rentalStatus == RentalStatus.DasherDepartedToHost)
             {
                 DasherStatusTitle = AppResources.RunnerIsComing;
                 // The description depends on CalculateDeliverETA, which returns string.Empty.
@@ -540,7 +540,7 @@ namespace LorbeTra.Mobile.PageModel.DasherDelivery
                 IsDasherFound = true;
                 IsArrivedButtonShow = true;
             }
-            else if (Rental.RentalStatus == RentalStatus.DasherDepartedToGuest)
+            else if (rentalStatus == RentalStatus.DasherDepartedToGuest)
             {            
                 DasherStatusTitle = AppResources.RunnerGoingPickupCar;
                 DasherStatusDesc = await CalculateDeliverETA();
@@ -549,14 +549,14 @@ namespace LorbeTra.Mobile.PageModel.DasherDelivery
                 IsDasherFound = true;
                 IsArrivedButtonShow = true;
             }
-            else if (Rental.RentalStatus == RentalStatus.DasherStartDelivering)
+            else if (rentalStatus == RentalStatus.DasherStartDelivering)
             {
                 DasherStatusTitle = AppResources.RunnerDeliveringCar;
                 DasherStatusImage = "ic_delivering_car";
 
                 IsDasherFound = true;
             }
-            else if (Rental.RentalStatus == RentalStatus.GuestDropOffQRScanned || Rental.RentalStatus == RentalStatus.GuestUploadedDropOffPhoto)
+            else if (rentalStatus == RentalStatus.GuestDropOffQRScanned || rentalStatus == RentalStatus.GuestUploadedDropOffPhoto)
             {
                 DasherStatusTitle = AppResources.RunnerCollectedCar;
                 // The description depends on CalculateReturnETA, which returns string.Empty.
@@ -566,13 +566,13 @@ namespace LorbeTra.Mobile.PageModel.DasherDelivery
                 IsDasherFound = true;
                 IsArrivedButtonShow = true;
             }
-            else if (Rental.RentalStatus == RentalStatus.NoDasher)
+            else if (rentalStatus == RentalStatus.NoDasher)
             {
                 // No description is set here, so DasherStatusDesc keeps any earlier value.
                 DasherStatusTitle = AppResources.ThereIsCurrentlyNoRunner;
                 DasherStatusImage = "ic_find_runner";
             }
-            else if (Rental.RentalStatus == RentalStatus.HostUploadedDropOffPhoto)
+            else if (rentalStatus == RentalStatus.HostUploadedDropOffPhoto)
             {
                 DasherStatusTitle = AppResources.RunnerDeliveringCar;
                 DasherStatusImage = "ic_delivering_car";
