@@ -136,7 +136,7 @@ namespace LorbeTra.Mobile.Tests
             string contact = phone.Do("back", "tap Contact us");
             Assert.Contains("== page ContactUsPage", contact);
             Assert.Contains("* opened: launcher mailto:help@carshare.example", phone.Do("tap Email us"));
-            Assert.Contains("* opened: launcher tel:+1700000000", phone.Do("tap Call us"));
+            Assert.Contains("* opened: launcher tel:1700000000", phone.Do("tap Call us"));
             Assert.Contains("* opened: browser https://wa.me/60100000000", phone.Do("tap Whats app us"));
 
             // A rental's page reaches the help centre's chat.

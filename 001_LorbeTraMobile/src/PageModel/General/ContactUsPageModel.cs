@@ -153,15 +153,14 @@ namespace LorbeTra.Mobile.PageModel.General
         {
             try
             {
-                // As on the pickup screens, Android dials with a leading plus added to the stored
-                // number and iOS uses it as stored.
+                // Both Android and iOS dial the number as stored.
                 if (Device.RuntimePlatform.Equals(Device.iOS))
                 {
                     await Launcher.OpenAsync($"tel:{PhoneNumber}");
                 }
                 else
                 {
-                    await Launcher.OpenAsync($"tel:+{PhoneNumber}");
+                    await Launcher.OpenAsync($"tel:{PhoneNumber}");
                 }
             }
             catch (Exception ex)
