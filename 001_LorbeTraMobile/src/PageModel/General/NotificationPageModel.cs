@@ -112,6 +112,7 @@ namespace LorbeTra.Mobile.PageModel.General
                 // When offline, the loading flag is cleared and the user is shown the connectivity
                 // issue instead of a fetch.
                 IsLoading = false;
+                IsRefreshing = false;
                 ShowInternetIssue();
             }
         }
