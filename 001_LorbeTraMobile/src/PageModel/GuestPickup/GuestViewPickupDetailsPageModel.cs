@@ -210,12 +210,12 @@ namespace LorbeTra.Mobile.PageModel.GuestPickup
             if (!await Utilities.PermissionUtils.IsCameraPermissionGranted())
                 return;
 
-            // This guard is checked but never cleared before the scan, so it does not block a
-            // second tap while scanning.
+            // This guard is cleared before the scan, so a second tap while scanning is ignored.
             if (!IsPressEnabled)
             {
                 return;
             }
+            IsPressEnabled = false;
 
             var scanner = new MobileBarcodeScanner();
             var result = await scanner.Scan();
