@@ -314,11 +314,14 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
         }
         void GetSelectedFeatures()
         {
-            // Each name must match a loaded feature's Name exactly. An unmatched name leaves
-            // feature null, and setting IsSelected on it throws.
+            // Each name must match a loaded feature's Name exactly. An unmatched name is skipped.
             foreach (var name in _dto.CarSpecNames)
             {
                 var feature = _availableFeatures.Where(x => x.Name == name).FirstOrDefault();
+                if (feature == null)
+                {
+                    continue;
+                }
                 feature.IsSelected = true;
                 SelectedFeatures.Add(feature);
             }
