@@ -221,6 +221,7 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
             else
             {
                 IsLoading = false;
+                IsRefreshing = false;
                 ShowInternetIssue();
             }
         }
