@@ -537,7 +537,15 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
                 return true;
             }
 
-            if (CarVm.DocumentUrlList.FirstOrDefault(x => x.CarDocumentType == type) != null)
+            MediaFile media = type switch
+            {
+                CarDocumentType.CarGrant => _carGrantMedia,
+                CarDocumentType.RoadTax => _roadTaxMedia,
+                CarDocumentType.Insurance => _insuranceNoteMedia,
+                _ => null
+            };
+
+            if (media == null && CarVm.DocumentUrlList?.FirstOrDefault(x => x.CarDocumentType == type) != null)
             {
                 return false;
             }
@@ -607,7 +615,7 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
 
             if (IsUpdateMode)
             {
-                if (CarVm.ImageUrlList is not null && CarVm.ImageUrlList.Count < 15)
+                if (CarVm.ImageUrlList is null || CarVm.ImageUrlList.Count < 15)
                 {
                     await CoreMethods.PushPageModel<OwnerUploadDocument2PageModel>(CarVm, false, true);
                 }
