@@ -1094,9 +1094,9 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
 
         /// <summary>
         /// Decides whether a photo type may be uploaded. With no car view model (a new car) every
-        /// type qualifies. When editing, only types with no stored entry in CarVm.ImageUrlList
-        /// qualify. So a stored photo that was cleared and retaken is not sent again by
-        /// NextPageAsync.
+        /// type qualifies. When editing, types with a stored entry in CarVm.ImageUrlList qualify
+        /// too, so a stored photo that was cleared and retaken is sent by NextPageAsync. Only a
+        /// newly picked MediaFile is ever sent.
         /// </summary>
         private bool CheckShouldUpdate(CarPhotoType type)
         {
@@ -1113,7 +1113,7 @@ namespace LorbeTra.Mobile.PageModel.OwnerCars
                 return true;
             }
 
-            return false;
+            return true;
         }
 
         /// <summary>
