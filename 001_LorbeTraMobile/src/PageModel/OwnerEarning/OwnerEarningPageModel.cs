@@ -81,48 +81,58 @@ namespace LorbeTra.Mobile.PageModel.OwnerEarning
 
             ObservableCollection<OwnerTransactionViewModel> trans = new ObservableCollection<OwnerTransactionViewModel>();
 
-            var res = await _carOwnerService.GetCarOwnerwalletTransactions();
-
-            // The balance is rounded before display and is passed to the cash-out page in this
-            // rounded form.
-            WalletCredit = Utils.RoundingPriceAmount(res.AvailableBalance);
-
-            // The balance is marked ready before the list is built, so it can show while rows are
-            // still being mapped.
-            EarningState = State.None;
-
-            foreach (var item in res.WalletTransactions)
+            try
             {
-                trans.Add(new OwnerTransactionViewModel()
+                var res = await _carOwnerService.GetCarOwnerwalletTransactions();
+
+                // The balance is rounded before display and is passed to the cash-out page in this
+                // rounded form.
+                WalletCredit = Utils.RoundingPriceAmount(res.AvailableBalance);
+
+                // The balance is marked ready before the list is built, so it can show while rows are
+                // still being mapped.
+                EarningState = State.None;
+
+                foreach (var item in res.WalletTransactions)
                 {
-                    Id = item.Id,
-                    WithdrawalRequestId = item.WithdrawalRequestId,
-                    CarOwnerWalletTransactionType = item.CarOwnerWalletTransactionType,
-                    Credit = Utils.RoundingPriceAmount(item.Credit),
-                    Debit = Utils.RoundingPriceAmount(item.Debit),
-                    TransactionDateTime = item.TransactAt,
-                    Status = item.TransactionStatus,
+                    trans.Add(new OwnerTransactionViewModel()
+                    {
+                        Id = item.Id,
+                        WithdrawalRequestId = item.WithdrawalRequestId,
+                        CarOwnerWalletTransactionType = item.CarOwnerWalletTransactionType,
+                        Credit = Utils.RoundingPriceAmount(item.Credit),
+                        Debit = Utils.RoundingPriceAmount(item.Debit),
+                        TransactionDateTime = item.TransactAt,
+                        Status = item.TransactionStatus,
 
-                });
+                    });
+                }
+
+                // The whole collection is replaced rather than filled item by item, which raises one
+                // property change instead of one per row.
+                Transactions = new ObservableCollection<OwnerTransactionViewModel>(trans);
+
+                // An empty result sets Empty so the view can show its no-transactions state.
+                if(Transactions !=null&&Transactions.Count>0)
+                {
+                    TransactionState = State.None;
+                }
+                else
+                {
+                    TransactionState = State.Empty;
+                }
             }
-
-            // The whole collection is replaced rather than filled item by item, which raises one
-            // property change instead of one per row.
-            Transactions = new ObservableCollection<OwnerTransactionViewModel>(trans);
-
-            // An empty result sets Empty so the view can show its no-transactions state.
-            if(Transactions !=null&&Transactions.Count>0)
+            catch (System.Exception)
             {
-                TransactionState = State.None;
-            }
-            else
-            {
+                // A failed request leaves the balance as it was and shows the empty list state.
+                EarningState = State.None;
                 TransactionState = State.Empty;
             }
-
-            // IsRefreshing is cleared only on success. An exception from the service leaves it
-            // true.
-            IsRefreshing = false;
+            finally
+            {
+                // IsRefreshing is cleared whether the request succeeds or fails.
+                IsRefreshing = false;
+            }
         }
         private async Task SelectTransactionAsync()
         {
