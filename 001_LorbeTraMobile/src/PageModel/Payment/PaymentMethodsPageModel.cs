@@ -312,51 +312,60 @@ namespace LorbeTra.Mobile.PageModel.Payment
             Payments.Clear();
 
             PaymentState = State.Loading;
-            var outstandingPayments = await _paymentService.GetOutstandingList();
-
-            var payments = new System.Collections.Generic.List<OutstandingPaymentViewModel>();
-            foreach (var payment in outstandingPayments)
+            try
             {
-                var paymentViewModel = new OutstandingPaymentViewModel
+                var outstandingPayments = await _paymentService.GetOutstandingList();
+
+                var payments = new System.Collections.Generic.List<OutstandingPaymentViewModel>();
+                foreach (var payment in outstandingPayments)
                 {
-                    Amount = Utils.RoundingPriceAmount(payment.Amount),
-                    Desc = payment.Description,
-                    CreatedAt = payment.CreatedAt,
-                    CarRentalRequestId = payment.CarRentalRequestId,
-                    PhotoUrl = payment.PhotoUrl,
-                    CarPhotoUrl = payment.CarPhotoUrl,
-                    CarDisplayName = payment.CarDisplayName,
-                    CarPlateNumber= payment.CarPlateNumber,
-                    RentalStartTime = payment.RentalStartTime,
-                    RentalEndTime = payment.RentalEndTime,
-                    CarOwnerName = payment.CarOwnerName,
-                    CarOwnerPhotoUrl = string.IsNullOrEmpty(payment.CarOwnerPhotoUrl) ? "ic_round_profile" : payment.CarOwnerPhotoUrl,
-                    ReturnMethod = payment.ReturnMethod,
-                    PickupMethod = payment.PickupMethod,
-                    CollectRemarks = payment.CollectRemarks ?? "-",
-                    ReturnRemarks = payment.ReturnRemarks ?? "-",
-                    HostCollectRemarks = payment.HostCollectRemarks ?? "-",
-                    HostReturnRemarks = payment.HostReturnRemarks ?? "-",
-                    CarDeliveryAddress = payment.CarDeliveryAddress?.FullAddress ?? "-",
-                    CarReturnAddress = payment.CarReturnAddress?.FullAddress ?? "-",
-                };
-                payments.Add(paymentViewModel);
+                    var paymentViewModel = new OutstandingPaymentViewModel
+                    {
+                        Amount = Utils.RoundingPriceAmount(payment.Amount),
+                        Desc = payment.Description,
+                        CreatedAt = payment.CreatedAt,
+                        CarRentalRequestId = payment.CarRentalRequestId,
+                        PhotoUrl = payment.PhotoUrl,
+                        CarPhotoUrl = payment.CarPhotoUrl,
+                        CarDisplayName = payment.CarDisplayName,
+                        CarPlateNumber= payment.CarPlateNumber,
+                        RentalStartTime = payment.RentalStartTime,
+                        RentalEndTime = payment.RentalEndTime,
+                        CarOwnerName = payment.CarOwnerName,
+                        CarOwnerPhotoUrl = string.IsNullOrEmpty(payment.CarOwnerPhotoUrl) ? "ic_round_profile" : payment.CarOwnerPhotoUrl,
+                        ReturnMethod = payment.ReturnMethod,
+                        PickupMethod = payment.PickupMethod,
+                        CollectRemarks = payment.CollectRemarks ?? "-",
+                        ReturnRemarks = payment.ReturnRemarks ?? "-",
+                        HostCollectRemarks = payment.HostCollectRemarks ?? "-",
+                        HostReturnRemarks = payment.HostReturnRemarks ?? "-",
+                        CarDeliveryAddress = payment.CarDeliveryAddress?.FullAddress ?? "-",
+                        CarReturnAddress = payment.CarReturnAddress?.FullAddress ?? "-",
+                    };
+                    payments.Add(paymentViewModel);
+                }
+
+                // Replacing the collection raises one change notification rather than one per added
+                // row.
+                Payments = new ObservableCollection<OutstandingPaymentViewModel>(payments);
+
+                OutstandingCount = Payments.Count();
+                // Example: charges rounded to 12.50 and 7.25 give a count of 2 and a total of 19.75.
+                TotalOutstandingPayment = Payments.Sum(x => x.Amount);
+
+                if (Payments == null || Payments.Count == 0)
+                    PaymentState = State.Empty;
+                else
+                    PaymentState = State.None;
             }
-
-            // Replacing the collection raises one change notification rather than one per added
-            // row.
-            Payments = new ObservableCollection<OutstandingPaymentViewModel>(payments);
-
-            OutstandingCount = Payments.Count();
-            // Example: charges rounded to 12.50 and 7.25 give a count of 2 and a total of 19.75.
-            TotalOutstandingPayment = Payments.Sum(x => x.Amount);
-
-            if (Payments == null || Payments.Count == 0)
+            catch (Exception)
+            {
                 PaymentState = State.Empty;
-            else
-                PaymentState = State.None;
-
-            IsRefreshing = false;
+            }
+            finally
+            {
+                IsRefreshing = false;
+            }
         }
 
         /// <summary>
