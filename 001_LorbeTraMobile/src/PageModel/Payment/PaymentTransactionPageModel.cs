@@ -144,27 +144,36 @@ namespace LorbeTra.Mobile.PageModel.Payment
         async Task GetTransactionsAsync()
         {
             IsRefreshing = true;
-            Transactions.Clear();
-
-            var transactionList = await _paymentService.GetUserWalletTransaction();
-
-            var transactions = new System.Collections.Generic.List<TransactionViewModel>();
-            foreach (var transaction in transactionList)
+            try
             {
-                var transactionViewModel = new TransactionViewModel
+                Transactions.Clear();
+
+                var transactionList = await _paymentService.GetUserWalletTransaction();
+
+                var transactions = new System.Collections.Generic.List<TransactionViewModel>();
+                foreach (var transaction in transactionList)
                 {
-                    TransactionDateTime = transaction.TransactAt,
-                    TransactionType = transaction.UserWalletTransactionType,
-                    Amount = transaction.Debit <= 0 ? transaction.Credit : transaction.Debit
-                };
+                    var transactionViewModel = new TransactionViewModel
+                    {
+                        TransactionDateTime = transaction.TransactAt,
+                        TransactionType = transaction.UserWalletTransactionType,
+                        Amount = transaction.Debit <= 0 ? transaction.Credit : transaction.Debit
+                    };
 
-                transactions.Add(transactionViewModel);
+                    transactions.Add(transactionViewModel);
+                }
+                // Replaced in one step so bindings see a single collection change instead of one per
+                // row.
+                Transactions = new ObservableCollection<TransactionViewModel>(transactions);
             }
-            // Replaced in one step so bindings see a single collection change instead of one per
-            // row.
-            Transactions = new ObservableCollection<TransactionViewModel>(transactions);
-
-            IsRefreshing = false;
+            catch (Exception ex)
+            {
+                System.Diagnostics.Debug.WriteLine(ex);
+            }
+            finally
+            {
+                IsRefreshing = false;
+            }
         }
 		#endregion
     }
