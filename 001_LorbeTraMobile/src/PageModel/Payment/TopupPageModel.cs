@@ -257,7 +257,8 @@ namespace LorbeTra.Mobile.PageModel.Payment
         {
             base.ViewIsAppearing(sender, e);
             await GetUserProfile();
-            await GetPaymentGatewayCredentials();
+            if (_profile != null)
+                await GetPaymentGatewayCredentials();
             // Returning from the payment web view makes this page appear again, so the result
             // subscription made in TopupAsync ends here and a later top-up does not handle stale
             // messages.
