@@ -145,50 +145,58 @@ namespace LorbeTra.Mobile.PageModel.Rental
             IsPressEnabled = false;
 
             await PopupUtils.ShowLoadingPopupAsync("Loading...");
-
-            SubmitComplaintDTO submitComplaintDTO = new SubmitComplaintDTO
+            try
             {
-                Problems = this.Problems,
-                CarRentalRequestId = _carRentalRequestId
-            };
 
-            // Photos need the returned complaint id, so the complaint must be stored before any
-            // photo is sent.
-            int complaintId = await _renterService.HostSubmitComplaint(submitComplaintDTO);
-
-            // A zero or negative id skips photos and the success alert, but the popup is still
-            // hidden and the page still popped below.
-            if (complaintId > 0)
-            {
-                if (Photos.Count > 0)
+                SubmitComplaintDTO submitComplaintDTO = new SubmitComplaintDTO
                 {
-                    var uploadTasks = new List<Task>();
+                    Problems = this.Problems,
+                    CarRentalRequestId = _carRentalRequestId
+                };
 
-                    // Blank slots, including the trailing empty one, have no media file and are
-                    // filtered out; ToList snapshots the slots before the uploads start.
-                    foreach (var photo in Photos.Where(x => x.MyMediaFile != null).ToList())
+                // Photos need the returned complaint id, so the complaint must be stored before any
+                // photo is sent.
+                int complaintId = await _renterService.HostSubmitComplaint(submitComplaintDTO);
+
+                // A zero or negative id skips photos and the success alert, but the popup is still
+                // hidden and the page still popped below.
+                if (complaintId > 0)
+                {
+                    if (Photos.Count > 0)
                     {
-                        SubmitComplaintPhotoDTO submitComplaintPhotoDTO = new SubmitComplaintPhotoDTO
-                        {
-                            ComplaintId = complaintId,
-                            Photo = photo.MyMediaFile.GetStreamWithImageRotatedForExternalStorage()
-                        };
+                        var uploadTasks = new List<Task>();
 
-                        uploadTasks.Add(_renterService.HostSubmitComplaintPhoto(submitComplaintPhotoDTO));
+                        // Blank slots, including the trailing empty one, have no media file and are
+                        // filtered out; ToList snapshots the slots before the uploads start.
+                        foreach (var photo in Photos.Where(x => x.MyMediaFile != null).ToList())
+                        {
+                            SubmitComplaintPhotoDTO submitComplaintPhotoDTO = new SubmitComplaintPhotoDTO
+                            {
+                                ComplaintId = complaintId,
+                                Photo = photo.MyMediaFile.GetStreamWithImageRotatedForExternalStorage()
+                            };
+
+                            uploadTasks.Add(_renterService.HostSubmitComplaintPhoto(submitComplaintPhotoDTO));
+                        }
+
+                        // Uploads run concurrently; if any one throws, the success alert is skipped and
+                        // the catch below hides the popup.
+                        await Task.WhenAll(uploadTasks);
                     }
 
-                    // Uploads run concurrently; if any one throws, the success alert and the popup
-                    // cleanup below are not reached.
-                    await Task.WhenAll(uploadTasks);
+                    MessagingCenter.Send(this, "refreshRentals");
+                    Utils.ShowAlert(AppResources.Success, AppResources.ComplaintIsSubmitted);
+
                 }
 
-                MessagingCenter.Send(this, "refreshRentals");
-                Utils.ShowAlert(AppResources.Success, AppResources.ComplaintIsSubmitted);
-
+                await PopupUtils.HideLoadingPopupAsync();
+                await CoreMethods.PopPageModel();
             }
-
-            await PopupUtils.HideLoadingPopupAsync();
-            await CoreMethods.PopPageModel();
+            catch (Exception)
+            {
+                await PopupUtils.HideLoadingPopupAsync();
+                Utils.ShowAlert(AppResources.Alert, "Something went wrong. Please try again later");
+            }
             IsPressEnabled = true;
         }
 
