@@ -418,6 +418,7 @@ namespace LorbeTra.Mobile.PageModel.Rental
             {
                 return;
             }
+            IsPressEnabled = false;
 
             var scanner = new MobileBarcodeScanner();
             // Scan returns null when the user cancels the scanner. In that case no request is
