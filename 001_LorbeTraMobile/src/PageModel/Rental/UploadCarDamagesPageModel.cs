@@ -163,45 +163,53 @@ namespace LorbeTra.Mobile.PageModel.Rental
                 return;
 
             IsPressEnabled = false;
-            // Normally true, because the first appearance adds a placeholder slot. If the count is
-            // zero, the method only re-enables presses and stays on this page.
-            if (CarDamages.Count > 0)
+            try
             {
+                // Normally true, because the first appearance adds a placeholder slot. If the count is
+                // zero, the method only re-enables presses and stays on this page.
+                if (CarDamages.Count > 0)
+                {
 
-                // If the user cancels, presses are re-enabled and nothing is sent.
-                if (!await PopupUtils.ShowQuestionPopupAsync(PopupType.Question, AppResources.SureToSubmit, AppResources.EndSessionDesc, AppResources.Confirm, AppResources.Cancel))
-                {
-                    IsPressEnabled = true;
-                    return;
+                    // If the user cancels, presses are re-enabled and nothing is sent.
+                    if (!await PopupUtils.ShowQuestionPopupAsync(PopupType.Question, AppResources.SureToSubmit, AppResources.EndSessionDesc, AppResources.Confirm, AppResources.Cancel))
+                    {
+                        IsPressEnabled = true;
+                        return;
+                    }
+                    // Keeps only slots holding a photo. The list always ends with an empty placeholder
+                    // slot, so this drops it before upload. If every slot is empty, the upload step
+                    // still requests a moment id but sends no photos.
+                    CarDamages = new ObservableCollection<CarDamageViewModel>(CarDamages.Where(x => x.UploadedMedia != null));
+                    await PopupUtils.ShowLoadingPopupAsync("Loading...");
+                    await UploadCarDamagesImagesAsync();
+                    var getRentalStatusDTO = new GetRentalStatusDTO
+                    {
+                        CarRentalRequestId = Rental.CarRentalRequestId
+                    };
+                    var nextStatus = await _pickupReturnService.GetCurrentRentalStatus(getRentalStatusDTO);
+                    // Completed is sent only when the guest's or dasher's drop-off photos are already
+                    // in. For any other status the flow still moves to the end-of-session screen
+                    // without changing the rental status.
+                    if (nextStatus == RentalStatus.GuestUploadedDropOffPhoto)
+                    {
+                        await RentalSessionCompletedAsync();
+                    }
+                    if (nextStatus == RentalStatus.DasherReturnUploadedDropOffPhoto)
+                    {
+                        await RentalSessionCompletedAsync();
+                    }
+                    await PopupUtils.HideLoadingPopupAsync();
+                    MessagingCenter.Send(this, "refreshRentals");
+                    // The end-of-session page is pushed first, and this page is removed after. That
+                    // way, going back from the end screen skips the damage screen.
+                    await CoreMethods.PushPageModel<EndSessionPageModel>(Rental);
+                    RemoveCurrentPage();
                 }
-                // Keeps only slots holding a photo. The list always ends with an empty placeholder
-                // slot, so this drops it before upload. If every slot is empty, the upload step
-                // still requests a moment id but sends no photos.
-                CarDamages = new ObservableCollection<CarDamageViewModel>(CarDamages.Where(x => x.UploadedMedia != null));
-                await PopupUtils.ShowLoadingPopupAsync("Loading...");
-                await UploadCarDamagesImagesAsync();
-                var getRentalStatusDTO = new GetRentalStatusDTO
-                {
-                    CarRentalRequestId = Rental.CarRentalRequestId
-                };
-                var nextStatus = await _pickupReturnService.GetCurrentRentalStatus(getRentalStatusDTO);
-                // Completed is sent only when the guest's or dasher's drop-off photos are already
-                // in. For any other status the flow still moves to the end-of-session screen
-                // without changing the rental status.
-                if (nextStatus == RentalStatus.GuestUploadedDropOffPhoto)
-                {
-                    await RentalSessionCompletedAsync();
-                }
-                if (nextStatus == RentalStatus.DasherReturnUploadedDropOffPhoto)
-                {
-                    await RentalSessionCompletedAsync();
-                }
+            }
+            catch (Exception ex)
+            {
                 await PopupUtils.HideLoadingPopupAsync();
-                MessagingCenter.Send(this, "refreshRentals");
-                // The end-of-session page is pushed first, and this page is removed after. That
-                // way, going back from the end screen skips the damage screen.
-                await CoreMethods.PushPageModel<EndSessionPageModel>(Rental);
-                RemoveCurrentPage();
+                await CoreMethods.DisplayAlert("Error", ex.Message, "OK");
             }
             IsPressEnabled = true;
         }
@@ -242,7 +250,11 @@ namespace LorbeTra.Mobile.PageModel.Rental
                 await CoreMethods.PushPageModel<EndSessionPageModel>(Rental);
                 RemoveCurrentPage();
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                await PopupUtils.HideLoadingPopupAsync();
+                await CoreMethods.DisplayAlert("Error", ex.Message, "OK");
+            }
             IsPressEnabled = true;
         }
 
