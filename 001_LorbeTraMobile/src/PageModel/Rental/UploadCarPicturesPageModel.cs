@@ -594,8 +594,11 @@ namespace LorbeTra.Mobile.PageModel.Rental
                 // confirmation popup.
                 IsPressEnabled = true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await PopupUtils.HideLoadingPopupAsync();
+                IsPressEnabled = true;
+                await PopupUtils.ShowResultPopupAsync(PopupType.Alert, AppResources.Alert, ex.Message, "Ok");
             }
         }
 
@@ -717,8 +720,8 @@ namespace LorbeTra.Mobile.PageModel.Rental
 
         /// <summary>
         /// All uploads start at once and are awaited together. A single failure makes WhenAll
-        /// throw, which NextPageAsync swallows before the status update, loading popup hide,
-        /// navigation and re-enable steps can run.
+        /// throw, which NextPageAsync catches before the status update and navigation steps can
+        /// run; it then hides the loading popup, re-enables the button and shows an alert.
         /// </summary>
         async Task UploadRentalPictureAsync(int id)
         {
