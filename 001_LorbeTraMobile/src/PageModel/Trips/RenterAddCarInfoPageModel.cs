@@ -258,8 +258,8 @@ namespace LorbeTra.Mobile.PageModel.Trips
                 Mileage = MileageReading,
             };
 
-            // An id of zero or less skips the uploads and navigation without a message. In that
-            // case the loading popup is not hidden.
+            // An id of zero or less skips the uploads and navigation. In that case the loading
+            // popup is hidden and an alert is shown.
             var photoMomentId = await _renterService.RequestDropOffMomentId(dropOffMoment);
 
             try
@@ -300,9 +300,18 @@ namespace LorbeTra.Mobile.PageModel.Trips
                     // is dropped and back navigation skips it.
                     RemovePageBefore();
                 }
+                else
+                {
+                    await PopupUtils.HideLoadingPopupAsync();
+                    await PopupUtils.ShowResultPopupAsync(PopupType.Alert, AppResources.Alert,
+                        "Unable to continue. Please try again.", "Ok");
+                }
             }
             catch (Exception)
             {
+                await PopupUtils.HideLoadingPopupAsync();
+                await PopupUtils.ShowResultPopupAsync(PopupType.Alert, AppResources.Alert,
+                    "Unable to upload the photos. Please try again.", "Ok");
             }
 
             IsPressEnabled = true;
