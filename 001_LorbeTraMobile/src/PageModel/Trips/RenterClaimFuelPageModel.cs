@@ -92,8 +92,8 @@ namespace LorbeTra.Mobile.PageModel.Trips
         }
 
         /// <summary>
-        /// The total is held as text and parsed with decimal.Parse on submit, using the current
-        /// culture. A non-numeric value throws.
+        /// The total is held as text and parsed with decimal.TryParse on submit, using the current
+        /// culture. A non-numeric value is rejected with an alert.
         /// </summary>
         public string TotalClaim
         {
@@ -156,11 +156,17 @@ namespace LorbeTra.Mobile.PageModel.Trips
                 return;
             }
 
+            if (!decimal.TryParse(TotalClaim, out var totalClaim))
+            {
+                Utils.ShowAlert("Error", AppResources.PleaseFillUpAllInfo);
+                return;
+            }
+
             IsPressEnabled = false;
 
             var submitClaimDTO = new SubmitClaimDTO();
             submitClaimDTO.CarRentalRequestId = _rentalRequestId;
-            submitClaimDTO.TotalClaim = decimal.Parse(TotalClaim);
+            submitClaimDTO.TotalClaim = totalClaim;
             submitClaimDTO.PricePerLitre = PricePerLitre.Value;
             submitClaimDTO.Litre = Litre.Value;
             submitClaimDTO.Photo = _receiptMediaFile.GetStreamWithImageRotatedForExternalStorage();
