@@ -212,7 +212,7 @@ namespace LorbeTra.Mobile.PageModel.Trips
             EndSessonCommand = new Command(async () => await EndSessonAsync());
             ContactHelpCenterCommand = new Command(async () => await ContactHelpCenterAsync());
             PopImageCommand = new Command(async (imageUrl) => await PopImageAsync(imageUrl.ToString()));
-            _timer.Elapsed += Timer_Elapsed;
+            _timer.Elapsed += (s, e) => Device.BeginInvokeOnMainThread(() => Timer_Elapsed(s, e));
             _timer.Start();
         }
 
@@ -347,7 +347,7 @@ namespace LorbeTra.Mobile.PageModel.Trips
         #endregion Methods
 
         /// <summary>
-        /// Runs every second on a System.Timers thread, not the UI thread; it recomputes the
+        /// Runs every second, marshalled from a System.Timers thread onto the UI thread; it recomputes the
         /// countdown text and the progress percentage from TripViewModel's start and end times.
         /// </summary>
         private void Timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
@@ -393,6 +393,7 @@ namespace LorbeTra.Mobile.PageModel.Trips
         protected override void ViewIsAppearing(object sender, EventArgs e)
         {
             base.ViewIsAppearing(sender, e);
+            _timer.Start();
 
             // Runs once per page instance: sets the role label from the return method and drops
             // the damaged-photo upload page from the stack so the back button does not return to
@@ -404,6 +405,12 @@ namespace LorbeTra.Mobile.PageModel.Trips
                 RoleName = TripViewModel.ReturnMethod == CarPickupMethod.SelfPickup ? AppResources.Host : AppResources.Runner;
                 RemovePageBefore();
             }
+        }
+
+        protected override void ViewIsDisappearing(object sender, EventArgs e)
+        {
+            base.ViewIsDisappearing(sender, e);
+            _timer.Stop();
         }
 
         public override void ReverseInit(object returnedData)
