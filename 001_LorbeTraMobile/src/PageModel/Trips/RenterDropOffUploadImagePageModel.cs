@@ -373,31 +373,40 @@ namespace LorbeTra.Mobile.PageModel.Trips
             if (isConfirm)
             {
                 await PopupUtils.ShowLoadingPopupAsync("Loading...");
-                var id = await RequestDropOffMomentId();
-
-                // An id of 0 is treated as a failed request. The lines at the end of this method
-                // are skipped by this return, so the guard and the loading popup are reset here as
-                // well.
-                if (id == 0)
+                try
                 {
-                    IsPressEnabled = true;
-                    await PopupUtils.HideLoadingPopupAsync();
-                    return;
-                }
+                    var id = await RequestDropOffMomentId();
 
-                // The moment id must exist before any upload, because each upload carries it. The
-                // status change is awaited only after all uploads finish. If any upload throws,
-                // the status is not updated and the page is not left.
-                await UploadRentalPictureAsync(id);
-                await GuestUploadedDropOffPhotoAsync();
-                var reviewPageModel = new ReviewPageViewModel();
-                reviewPageModel.TripViewModel = _tripVM;
-                // The review page is pushed before this page is removed, so the navigation stack
-                // never has this page as its only entry during the switch.
-                await CoreMethods.PushPageModel<RenterWriteReviewPageModel>(reviewPageModel);
-                // Takes this page out of the stack, so going back from the review page does not
-                // reopen the photo screen for a rental that is already returned.
-                RemoveCurrentPage();
+                    // An id of 0 is treated as a failed request. The lines at the end of this method
+                    // are skipped by this return, so the guard and the loading popup are reset here as
+                    // well.
+                    if (id == 0)
+                    {
+                        IsPressEnabled = true;
+                        await PopupUtils.HideLoadingPopupAsync();
+                        return;
+                    }
+
+                    // The moment id must exist before any upload, because each upload carries it. The
+                    // status change is awaited only after all uploads finish. If any upload throws,
+                    // the status is not updated and the page is not left.
+                    await UploadRentalPictureAsync(id);
+                    await GuestUploadedDropOffPhotoAsync();
+                    var reviewPageModel = new ReviewPageViewModel();
+                    reviewPageModel.TripViewModel = _tripVM;
+                    // The review page is pushed before this page is removed, so the navigation stack
+                    // never has this page as its only entry during the switch.
+                    await CoreMethods.PushPageModel<RenterWriteReviewPageModel>(reviewPageModel);
+                    // Takes this page out of the stack, so going back from the review page does not
+                    // reopen the photo screen for a rental that is already returned.
+                    RemoveCurrentPage();
+                }
+                catch (Exception)
+                {
+                    await PopupUtils.HideLoadingPopupAsync();
+                    await PopupUtils.ShowResultPopupAsync(PopupType.Alert, AppResources.Alert,
+                        "Unable to upload the photos. Please try again.", "Ok");
+                }
             }
             // Reached both when the user cancels and after a successful submit. Hiding when no
             // loading popup was shown, in the cancel case, relies on PopupUtils allowing it.
