@@ -553,14 +553,15 @@ namespace LorbeTra.Mobile.PageModel.Trips
             var timeLeft = Rental.EndTime.AddMinutes(15) - DateTime.Now;
             if (timeLeft.TotalSeconds <= 0)
             {
-                RemainingTimeForLate = "0:00:00";
+                Device.BeginInvokeOnMainThread(() => RemainingTimeForLate = "0:00:00");
                 _timer.Stop();
                 return;
             }
 
             // Days are folded into hours, so 1 day 2 hours shows "26" rather than wrapping at 24.
             var total = timeLeft.Days * 24 + timeLeft.Hours;
-            RemainingTimeForLate = total.ToString("00") + ":" + timeLeft.Minutes.ToString("00") + ":" + timeLeft.Seconds.ToString("00");
+            var text = total.ToString("00") + ":" + timeLeft.Minutes.ToString("00") + ":" + timeLeft.Seconds.ToString("00");
+            Device.BeginInvokeOnMainThread(() => RemainingTimeForLate = text);
         }
         
         private async Task CallAsync()
