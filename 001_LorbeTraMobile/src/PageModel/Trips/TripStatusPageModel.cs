@@ -335,39 +335,45 @@ namespace LorbeTra.Mobile.PageModel.Trips
         private async Task GetStatusAsync()
         {
             await PopupUtils.ShowLoadingPopupAsync("Loading...");
+            try
+            {
 
-            var dto = new GetRentalStatusDTO
-            {
-                CarRentalRequestId = Rental.CarRentalRequestId
-            };
-            var rentalStatus = await _pickupReturnService.GetCurrentRentalStatus(dto);
-            // New and DasherFound mean the car is not on its way yet, so the title differs from
-            // the in-transit statuses below, though both show the ETA text.
-            if (rentalStatus == RentalStatus.New || rentalStatus == RentalStatus.DasherFound)
-            {
-                StatusTitle = AppResources.YouCarWillbeDelivered;
-                StatusDesc = await CalculateETA();
-                StatusImage = "ic_delivering_car";
-                CanProceed = true;
+                var dto = new GetRentalStatusDTO
+                {
+                    CarRentalRequestId = Rental.CarRentalRequestId
+                };
+                var rentalStatus = await _pickupReturnService.GetCurrentRentalStatus(dto);
+                // New and DasherFound mean the car is not on its way yet, so the title differs from
+                // the in-transit statuses below, though both show the ETA text.
+                if (rentalStatus == RentalStatus.New || rentalStatus == RentalStatus.DasherFound)
+                {
+                    StatusTitle = AppResources.YouCarWillbeDelivered;
+                    StatusDesc = await CalculateETA();
+                    StatusImage = "ic_delivering_car";
+                    CanProceed = true;
 
-            }
-            else if (rentalStatus == RentalStatus.HostDeparted || rentalStatus == RentalStatus.DasherDepartedToHost || rentalStatus == RentalStatus.DasherStartDelivering || rentalStatus == RentalStatus.HostDropOffQRScanned || rentalStatus == RentalStatus.HostUploadedDropOffPhoto)
-            {
-                StatusTitle = AppResources.YourCarIsBeingDeliveredToYou;
-                StatusDesc = await CalculateETA();
-                StatusImage = "ic_delivering_car";
-                CanProceed = true;
+                }
+                else if (rentalStatus == RentalStatus.HostDeparted || rentalStatus == RentalStatus.DasherDepartedToHost || rentalStatus == RentalStatus.DasherStartDelivering || rentalStatus == RentalStatus.HostDropOffQRScanned || rentalStatus == RentalStatus.HostUploadedDropOffPhoto)
+                {
+                    StatusTitle = AppResources.YourCarIsBeingDeliveredToYou;
+                    StatusDesc = await CalculateETA();
+                    StatusImage = "ic_delivering_car";
+                    CanProceed = true;
 
-            }
-            else if (rentalStatus == RentalStatus.NoDasher)
-            {
-                StatusTitle = AppResources.ThereIsCurrentlyNoRunner;
-                StatusImage = "ic_find_runner";
-            }
+                }
+                else if (rentalStatus == RentalStatus.NoDasher)
+                {
+                    StatusTitle = AppResources.ThereIsCurrentlyNoRunner;
+                    StatusImage = "ic_find_runner";
+                }
                            
-            // The loading popup is hidden only on this path; an exception from the service calls
-            // above leaves it showing.
-            await PopupUtils.HideLoadingPopupAsync();
+            }
+            finally
+            {
+                // The loading popup is hidden on every path, including when a service call above
+                // throws.
+                await PopupUtils.HideLoadingPopupAsync();
+            }
         }
 
         private async Task<string> CalculateETA()
@@ -462,6 +468,7 @@ namespace LorbeTra.Mobile.PageModel.Trips
 
             if (!IsPressEnabled)
                 return;
+            IsPressEnabled = false;
             var scanner = new MobileBarcodeScanner();
             var scanResult = await scanner.Scan();
 
