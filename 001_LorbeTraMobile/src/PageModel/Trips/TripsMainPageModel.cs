@@ -381,7 +381,17 @@ namespace LorbeTra.Mobile.PageModel.Trips
             GetRentalStatusDTO param = new GetRentalStatusDTO();
             param.CarRentalRequestId = SelectedOngoingItem.CarRentalRequestId;
 
-            RentalStatus currentRentalStatus = await _pickupReturnService.GetCurrentRentalStatus(param);
+            RentalStatus currentRentalStatus;
+            try
+            {
+                currentRentalStatus = await _pickupReturnService.GetCurrentRentalStatus(param);
+            }
+            catch (Exception)
+            {
+                await PopupUtils.HideLoadingPopupAsync();
+                IsPressEnabled = true;
+                return;
+            }
 
             await PopupUtils.HideLoadingPopupAsync();
 
@@ -563,6 +573,7 @@ namespace LorbeTra.Mobile.PageModel.Trips
             }
             catch (Exception)
             {
+                CommonTripState = State.None;
             }
 
         }
@@ -572,7 +583,16 @@ namespace LorbeTra.Mobile.PageModel.Trips
         private async Task RefreshTripsAsync()
         {
             CommonTripState = State.Loading;
-            List<RentalJobDTO> myTrips = await _renterService.GetAllRenterTrip();
+            List<RentalJobDTO> myTrips;
+            try
+            {
+                myTrips = await _renterService.GetAllRenterTrip();
+            }
+            catch (Exception)
+            {
+                CommonTripState = State.None;
+                return;
+            }
 
             AllTripList = new List<RentalJobDTO>(myTrips);
             // Tab index 0 is ongoing, 1 is upcoming, and any other index is history. The other two
