@@ -92,6 +92,7 @@ namespace LorbeTra.Mobile.Services
             if (!isReachable)
             {
                 Utils.ShowNetworkError();
+                return false;
             }
 
             dto.Username = await _securityTokenDataStore.GetUsername();
@@ -168,6 +169,7 @@ namespace LorbeTra.Mobile.Services
             if (!isReachable)
             {
                 Utils.ShowNetworkError();
+                return;
             }
 
             var username = await _securityTokenDataStore.GetUsername();
@@ -222,6 +224,7 @@ namespace LorbeTra.Mobile.Services
             if (!isReachable)
             {
                 Utils.ShowNetworkError();
+                return;
             }
 
             var username = await _securityTokenDataStore.GetUsername();
@@ -251,6 +254,10 @@ namespace LorbeTra.Mobile.Services
             {
                 MessagingCenter.Send(this, "refreshCarList");
             }
+            else
+            {
+                Utils.ShowAPIError(strResponseContent);
+            }
         }
 
         public async Task<bool> UpdateCarReviewStatus(UpdateCarReviewStatusDTO dto)
@@ -260,6 +267,7 @@ namespace LorbeTra.Mobile.Services
             if (!isReachable)
             {
                 Utils.ShowNetworkError();
+                return false;
             }
 
             dto.Username = await _securityTokenDataStore.GetUsername();
@@ -288,6 +296,7 @@ namespace LorbeTra.Mobile.Services
             if (!isReachable)
             {
                 Utils.ShowNetworkError();
+                return false;
             }
 
             ActiveCarDTO dto = new ActiveCarDTO() { CarId = carId };
