@@ -281,7 +281,7 @@ namespace LorbeTra.Mobile.Services
         }
 
         /// <summary>
-        /// The car id is not included in the request, so the result does not depend on it.
+        /// The car id is sent in the query string, so only that car's photos are returned.
         /// </summary>
         public async Task<List<CarPhotoDTO>> GetCarPhotos(int carId)
         {
@@ -292,7 +292,7 @@ namespace LorbeTra.Mobile.Services
             }
 
             HttpClient client = await _httpClientFactory.GetHttpClientWithAuthorizationBearerTokenAsync();
-            HttpResponseMessage response = await client.GetAsync("api/v1/car/GetCarPhoto");
+            HttpResponseMessage response = await client.GetAsync($"api/v1/car/GetCarPhoto?carId={carId}");
             var content = await response.Content.ReadAsStringAsync();
             if (response.IsSuccessStatusCode)
             {
