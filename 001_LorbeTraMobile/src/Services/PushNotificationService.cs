@@ -72,7 +72,7 @@ namespace LorbeTra.Mobile.Services
             System.Console.WriteLine("notification id:" + notification.notificationId);
             var additionalData = notification.additionalData;
             // Type names are compared case-insensitively against the NotificationType enum names.
-            if (additionalData.ContainsKey("type") && additionalData.TryGetValue("type", out var type))
+            if (additionalData != null && additionalData.ContainsKey("type") && additionalData.TryGetValue("type", out var type))
             {
                 if (type.ToString().ToLower() == NotificationType.BookingSuccessfully.ToString().ToLower())
                 {
@@ -157,7 +157,7 @@ namespace LorbeTra.Mobile.Services
             // Resolved from the container rather than the injected field; it stores the type so it
             // can be acted on later.
             var tokenDataStore = FreshIOC.Container.Resolve<ISecurityTokenDataStore>();
-            if (additionalData.ContainsKey("type") && additionalData.TryGetValue("type", out var type))
+            if (additionalData != null && additionalData.ContainsKey("type") && additionalData.TryGetValue("type", out var type))
             {
                 if (type.ToString().ToLower() == NotificationType.BookingSuccessfully.ToString().ToLower())
                 {
