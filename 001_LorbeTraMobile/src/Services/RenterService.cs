@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -287,11 +288,11 @@ namespace LorbeTra.Mobile.Services
             // Only these four fields go with the claim photo; no Username part is added to this
             // form.
             formData.Add(new StringContent(dto.CarRentalRequestId.ToString()), "CarRentalRequestId");
-            // Numbers are formatted with the current culture, so the decimal separator follows the
-            // device settings.
-            formData.Add(new StringContent(dto.TotalClaim.ToString()), "TotalClaim");
-            formData.Add(new StringContent(dto.PricePerLitre.ToString()), "PricePerLitre");
-            formData.Add(new StringContent(dto.Litre.ToString()), "Litre");
+            // Numbers are formatted with the invariant culture, so the decimal separator does not
+            // follow the device settings.
+            formData.Add(new StringContent(dto.TotalClaim.ToString(CultureInfo.InvariantCulture)), "TotalClaim");
+            formData.Add(new StringContent(dto.PricePerLitre.ToString(CultureInfo.InvariantCulture)), "PricePerLitre");
+            formData.Add(new StringContent(dto.Litre.ToString(CultureInfo.InvariantCulture)), "Litre");
 
             var response = await httpClient.PostAsync("api/v1/rental/SubmitFuelClaim", formData);
             var result = await response.Content.ReadAsStringAsync();
