@@ -43,7 +43,7 @@ namespace LorbeTra.Mobile.Services
 
             string amount = BeautifyAmount(dto.amount);
 
-            return $"{credential.API_URL}/payment/{credential.MerchantCode}?detail={dto.detail}&amount={amount}&order_id={dto.order_id}&name={dto.name}&hash={hash}&email={dto.email}&phone={dto.phone}";
+            return $"{credential.API_URL}/payment/{credential.MerchantCode}?detail={Uri.EscapeDataString(dto.detail ?? string.Empty)}&amount={amount}&order_id={Uri.EscapeDataString(dto.order_id ?? string.Empty)}&name={Uri.EscapeDataString(dto.name ?? string.Empty)}&hash={hash}&email={Uri.EscapeDataString(dto.email ?? string.Empty)}&phone={Uri.EscapeDataString(dto.phone ?? string.Empty)}";
         }
 
         public async Task<string> Get3DTokenWebUrl(string name, string email, string phone)
@@ -62,7 +62,7 @@ namespace LorbeTra.Mobile.Services
             dto.phone = phone;
             dto.hash = CreateHMACHEX(credential.MerchantCode + dto.order_id, credential.MerchantKey);
 
-            return $"{credential.API_URL}/tokenization/{credential.MerchantCode}?order_id={dto.order_id}&name={dto.name}&email={dto.email}&phone={dto.phone}&hash={dto.hash}";
+            return $"{credential.API_URL}/tokenization/{credential.MerchantCode}?order_id={dto.order_id}&name={Uri.EscapeDataString(dto.name ?? string.Empty)}&email={Uri.EscapeDataString(dto.email ?? string.Empty)}&phone={Uri.EscapeDataString(dto.phone ?? string.Empty)}&hash={dto.hash}";
         }
 
         private string GenerateHash(SenanyPayCheckoutDTO dto, string secretKey)
