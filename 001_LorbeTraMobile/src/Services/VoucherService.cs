@@ -215,9 +215,14 @@ namespace LorbeTra.Mobile.Services
 
             if (response.IsSuccessStatusCode)
             {
-                // Unlike the other lists, search results keep the server's time values with no
-                // local conversion.
+                // Search results get the same UTC-to-local conversion as the other lists.
                 List<VoucherDTO> result = JsonConvert.DeserializeObject<List<VoucherDTO>>(apiResultContent);
+
+                foreach (var found in result)
+                {
+                    found.StartTime = DateTime.SpecifyKind(found.StartTime, DateTimeKind.Utc).ToLocalTime();
+                    found.EndTime = DateTime.SpecifyKind(found.EndTime, DateTimeKind.Utc).ToLocalTime();
+                }
 
                 // An empty match set is the only case that alerts on success; the empty list is
                 // still returned so the caller can clear its results.
