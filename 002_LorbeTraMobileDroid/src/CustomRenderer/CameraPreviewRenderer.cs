@@ -118,19 +118,20 @@ namespace LorbeTra.Mobile.Droid.CustomRenderer
                     Java.IO.File filemy = new Java.IO.File(path);
                     Bitmap bitmap = BitmapFactory.DecodeByteArray(data, 0, data.Length);
                     ExifInterface exif = new ExifInterface(filemy.ToString());
-                    if (exif.GetAttribute(ExifInterface.TagOrientation).Equals("6", StringComparison.InvariantCultureIgnoreCase))
+                    string orientation = exif.GetAttribute(ExifInterface.TagOrientation) ?? "0";
+                    if (orientation.Equals("6", StringComparison.InvariantCultureIgnoreCase))
                     {
                         bitmap = rotate(bitmap, 90);
                     }
-                    else if (exif.GetAttribute(ExifInterface.TagOrientation).Equals("8", StringComparison.InvariantCultureIgnoreCase))
+                    else if (orientation.Equals("8", StringComparison.InvariantCultureIgnoreCase))
                     {
                         bitmap = rotate(bitmap, 270);
                     }
-                    else if (exif.GetAttribute(ExifInterface.TagOrientation).Equals("3", StringComparison.InvariantCultureIgnoreCase))
+                    else if (orientation.Equals("3", StringComparison.InvariantCultureIgnoreCase))
                     {
                         bitmap = rotate(bitmap, 180);
                     }
-                    else if (exif.GetAttribute(ExifInterface.TagOrientation).Equals("0", StringComparison.InvariantCultureIgnoreCase))
+                    else if (orientation.Equals("0", StringComparison.InvariantCultureIgnoreCase))
                     {
                         if (customCamera.Camera == CameraOptions.Front)
                             bitmap = rotate(bitmap, 270);
