@@ -725,8 +725,8 @@ namespace LorbeTra.Mobile.PageModel.CarAvailability
             {
                 SetCalendarMonth();
                 await PopupUtils.ShowLoadingPopupAsync("Loading...");
-                GetNotAvailableDateCommand.Execute(null);
-                GetDefaultAddressCommand.Execute(null);
+                await GetNotAvailableDateAsync();
+                await GetDefaultAddressAsync();
                 await PopupUtils.HideLoadingPopupAsync();
                 IsFirstLoad = false;
             }
