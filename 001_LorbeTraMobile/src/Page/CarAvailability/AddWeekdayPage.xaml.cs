@@ -82,6 +82,7 @@ namespace LorbeTra.Mobile.Page.CarAvailability
             {
                 ActiveCB.IsChecked = false;
             }
+            (BindingContext as AddWeekdayPageModel)?.CheckCanProceed();
         }
     }
 }
