@@ -288,8 +288,8 @@ namespace LorbeTra.Mobile.PageModel.Auth
 
                 // The images are resubmitted first. The licence details are updated only if that
                 // succeeds, and the page pops only when both calls succeed.
-                var resitted = await _authService.ReSubmitKYCDocument(vm);
-                if (resitted)
+                var resubmitted = await _authService.ReSubmitKYCDocument(vm);
+                if (resubmitted)
                 {
                     var updateResult = await UpdateLicenseDetail();
                     await PopupUtils.HideLoadingPopupAsync();
