@@ -93,6 +93,7 @@ namespace LorbeTra.Mobile.PageModel.General
         {
             _securityTokenDataStore = securityTokenDataStore;
             _sharedService = sharedService;
+            // The QR popup builds its content from this link.
             DownloadLink = "http://download-portal.example/link/DownloadApp";
             CopyReferralCodeCommand = new Command(async () => await CopyReferralCodeAsync());
             OpenQRCodeCommand = new Command(async () => await OpenQRCodeAsync());
@@ -116,9 +117,6 @@ namespace LorbeTra.Mobile.PageModel.General
 
             IsPressEnabled = false;
 
-            // DownloadLink is also assigned in the constructor. The QR popup builds its content
-            // from the same value.
-            DownloadLink = "http://download-portal.example/link/DownloadApp";
             // The message template receives the referral code as its first format argument.
             await Share.RequestAsync(new ShareTextRequest
             {
