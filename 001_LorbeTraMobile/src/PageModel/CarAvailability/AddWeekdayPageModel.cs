@@ -413,7 +413,6 @@ namespace LorbeTra.Mobile.PageModel.CarAvailability
             {
                 ActiveWholeDay = false;
             }
-            CheckCanProceed();
         }
 
         private void CheckActive()
@@ -423,7 +422,6 @@ namespace LorbeTra.Mobile.PageModel.CarAvailability
             {
                 IsRecurrence = false;
             }
-            CheckCanProceed();
         }
 
         /// <summary>
