@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using LorbeTra.Api;
 using LorbeTra.Device;
@@ -15,10 +17,40 @@ namespace LorbeTra.Mobile.Tests
     {
         readonly StringWriter log = new StringWriter();
         protected ApiServer api;
+        TcpListener dropping;
 
         public async Task InitializeAsync() => api = await ApiServer.StartAsync("http://127.0.0.1:0", TextWriter.Synchronized(log));
 
-        public async Task DisposeAsync() => await api.StopAsync();
+        public async Task DisposeAsync()
+        {
+            if (dropping == null)
+                await api.StopAsync();
+            else
+                dropping.Stop();
+        }
+
+        /// <summary>From here on the network fails mid-request: the backend's address still takes each connection, and
+        /// closes it unanswered.</summary>
+        protected async Task NetworkFailsAsync()
+        {
+            await api.StopAsync();
+            dropping = new TcpListener(IPAddress.Loopback, new Uri(api.Address).Port);
+            dropping.Start();
+            _ = Task.Run(async () =>
+            {
+                try
+                {
+                    while (true)
+                        (await dropping.AcceptTcpClientAsync()).Dispose();
+                }
+                catch (ObjectDisposedException)
+                {
+                }
+                catch (SocketException)
+                {
+                }
+            });
+        }
 
         /// <summary>The API calls made so far, as the backend logged them.</summary>
         protected string Calls => log.ToString();

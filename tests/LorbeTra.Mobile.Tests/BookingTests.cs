@@ -307,6 +307,10 @@ namespace LorbeTra.Mobile.Tests
             Assert.Contains("== page TopupPage", phone.Do("answer OK"));
             Assert.Empty(api.State.Rentals);
             Assert.Equal(50m, me.Credit);
+
+            // Topped up, the renter may choose the credit again once the page has it.
+            me.Credit = 400;
+            Assert.DoesNotContain("Insufficient credit", phone.Do("back", "tap Booking Terms and Conditions", "back"));
         }
 
         [Fact]
@@ -423,6 +427,9 @@ namespace LorbeTra.Mobile.Tests
             Assert.Contains("Label \"WELCOME10\"\n- Button \"Remove\"", payment);
             Assert.Contains(Row("Voucher Discount", "10.00"), payment);
             Assert.Contains(Row("Grand Total", "150.00"), payment);
+            // A voucher refused then leaves the applied one in place.
+            Assert.Contains("Min spend of voucher 80.00", phone.Do("tap Apply Voucher", "tap FRIEND20"));
+            Assert.Contains(Row("Voucher Discount", "10.00"), phone.Do("tap Ok"));
 
             Assert.Contains("== page BookingCompletedPage", phone.Do("tap CheckBox", "tap Pay Now"));
             var rental = Assert.Single(api.State.Rentals);

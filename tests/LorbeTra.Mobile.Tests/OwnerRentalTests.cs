@@ -312,6 +312,82 @@ namespace LorbeTra.Mobile.Tests
             Assert.Contains("Runner is coming", coming);
             Assert.Contains("== page DropOffQrCodePage", phone.Do("tap Show qr code"));
             Assert.Equal(rental.QRCode, ShownQr(phone));
+
+            // The session over, the runner sets off back with the car: 1.5 to 3 minutes a kilometre from then.
+            rental.RentalStatus = 12;
+            var left = rental.StatusLog[12] = DateTime.UtcNow;
+            double km = Xamarin.Essentials.Location.CalculateDistance(3.15, 101.69, 3.2, 101.7, Xamarin.Essentials.DistanceUnits.Kilometers);
+            string returning = phone.Do("back", "tap Refresh", "pick Perodua");
+            Assert.Contains($"ETA {left.ToLocalTime().AddMinutes(km * 1.5):hh:mm tt} - {left.ToLocalTime().AddMinutes(km * 3):hh:mm tt}", returning);
+        }
+
+        [Fact]
+        public async Task AtTheRentersDropOffPhotosTheReturnLegNotThePickupLegChoosesTheOwnersScreen()
+        {
+            var (me, renter, car) = Parties(api);
+            // Brought by a runner, brought back by the renter.
+            Accepted(api, car, renter, 9102, 2, 1, -300, 14, 2);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+
+            Assert.Contains("== page UploadCarDamagesPage", phone.Do("tap SwitchCircle", "tap Upload photos"));
+            Assert.Contains("== page UploadCarDamagesPage", phone.Do("back", "tap ViewAllRentalsLabel", "pick Perodua"));
+        }
+
+        [Fact]
+        public async Task WhenTheNetworkFailsMidRequestTheHandoverAndTheRentalsListStayUsable()
+        {
+            var (me, renter, car) = Parties(api);
+            Accepted(api, car, renter, 9102, 1, 1, 30, 1);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+            Assert.Contains("== page DropOffQrCodePage", phone.Do("tap SwitchCircle", "tap ViewAllRentalsLabel", "pick Perodua", "tap Show QR Code"));
+            await NetworkFailsAsync();
+
+            // The handover's Next asks again at each tap.
+            string next = phone.Do("tap Next");
+            Assert.DoesNotContain("* crash", next);
+            Assert.Contains("Not allow proceed", next);
+            Assert.Contains("Connection time out", phone.Do("tap Ok"));
+            Assert.Contains("Not allow proceed", phone.Do("tap Ok", "tap Next"));
+
+            // A rental of the list opens nothing, and its loading popup goes.
+            string rental = phone.Do("tap Ok", "tap Ok", "back", "pick Perodua");
+            Assert.Contains("== page AllRentalPage", rental);
+            Assert.DoesNotContain("* crash", rental);
+        }
+
+        [Fact]
+        public async Task WhenTheNetworkFailsMidRequestTheListOfRequestsTellsOfIt()
+        {
+            var (me, renter, car) = Parties(api);
+            Booking(api, car, renter, 9101, 0, 1, 1);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
+            phone.SignIn(me);
+            phone.Do("tap SwitchCircle");
+            await NetworkFailsAsync();
+
+            string requests = phone.Do("tap ViewAllRequestLabel");
+            Assert.DoesNotContain("* crash", requests);
+            Assert.Contains("Connection time out", requests);
+        }
+
+        [Fact]
+        public async Task OnAnIPhoneTheRentalsListThatFailsMidRequestEndsItsLoadingAndSoDoesItsRefresh()
+        {
+            var (me, renter, car) = Parties(api);
+            Accepted(api, car, renter, 9102, 1, 1, 30, 1);
+            await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone(), "iOS");
+            phone.SignIn(me);
+            phone.Do("tap SwitchCircle");
+            await NetworkFailsAsync();
+
+            Assert.Contains("Connection time out", phone.Do("tap ViewAllRentalsLabel"));
+            Assert.DoesNotContain("running", phone.Do("tap Ok"));
+            string refreshed = phone.Do("tap Refresh");
+            Assert.DoesNotContain("* crash", refreshed);
+            Assert.Contains("Connection time out", refreshed);
+            Assert.DoesNotContain("running", phone.Do("tap Ok"));
         }
 
         [Fact]

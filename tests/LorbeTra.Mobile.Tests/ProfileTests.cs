@@ -67,7 +67,7 @@ namespace LorbeTra.Mobile.Tests
         }
 
         [Fact]
-        public async Task AnAddressWithoutACityIsNotSentAndCancellingTheStateListKeepsTheState()
+        public async Task AnAddressWithoutACityOrWithAPostcodeThatIsNoNumberIsNotSentAndCancellingTheStateListKeepsTheState()
         {
             var me = Verified(api, "60123456789");
             await using var phone = await DeviceHost.StartAsync(api.Address, Backend.NewPhone());
@@ -85,6 +85,11 @@ namespace LorbeTra.Mobile.Tests
             var stored = api.State.Users[me.Username].Address;
             Assert.Equal("2 Jalan Lama", stored.AddressOne);
             Assert.Equal("Petaling Jaya", stored.CityName);
+
+            string letter = phone.Do("type City = Kuala Lumpur", "type Postcode = 5O450", "tap Update");
+            Assert.Contains("Label \"Numeric field\"", letter);
+            Assert.DoesNotContain("toast", letter);
+            Assert.Equal(46000, api.State.Users[me.Username].Address.PostalCode);
         }
 
         [Fact]

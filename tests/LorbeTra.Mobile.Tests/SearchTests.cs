@@ -115,6 +115,11 @@ namespace LorbeTra.Mobile.Tests
 
             Assert.Equal("Mercedes-Benz C-Class 2021", Cars(phone.Do("type entryInput = Selangor", "tap ic_search")));
             Assert.Equal("Perodua Myvi 2021 | Toyota Vios 2021", Cars(phone.Do("type entryInput = Car park 9001", "tap ic_search")));
+
+            // An empty text names no state.
+            int before = Calls.Length;
+            phone.Do("type entryInput = ", "tap ic_search");
+            Assert.DoesNotContain("GetCarByState", Calls.Substring(before));
         }
 
         [Fact]
@@ -187,6 +192,8 @@ namespace LorbeTra.Mobile.Tests
             phone.Do("tap ViewAllNearbyCarLabel");
 
             Assert.Equal("Toyota Vios 2021", Cars(phone.Do("tap Filters", "tap Sedan", "tap Show cars")));
+            // Left without Show cars, a reset changes nothing.
+            Assert.Equal("Toyota Vios 2021", Cars(phone.Do("tap Filters", "tap Reset", "back", "tap Filters", "tap Show cars")));
             Assert.Equal("Perodua Myvi 2021", Cars(phone.Do("tap Filters", "tap Reset", "tap PerHourOnlySwitch", "tap NewOnlySwitch", "tap Show cars")));
             Assert.Equal("Toyota Vios 2021", Cars(phone.Do("tap Filters", "tap NewOnlySwitch", "tap RushOnlySwitch", "tap Show cars")));
 

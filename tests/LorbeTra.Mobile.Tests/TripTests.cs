@@ -130,11 +130,13 @@ namespace LorbeTra.Mobile.Tests
             Assert.Contains("Label \"You car willbe delivered\"", waiting);
             Assert.Contains("Label \"Runner getting ready\"", waiting);
 
-            // The owner sets off: about 2.6 km from the car park to the renter, 1.5 to 3 minutes a kilometre from the start.
+            // The owner sets off: from the car park to the renter, 1.5 to 3 minutes a kilometre from then.
             Moved(rental, 4);
+            var left = rental.StatusLog[4].ToLocalTime();
+            double km = Xamarin.Essentials.Location.CalculateDistance(3.14, 101.687, 3.16, 101.7, Xamarin.Essentials.DistanceUnits.Kilometers);
             string coming = phone.Do("back", "tap Refresh", "pick WXY 9001");
             Assert.Contains("Label \"Your car is being delivered to you\"", coming);
-            Assert.Contains($"Label \"{rental.StartTime.AddMinutes(3.9):hh:mm tt} - {rental.StartTime.AddMinutes(7.8):hh:mm tt}\"", coming);
+            Assert.Contains($"Label \"{left.AddMinutes(km * 1.5):hh:mm tt} - {left.AddMinutes(km * 3):hh:mm tt}\"", coming);
             // Once the car is on its way the booking can no longer be cancelled.
             string details = phone.Do("tap Details");
             Assert.Contains("Label \"1 Jalan Rumah, Kuala Lumpur\"", details);
@@ -387,8 +389,12 @@ namespace LorbeTra.Mobile.Tests
             Assert.Equal(100, api.State.Users[Me].Credit);
 
             rental.EndTime = DateTime.UtcNow.AddMinutes(-5);
-            // Back on the extension page, it checks the rental again.
+            // The renter topped up 200 meanwhile. Back on the extension page, it checks the rental and the credit again.
+            api.State.Users[Me].Credit = 300;
             Assert.Contains("This booking cannot be extended", phone.Do("back"));
+            string back = phone.Do("answer Ok");
+            Assert.Contains("Label \"200.00\"", back);
+            Assert.DoesNotContain("Not enough pocket money", back);
         }
 
         [Fact]

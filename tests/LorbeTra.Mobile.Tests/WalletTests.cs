@@ -171,6 +171,7 @@ namespace LorbeTra.Mobile.Tests
             string topped = phone.Do("tap Ok");
             Assert.Contains("== page PayOutstandingPage", topped);
             Assert.Contains("Label \"RM 80.00\"", topped);
+            Assert.DoesNotContain("Insufficient amount", topped);
 
             Assert.Contains("Label \"RM 14.50\"", phone.Do("tap Lorbe tra pocket", "tap Pay now"));
             phone.Do("tap Recent transactions");

@@ -199,8 +199,8 @@ namespace LorbeTra.Mobile.Droid.CustomRenderer
             }
         }
         /// <summary>
-        /// Rotates by degree only for the front camera and leaves the back camera unrotated. Both
-        /// are mirrored horizontally about the bitmap's center.
+        /// Rotates by degree for either camera; only the front camera's picture is mirrored
+        /// horizontally about the bitmap's center.
         /// </summary>
         public Bitmap rotate(Bitmap bitmap, int degree)
         {
@@ -208,16 +208,12 @@ namespace LorbeTra.Mobile.Droid.CustomRenderer
             int h = bitmap.Height;
             Matrix mtx = new Matrix();
 
+            mtx.SetRotate(degree);
+
             if (customCamera.Camera == CameraOptions.Front)
             {
-                mtx.SetRotate(degree);
+                mtx.PostScale(-1, 1, bitmap.Width / 2f, bitmap.Height / 2f);
             }
-            else
-            {
-                mtx.SetRotate(0);
-            }
-
-            mtx.PostScale(-1, 1, bitmap.Width / 2f, bitmap.Height / 2f);
 
             return Bitmap.CreateBitmap(bitmap, 0, 0, w, h, mtx, true);
         }

@@ -58,10 +58,10 @@ namespace LorbeTra.Mobile.Page.Auth
             changeNumberTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(OTPPageModel.BackCommand));
             changeNumberLabel.GestureRecognizers.Add(changeNumberTap);
 
-            entry = CreateDigitEntry(nameof(OTPPageModel.FirstDigit));
-            entry1 = CreateDigitEntry(nameof(OTPPageModel.SecondDigit));
-            entry2 = CreateDigitEntry(nameof(OTPPageModel.ThirdDigit));
-            entry3 = CreateDigitEntry(nameof(OTPPageModel.FourthDigit));
+            entry = CreateDigitEntry(nameof(OTPPageModel.FirstDigit), nameof(entry), entry_OnBackspace);
+            entry1 = CreateDigitEntry(nameof(OTPPageModel.SecondDigit), nameof(entry1), entry1_OnBackspace);
+            entry2 = CreateDigitEntry(nameof(OTPPageModel.ThirdDigit), nameof(entry2), entry2_OnBackspace);
+            entry3 = CreateDigitEntry(nameof(OTPPageModel.FourthDigit), nameof(entry3), entry3_OnBackspace);
 
             var digitsLayout = new StackLayout
             {
@@ -120,12 +120,14 @@ namespace LorbeTra.Mobile.Page.Auth
         }
 
         /// <summary>
-        /// MaxLength 1 keeps each box to a single digit.
+        /// MaxLength 1 keeps each box to a single digit. The ClassId tells entry_TextChanged which
+        /// box to move on from.
         /// </summary>
-        private static OTPCustomEntry CreateDigitEntry(string path)
+        private OTPCustomEntry CreateDigitEntry(string path, string classId, OTPCustomEntry.BackspaceEventHandler onBackspace)
         {
             var digitEntry = new OTPCustomEntry
             {
+                ClassId = classId,
                 Keyboard = Keyboard.Numeric,
                 MaxLength = 1,
                 WidthRequest = 48,
@@ -133,6 +135,8 @@ namespace LorbeTra.Mobile.Page.Auth
             };
             // TwoWay so each typed digit flows back to the page model.
             digitEntry.SetBinding(Entry.TextProperty, path, BindingMode.TwoWay);
+            digitEntry.OnBackspace += onBackspace;
+            digitEntry.TextChanged += entry_TextChanged;
             return digitEntry;
         }
 

@@ -1,4 +1,5 @@
 using Syncfusion.SfRating.XForms;
+using LorbeTra.Mobile.PageModel.Cars;
 using LorbeTra.Mobile.ViewModel.Cars;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -48,7 +49,9 @@ namespace LorbeTra.Mobile.Page.Cars {
     rating.SetBinding(SfRating.ValueProperty, nameof(CarViewModel.Rating));
 
     var tap = new TapGestureRecognizer();
-    // "." binds the parameter to the whole CarViewModel, which is what a tap passes along.
+    // As in SavedCarsPage.xaml, the tap runs the page model's SelectCarCommand; "." binds the
+    // parameter to the whole CarViewModel, which is what a tap passes along.
+    tap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(nameof(SavedCarsPageModel.SelectCarCommand), source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(SavedCarsPageModel))));
     tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
 
     var layout = new StackLayout {

@@ -339,8 +339,8 @@ namespace LorbeTra.Mobile.PageModel.Auth
 
         /// <summary>
         /// Checks Address1, City, Postcode and State in that order and stops at the first empty
-        /// one; all share one message, and AddressError is never cleared here once set. Address2 is
-        /// optional.
+        /// one; all share one message (a postcode that is not a whole number has its own), and
+        /// AddressError is never cleared here once set. Address2 is optional.
         /// </summary>
         private bool IsValidate()
         {
@@ -360,6 +360,13 @@ namespace LorbeTra.Mobile.PageModel.Auth
             if (string.IsNullOrEmpty(Postcode))
             {
                 AddressError = AppResources.FillinRequiredField;
+                return false;
+            }
+
+            // As on the first details page, the postcode is stored as a number.
+            if (!int.TryParse(Postcode, out _))
+            {
+                AddressError = AppResources.NumericField;
                 return false;
             }
 
@@ -385,8 +392,7 @@ namespace LorbeTra.Mobile.PageModel.Auth
             request.StateId = SelectedStateId;
             request.CityName = City;
             var postCodeInt = 0;
-            // The TryParse result is ignored; a postcode that is not a whole number, such as "12A"
-            // or one past int.MaxValue, is sent as 0.
+            // IsValidate has checked that the postcode is a whole number.
             int.TryParse(Postcode, out postCodeInt);
             request.PostalCode = postCodeInt;
             request.AddressOne = Address1;

@@ -152,9 +152,9 @@ namespace LorbeTra.Mobile.PageModel.Auth {
             // enabled and shows no popup.
             if (!IsValidate()) return;
 
-            await PopupUtils.ShowLoadingPopupAsync("Loading...");
-
             IsPressEnabled = false;
+
+            await PopupUtils.ShowLoadingPopupAsync("Loading...");
 
             // The trimmed country code is prefixed directly to the number as typed, e.g. "+60" and
             // "123456789" become the trimmed code followed by "123456789"; the same string goes on

@@ -294,10 +294,7 @@ namespace LorbeTra.Mobile.PageModel.Bookings
 
         private async Task CheckPocketEnoughAsync()
         {
-            if (GrandTotal > LorbeTraCredit)
-            {
-                IsPocketMoneyNotEnough = true;
-            }
+            IsPocketMoneyNotEnough = GrandTotal > LorbeTraCredit;
         }
 
         private async Task GetPocketCreditAsync()
@@ -436,7 +433,6 @@ namespace LorbeTra.Mobile.PageModel.Bookings
             {
                 if(vm != null)
                 {
-                    _voucherUsed = vm;
                     CalculateVoucherDiscount(vm);
                 }
                 
@@ -493,6 +489,8 @@ namespace LorbeTra.Mobile.PageModel.Bookings
                 VoucherDiscountTotal = Utils.RoundingPriceAmount(vm.DiscountValue);
             }
 
+            // Only a voucher whose discount applies is kept and sent with the booking.
+            _voucherUsed = vm;
             VoucherCode = vm.Code;
             CalculateGrandTotal();
         }

@@ -387,10 +387,9 @@ namespace LorbeTra.Mobile.PageModel.Cars
                     this.LongTermBookingOnly = viewModel.FilterCarViewModel.LongTermBookingOnly;
                     this.PerHourOnly = viewModel.FilterCarViewModel.PerHourOnly;
                     this.PerDayOnly = viewModel.FilterCarViewModel.PerDayOnly;
-                    // This assigns the caller's collection itself, not a copy, so toggling or
-                    // resetting car types here also changes the caller's filter before Filter is
-                    // pressed.
-                    this.SelectedCarTypes = viewModel.FilterCarViewModel.SelectedCarTypes;
+                    // A copy, so toggling or resetting car types here leaves the caller's filter
+                    // as it is until Filter is pressed.
+                    this.SelectedCarTypes = new ObservableCollection<CarTypeViewModel>(viewModel.FilterCarViewModel.SelectedCarTypes);
                     this.SelectedBrand = viewModel.FilterCarViewModel.SelectedBrand;
                 }
             }

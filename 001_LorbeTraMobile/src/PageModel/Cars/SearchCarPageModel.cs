@@ -566,6 +566,8 @@ namespace LorbeTra.Mobile.PageModel.Cars
 
         async Task GetSearchStateIdAsync()
         {
+            // An empty text names no state; the search goes on by address.
+            if (string.IsNullOrEmpty(SearchText)) return;
             var allStates = await _carService.GetAllStatesCarNumber();
             // The match is a case-insensitive substring, and the first matching state wins. For
             // example, text "ang" matches any state whose name contains "ang".

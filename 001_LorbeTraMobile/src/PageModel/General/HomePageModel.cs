@@ -2403,9 +2403,9 @@ namespace LorbeTra.Mobile.PageModel.General
             }
             else if (SelectedRental.RentalStatus == RentalStatus.GuestUploadedDropOffPhoto)
             {
-                if (SelectedRental.PickupMethod == CarPickupMethod.SelfPickup ||
-                    (SelectedRental.PickupMethod == CarPickupMethod.Delivery &&
-                    SelectedRental.CarDeliveryOption == CarDeliveryOption.OwnerDelivery))
+                if (SelectedRental.ReturnMethod == CarPickupMethod.SelfPickup ||
+                    (SelectedRental.ReturnMethod == CarPickupMethod.Delivery &&
+                    SelectedRental.CarReturnOption == CarDeliveryOption.OwnerDelivery))
                 {
                     // The host must upload damage photos before the session can be ended. Once
                     // IsOwnerDamagedPhotoCompleted is set, the host goes straight to ending the

@@ -366,15 +366,11 @@ namespace LorbeTra.Mobile.PageModel.Payment
         }
 
         /// <summary>
-        /// Only ever sets the flag to true; once credit falls short the flag stays set even after a
-        /// top-up.
+        /// Sets the flag from the current credit, so a top-up clears it again.
         /// </summary>
         private async Task CheckPocketEnoughAsync()
         {
-            if (GrandTotal > AvailableCredit)
-            {
-                IsPocketMoneyNotEnough = true;
-            }
+            IsPocketMoneyNotEnough = GrandTotal > AvailableCredit;
         }
 
         private async Task GetPocketCreditAsync()

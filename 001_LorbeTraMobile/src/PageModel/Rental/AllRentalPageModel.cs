@@ -390,7 +390,16 @@ namespace LorbeTra.Mobile.PageModel.Rental
             {
                 CarRentalRequestId = SelectedOngoingRentals.CarRentalRequestId
             };
-            RentalStatus currentStatus = await _pickupReturnService.GetCurrentRentalStatus(updateStatusPickup);
+            // A request that fails on the way leaves NotFound, as the service gives for an
+            // unreachable network, and opens nothing.
+            RentalStatus currentStatus = RentalStatus.NotFound;
+            try
+            {
+                currentStatus = await _pickupReturnService.GetCurrentRentalStatus(updateStatusPickup);
+            }
+            catch (Exception)
+            {
+            }
             await PopupUtils.HideLoadingPopupAsync();
 
             // A brand-new rental is routed by how the car reaches the guest. Self pickup is
@@ -485,12 +494,11 @@ namespace LorbeTra.Mobile.PageModel.Rental
             }
             else if (currentStatus == RentalStatus.GuestUploadedDropOffPhoto)
             {
-                // This branch tests the pickup fields, while the GuestDropOffQRScanned branch
-                // below tests the return fields. A rental whose pickup and return differ can
-                // therefore land on different screens at these two stages.
-                if (SelectedOngoingRentals.PickupMethod == CarPickupMethod.SelfPickup ||
-                    (SelectedOngoingRentals.PickupMethod == CarPickupMethod.Delivery &&
-                    SelectedOngoingRentals.CarDeliveryOption == CarDeliveryOption.OwnerDelivery))
+                // Like the GuestDropOffQRScanned branch below, this return-leg stage tests the
+                // return fields.
+                if (SelectedOngoingRentals.ReturnMethod == CarPickupMethod.SelfPickup ||
+                    (SelectedOngoingRentals.ReturnMethod == CarPickupMethod.Delivery &&
+                    SelectedOngoingRentals.CarReturnOption == CarDeliveryOption.OwnerDelivery))
                 {
                     // This is a second server call made after the first popup is hidden. Its
                     // answer chooses between the end-of-session screen and the damage-photo
@@ -593,7 +601,19 @@ namespace LorbeTra.Mobile.PageModel.Rental
         private async Task RefreshAllAsync()
         {
             CommonRentalState = State.Loading;
-            List<RentalJobDTO> jobs = await _carOwnerService.GetAllRentalJob(CarRentalRequestStatus.All);
+            List<RentalJobDTO> jobs;
+            try
+            {
+                jobs = await _carOwnerService.GetAllRentalJob(CarRentalRequestStatus.All);
+            }
+            catch (Exception)
+            {
+                // As in LoadJobs, a failed fetch keeps the lists, ends the loading state and shows
+                // the network error.
+                CommonRentalState = State.None;
+                Utils.ShowNetworkError();
+                return;
+            }
             // Copying into a new list gives AllJobList a fresh reference, so its setter raises a
             // change even when the contents are the same.
             AllJobList = new List<RentalJobDTO>(jobs);
@@ -630,8 +650,8 @@ namespace LorbeTra.Mobile.PageModel.Rental
         {
             try
             {
-                // A failed fetch leaves CommonRentalState at Loading, because the reset below is
-                // skipped when an exception is thrown.
+                // A failed fetch keeps the lists as they were; the catch below ends the loading
+                // state and shows the network error.
                 CommonRentalState = State.Loading;
                 List<RentalJobDTO> jobs = await _carOwnerService.GetAllRentalJob(CarRentalRequestStatus.All);
                 AllJobList = new List<RentalJobDTO>(jobs);
@@ -645,7 +665,8 @@ namespace LorbeTra.Mobile.PageModel.Rental
             }
             catch (Exception)
             {
-
+                CommonRentalState = State.None;
+                Utils.ShowNetworkError();
             }
         }
 

@@ -91,7 +91,17 @@ namespace LorbeTra.Mobile.PageModel.Rental
             IsPressEnabled = false;
             var parameters = new GetRentalStatusDTO();
             parameters.CarRentalRequestId = Rental.CarRentalRequestId;
-            var status = await _pickupReturnService.GetCurrentRentalStatus(parameters);
+            // A request that fails on the way is taken as the service takes an unreachable network:
+            // the network error and NotFound.
+            var status = RentalStatus.NotFound;
+            try
+            {
+                status = await _pickupReturnService.GetCurrentRentalStatus(parameters);
+            }
+            catch (Exception)
+            {
+                Utils.ShowNetworkError();
+            }
 
             // Only the HostDropOffQRScanned status unlocks the next step; every other status shows
             // the not-allowed alert and the host stays here to try again.
@@ -106,8 +116,6 @@ namespace LorbeTra.Mobile.PageModel.Rental
             {
                 await PopupUtils.ShowResultPopupAsync(Page.PopupPages.PopupType.Alert, AppResources.Alert, AppResources.NotAllowProceed, "Ok", true);
             }
-            // If the status call throws, this line is never reached, and IsPressEnabled stays
-            // false until something else resets it.
             IsPressEnabled = true;
         }
 

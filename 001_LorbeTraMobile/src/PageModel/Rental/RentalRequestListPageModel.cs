@@ -164,7 +164,18 @@ namespace LorbeTra.Mobile.PageModel.Rental
             // Clearing first empties the list on screen while the new data loads.
             Bookings.Clear();
             IsRefreshing = true;
-            var bookings = await _carOwnerService.GetAllRentalJob(CarRentalRequestStatus.Pending);
+            // A request that fails on the way gives what the service gives for an unreachable
+            // network: the network error and no requests.
+            List<RentalJobDTO> bookings;
+            try
+            {
+                bookings = await _carOwnerService.GetAllRentalJob(CarRentalRequestStatus.Pending);
+            }
+            catch (Exception)
+            {
+                Utils.ShowNetworkError();
+                bookings = new List<RentalJobDTO>();
+            }
             var convertedBookings = ConvertDTOtoVM(bookings);
             // A new collection replaces the old one, so the bound list gets one change
             // notification instead of one per item.

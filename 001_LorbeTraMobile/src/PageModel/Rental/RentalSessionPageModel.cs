@@ -626,12 +626,12 @@ namespace LorbeTra.Mobile.PageModel.Rental
                 // was checked above.
                 var distanceInKm = Location.CalculateDistance(Rental.CarCurrentLocationLatitude, Rental.CarCurrentLocationLongitude, (double)Rental.CarReturnLatitude, (double)Rental.CarReturnLongitude, DistanceUnits.Kilometers);
                 // Each kilometre counts as 1.5 to 3 minutes. For example, 10 km gives a window 15
-                // to 30 minutes after Rental.StartTime.
+                // to 30 minutes after the logged start of the return (a server time, in UTC).
                 var lowerBoundMin = distanceInKm * 1.5;
                 var upperBoundMin = distanceInKm * 3;
 
-                DateTime dtLower = Rental.StartTime.AddMinutes(lowerBoundMin);
-                DateTime dtUpper = Rental.StartTime.AddMinutes(upperBoundMin);
+                DateTime dtLower = log.StatusDateTime.ToLocalTime().AddMinutes(lowerBoundMin);
+                DateTime dtUpper = log.StatusDateTime.ToLocalTime().AddMinutes(upperBoundMin);
 
                 return "ETA " + dtLower.ToString("hh:mm tt") + " - " + dtUpper.ToString("hh:mm tt");
             }

@@ -335,11 +335,12 @@ namespace LorbeTra.Mobile.PageModel.Trips
 
             List<Task> tasks = new List<Task>();
 
-            // Credit and profile are fetched on the first appearance only. Extension options are
-            // reloaded every time the page appears, so they follow the trip's current end time.
+            // The profile is fetched on the first appearance only. Credit and extension options are
+            // reloaded every time the page appears, so they follow a top-up and the trip's current
+            // end time.
+            tasks.Add(GetAvailablePocketCreditAsync());
             if (IsFirstLoad)
             {
-                tasks.Add(GetAvailablePocketCreditAsync());
                 tasks.Add(GetUserProfile());
                 IsFirstLoad = false;
             }
@@ -618,6 +619,7 @@ namespace LorbeTra.Mobile.PageModel.Trips
             // Deposits for accepted bookings are taken off the balance, and the result is clamped
             // at 0. For example, a credit of 250 with 3 bookings gives max(250 - 300, 0) = 0.
             AvailableCredit = Math.Max(LorbeTraCredit - Utils.RoundingPriceAmount(depositDeclaimed), 0);
+            CheckPocketEnough();
         }
 
         private void CheckPocketEnough()

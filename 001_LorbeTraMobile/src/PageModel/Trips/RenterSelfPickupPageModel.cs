@@ -59,7 +59,7 @@ namespace LorbeTra.Mobile.PageModel.Trips
         }
 
         /// <summary>
-        /// The chosen navigation app is not used to open any route here; only the chooser is shown.
+        /// Opens the chosen navigation app at the map's fixed point (see InitMap).
         /// </summary>
         private async Task ClickMapAsync()
         {
@@ -69,7 +69,8 @@ namespace LorbeTra.Mobile.PageModel.Trips
             }
 
             IsPressEnabled = false;
-            await Utilities.Utils.ChooseNavApp();
+            var selectedApp = await Utilities.Utils.ChooseNavApp();
+            Utilities.Utils.OpenNavApp(3.1466, 101.6958, "KLCC", selectedApp);
             IsPressEnabled = true;
         }
         private async Task ScanDasherQRAsync()
@@ -104,7 +105,7 @@ namespace LorbeTra.Mobile.PageModel.Trips
                     await Task.Delay(100);
                 }
                 // The fixed point 3.1466, 101.6958 is shown with a 0.2 km radius; the pin below
-                // uses the same coordinates and must be changed together with it.
+                // and ClickMapAsync use the same coordinates and must be changed together with it.
                 Device.BeginInvokeOnMainThread(() => selfPickupPage._map.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(3.1466, 101.6958), Distance.FromKilometers(0.2))));
                 
                 selfPickupPage._map.Pins.Add(new Pin()

@@ -127,16 +127,16 @@ namespace LorbeTra.Mobile.PageModel.Trips
 
         async Task ScanDasherQrAsync()
         {
-            // The scanned content itself is never checked. Any non-null scan result goes on to
-            // confirm the pickup.
-            if (await Utils.ScanQRAsync() != null)
+            // Only the trip's own code confirms the pickup; a cancelled scan or another code does
+            // nothing.
+            var scanned = await Utils.ScanQRAsync();
+            if (scanned != null && scanned.Text == _vm.QRCode)
             {
                 var res = await _renterService.ConfirmRenterPickup(_vm.CarRentalRequestId);
                 if (res)
                 {
-                    // The damage photo page is pushed with no init data, so its Rental stays unset
-                    // unless it gets a value some other way.
-                    await CoreMethods.PushPageModel<RenterUploadDamagedPhotoPageModel>(true);
+                    // The damage photo page takes the trip as its Rental.
+                    await CoreMethods.PushPageModel<RenterUploadDamagedPhotoPageModel>(_vm);
                 }
             }
         }

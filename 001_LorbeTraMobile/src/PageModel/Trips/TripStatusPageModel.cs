@@ -419,14 +419,14 @@ namespace LorbeTra.Mobile.PageModel.Trips
                         // winding routes.
                         var distance = Xamarin.Essentials.Location.CalculateDistance(Rental.CarCurrentLocationLatitude, Rental.CarCurrentLocationLongitude, Rental.CarDeliveryLatitude.Value, Rental.CarDeliveryLongitude.Value, Xamarin.Essentials.DistanceUnits.Kilometers);
                         // The window assumes 1.5 to 3 minutes per kilometre; for example 10 km
-                        // gives 15 to 30 minutes after the rental start time.
+                        // gives 15 to 30 minutes after the logged departure.
                         var lowMinutes = distance * 1.5;
                         var highMinutes = distance * 3;
 
-                        // Offsets are added to the rental start time, not to the current time or
-                        // to the logged departure, so the window does not move as the car travels.
-                        var lowEta = Rental.StartTime.AddMinutes(lowMinutes);
-                        var highEta = Rental.StartTime.AddMinutes(highMinutes);
+                        // Offsets are added to the logged departure (a server time, in UTC), not
+                        // to the current time, so the window does not move as the car travels.
+                        var lowEta = result.StatusDateTime.ToLocalTime().AddMinutes(lowMinutes);
+                        var highEta = result.StatusDateTime.ToLocalTime().AddMinutes(highMinutes);
 
                         // The "hh:mm tt" format gives a 12-hour clock with an AM/PM marker in the
                         // current culture, e.g. "02:15 PM - 02:30 PM".
